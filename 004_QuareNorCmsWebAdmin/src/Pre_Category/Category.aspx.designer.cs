@@ -1,0 +1,8 @@
+namespace QuareNor.Cms.Web.Admin.Pre_Category
+{
+    public partial class Admin
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Repeater rptMenuList;
+    }
+}

@@ -1,0 +1,10 @@
+namespace QuareNor.Cms.Web.Admin.Pre_SysModel
+{
+    public partial class SetScript
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.TextBox txtArticleHeadcode;
+        protected global::System.Web.UI.WebControls.Button btnUpdateScript;
+    }
+}

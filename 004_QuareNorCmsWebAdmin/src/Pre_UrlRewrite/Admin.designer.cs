@@ -1,0 +1,9 @@
+namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
+{
+    public partial class Admin
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Repeater rptAdmin;
+    }
+}

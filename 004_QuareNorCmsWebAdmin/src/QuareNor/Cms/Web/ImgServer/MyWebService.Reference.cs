@@ -1,0 +1,9 @@
+namespace QuareNor.Cms.Web.ImgServer {
+    using System.Web.Services;
+    using System.Web.Services.Protocols;
+    using System.Xml.Serialization;
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void SetKeyCompletedEventHandler(object sender, SetKeyCompletedEventArgs e);
+}

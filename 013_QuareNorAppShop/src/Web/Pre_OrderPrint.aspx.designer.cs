@@ -1,0 +1,24 @@
+namespace QuareNor.App.Shop.Web {
+    
+    
+    public partial class Pre_OrderPrint {
+        
+        /// <summary>
+        /// form1 控件
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        
+        /// <summary>
+        /// rptGoods 控件
+        /// </summary>
+        /// <remarks>
+        /// 自动生成的字段。
+        /// 若要进行修改，请将字段声明从设计器文件移到代码隐藏文件。
+        /// </remarks>
+        protected global::System.Web.UI.WebControls.Repeater rptGoods;
+    }
+}
