@@ -6,7 +6,7 @@ using System.Data;
 using System.Collections.Concurrent;
 
 using QuareNor.Common;
-using QuareNor.Common.LitJson;
+using LitJson;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Core;
 using System.Sealed;

@@ -158,7 +158,7 @@ namespace QuareNor.Cms.Web.Admin
                 }
                 GroupAction bllGroupAction = new GroupAction();
                 info.code_no = context.Request.Form["hidActionCode"];
-                List<NameValue> actionList = QuareNor.Common.LitJson.JsonMapper.ToObject<List<NameValue>>(GetRequest("hidActionList"));
+                List<NameValue> actionList = LitJson.JsonMapper.ToObject<List<NameValue>>(GetRequest("hidActionList"));
                 foreach (NameValue item in actionList)
                 {
                     lstAction.Add(new GroupActionInfo
@@ -277,7 +277,7 @@ namespace QuareNor.Cms.Web.Admin
 
                 GroupAction bllGroupAction = new GroupAction();
                 infoDB.code_no = context.Request.Form["hidActionCode"];
-                List<NameValue> actionList = QuareNor.Common.LitJson.JsonMapper.ToObject<List<NameValue>>(GetRequest("hidActionList"));
+                List<NameValue> actionList = LitJson.JsonMapper.ToObject<List<NameValue>>(GetRequest("hidActionList"));
                 foreach (NameValue item in actionList)
                 {
                     lstAction.Add(new GroupActionInfo

@@ -12,7 +12,7 @@ namespace QuareNor.Cms.Custom
     /// <summary>
     /// 网站配置文件操作,site.config配置文件
     /// </summary>
-    public class SiteConfig : IConfig
+    public partial class SiteConfig : IConfig
     {
         /// <summary>
         /// Version and Veryear are compile-time constants, so referencing assemblies keep the value
@@ -27,7 +27,7 @@ namespace QuareNor.Cms.Custom
         public const string configfilename = "site.config";
 
         /// <summary>
-        /// Set only by InitConfig: true when database/dbtype is exactly "System.Data.OleDb" after
+        /// Set only by InitConfig: true when db/dbtype is exactly "System.Data.OleDb" after
         /// trimming, compared case-sensitively.
         /// </summary>
         static bool _isaccess = false;
@@ -823,11 +823,11 @@ namespace QuareNor.Cms.Custom
             // Every SelectSingleNode result is dereferenced directly. A missing element throws
             // NullReferenceException and leaves all later values unchanged, so the order here
             // decides what survives a partial file.
-            IConfig._dbname = xml.SelectSingleNode("/configs/database/dbname").InnerXml.Trim();
-            IConfig._dbtype = xml.SelectSingleNode("/configs/database/dbtype").InnerXml.Trim();
+            IConfig._dbname = xml.SelectSingleNode("/configs/db/dbname").InnerXml.Trim();
+            IConfig._dbtype = xml.SelectSingleNode("/configs/db/dbtype").InnerXml.Trim();
             // InnerXml keeps entity escapes as written (for example "&amp;"), unlike the InnerText
             // reads further down.
-            IConfig._connectionstring = xml.SelectSingleNode("/configs/database/connectionstring").InnerXml.Trim();
+            IConfig._connectionstring = xml.SelectSingleNode("/configs/db/connectionstring").InnerXml.Trim();
             // %RootPath% is replaced before the #...# parts are decrypted, so the placeholder has
             // to sit outside encrypted parts.
             IConfig._connectionstring = IConfig._connectionstring.Replace("%RootPath%", RootPath);
@@ -895,7 +895,7 @@ namespace QuareNor.Cms.Custom
             // int.Parse throws FormatException on empty or non-numeric text.
             _uploadfilesize = int.Parse(xml.SelectSingleNode("/configs/uploadfilesize").InnerXml.Trim());
             _uploadimagesize = int.Parse(xml.SelectSingleNode("/configs/uploadimagesize").InnerXml.Trim());
-            _tableprefix = xml.SelectSingleNode("/configs/database/tableprefix").InnerXml.Trim();
+            _tableprefix = xml.SelectSingleNode("/configs/db/tableprefix").InnerXml.Trim();
             _templetdir = xml.SelectSingleNode("/configs/templetdir").InnerXml.Trim();
             _editfiletype = xml.SelectSingleNode("/configs/editfiletype").InnerXml.Trim();
             _traitstr = xml.SelectSingleNode("/configs/traitstr").InnerXml.Trim();
@@ -949,8 +949,8 @@ namespace QuareNor.Cms.Custom
             _siteclosecause = xml.SelectSingleNode("/configs/siteclosecause").InnerText.Trim();
             _maplnglat = xml.SelectSingleNode("/configs/maplnglat").InnerText.Trim();
             // logdebug
-            _logdebug_isdebug = (xml.SelectSingleNode("/configs/logdebug/isdebug").InnerText.Trim().ToLower() != "false");
-            _logdebug_likename = xml.SelectSingleNode("/configs/logdebug/likename").InnerText.Trim();
+            _logdebug_isdebug = (xml.SelectSingleNode("/configs/logdebug").InnerText.Trim().ToLower() != "false");
+            _logdebug_likename = xml.SelectSingleNode("/configs/logdebug/@likename").InnerText.Trim();
 
             //记录系统用户的重要操作日志
             _loglogin = (xml.SelectSingleNode("/configs/loglogin").InnerText.Trim().ToLower() != "false");
@@ -963,6 +963,13 @@ namespace QuareNor.Cms.Custom
 
             //是否开启扩展程序集的缓存
             _iscacheassembly = (xml.SelectSingleNode("/configs/iscacheassembly").InnerText.Trim().ToLower() != "false");
+
+            _fileservice_enable = xml.SelectSingleNode("/configs/fileservice/enable").InnerText.Trim().ToLower() == "false" ? false : true;
+            _fileservice_imgurl = xml.SelectSingleNode("/configs/fileservice/imgurl").InnerXml.Trim();
+            _fileservice_fileurl = xml.SelectSingleNode("/configs/fileservice/fileurl").InnerXml.Trim();
+            // This value is read from the "locked" node.
+            _isautoupdate = xml.SelectSingleNode("/configs/autoupdate/locked").InnerText.Trim().ToLower() == "false" ? false : true;
+            _autodatespan = xml.SelectSingleNode("/configs/autoupdate/datespan").InnerText.Trim();
         }
 
         /// <summary>

@@ -159,9 +159,9 @@ namespace QuareNor.Cms.Custom
                 sb.AppendFormat(" select top {0} * from ", pageSize);
                 sb.Append(" ( ");
                 // For the back half, the query counts from the end instead. With 95 records, 10
-                // per page and page 8, the inner count is 5+20+1 = 26. Without a unique order,
-                // rows can shift between pages.
-                sb.AppendFormat(" select top {0} * ", recordCount % pageSize + pageSize * (pageCount - currPageCount) + 1);
+                // per page and page 8, the inner count is 95-70 = 25 (rows 71 to 95). Without a
+                // unique order, rows can shift between pages.
+                sb.AppendFormat(" select top {0} * ", recordCount - pageSize * (currPageCount - 1));
                 sb.AppendFormat(" from ({0}) as t ", strSql);
                 sb.AppendFormat(" order by {0} ", sbValue2.ToString());
                 sb.Append(" ) as t ");
@@ -187,6 +187,19 @@ namespace QuareNor.Cms.Custom
                 return strSql;
             }
             else { return "select  " + colNames + " from(" + strSql + ")" + asTableName + " " + onJoinAndWhere; }
+        }
+
+        /// <summary>
+        /// 拼接Join语句并取前几条
+        /// </summary>
+        /// <param name="topCount">指定的前几条</param>
+        public static string Join(int topCount, string strSql, string asTableName, string colNames, string onJoinAndWhere)
+        {
+            if (asTableName == "" || colNames == "" || onJoinAndWhere == "")
+            {
+                return strSql;
+            }
+            return "select " + GetTopStartCondition(topCount) + " " + colNames + " from(" + strSql + ")" + asTableName + " " + onJoinAndWhere + GetTopEndCondition(topCount);
         }
 
         /// <summary>
@@ -216,6 +229,22 @@ namespace QuareNor.Cms.Custom
             }
             else { sb.AppendFormat(asTableName + ".{0}", orderBy); }
             return " order by " + sb.ToString();
+        }
+
+        /// <summary>
+        /// 取前几条的开始条件（SqlServer/Access为top N，Mysql为空）
+        /// </summary>
+        public static string GetTopStartCondition(int topCount)
+        {
+            return SiteConfig.IsMysql ? "" : "top " + topCount;
+        }
+
+        /// <summary>
+        /// 取前几条的结束条件（Mysql为limit N，其它为空）
+        /// </summary>
+        public static string GetTopEndCondition(int topCount)
+        {
+            return SiteConfig.IsMysql ? " limit " + topCount : "";
         }
 
         /// <summary>

@@ -113,6 +113,14 @@ namespace QuareNor.Cms.Custom
         }
 
         /// <summary>
+        /// 获取不重复的长编号（编号后加32位Guid，用作登录验证串等）
+        /// </summary>
+        public static string GetLongNoString()
+        {
+            return GetNoString() + Guid.NewGuid().ToString("N");
+        }
+
+        /// <summary>
         /// 获取不重复的编号
         /// </summary>
         /// <returns></returns>
@@ -202,6 +210,14 @@ namespace QuareNor.Cms.Custom
                     sw.Close();
                 }
             }
+        }
+
+        /// <summary>
+        /// 写入异常日志（未指明类型）
+        /// </summary>
+        public static void LogErrorWriteln(string text)
+        {
+            LogErrorWriteln(typeof(SysManager), text);
         }
 
         public static void LogErrorWriteln(Type type, Exception ex)

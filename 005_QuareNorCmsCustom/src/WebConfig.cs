@@ -472,11 +472,11 @@ public class WebConfig : IConfig
 
     private static void InitConfigs()
     {
-        // The config folder defaults to App_Data under the site root unless a path was already
-        // set.
+        // The config folder defaults to Xml_Data under the site root, as in SiteConfig, unless a
+        // path was already set.
         if (_configpath == null)
         {
-            _configpath = RootPath + "App_Data\\";
+            _configpath = RootPath + "Xml_Data\\";
         }
         // The file is parsed once here and the same document is shared by all three loaders.
         XmlDocument xml = new XmlDocument();

@@ -43,6 +43,7 @@ namespace QuareNor.Cms.Custom
                     // SQL snippets are not refreshed here.
                     document.Save(QuareNor.Safe.IConfig.ConfigPath + WebConfig.configfilename);
                     WebConfig.InitConfig(document);
+                    SiteConfig.InitConfig(document);
                     document = null;
                 }
             }

@@ -44,6 +44,7 @@ namespace QuareNor.Cms.Custom
                     }
                     myDoc.Save(IConfig.ConfigPath + "site.config");
                     // Reload happens only after a successful Save.
+                    WebConfig.InitConfig(myDoc);
                     SiteConfig.InitConfig(myDoc);
                     myDoc = null;
                 }

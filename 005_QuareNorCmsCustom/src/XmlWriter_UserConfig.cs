@@ -79,12 +79,12 @@ namespace QuareNor.Cms.Custom
                     XmlDataDocument myDoc = new XmlDataDocument();
                     myDoc.XmlResolver = null;
                     myDoc.Load(IConfig.ConfigPath + "user.config");
-                    XmlNode feildsNode = myDoc.SelectSingleNode("/configs/users/fields");
+                    XmlNode feildsNode = myDoc.SelectSingleNode("/users/fields");
                     foreach (Model_UserField nameValue in keyValueList)
                     {
                         // Existing names are left untouched. Earlier additions are already in the
                         // document, so a name repeated in the list is added only once.
-                        XmlNode rootNode = myDoc.SelectSingleNode("/configs/users/fields/item[@name='" + nameValue.fieldName + "']");
+                        XmlNode rootNode = myDoc.SelectSingleNode("/users/fields/item[@name='" + nameValue.fieldName + "']");
                         if (rootNode == null)
                         {
                             XmlElement xmlNode = myDoc.CreateElement("item");

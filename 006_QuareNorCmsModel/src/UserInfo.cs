@@ -69,7 +69,7 @@ namespace QuareNor.Cms.Model
         /// <summary>
         /// 取指定会员字段的值字符串类型
         /// </summary>
-        public string GetFieldString(string fieldName)
+        public string GetFieldToString(string fieldName)
         {
             object val = GetField(fieldName);
             // A missing field and a stored null both give "".

@@ -13,15 +13,33 @@ namespace QuareNor.Cms.BLL
     public class SysModel
     {
         private readonly QuareNor.Cms.DAL.SysModel dal = new QuareNor.Cms.DAL.SysModel();
+        private static Dictionary<int, QuareNor.Cms.Model.SysModelInfo> dicSysModel = new Dictionary<int, QuareNor.Cms.Model.SysModelInfo>();
         public SysModel()
         { }
 
+        /// <summary>
+        /// 从缓存字典获得模型(增删改后重新读取)
+        /// </summary>
+        public static QuareNor.Cms.Model.SysModelInfo GetSysModelInfoFromDictionary(int id)
+        {
+            QuareNor.Cms.Model.SysModelInfo model;
+            lock (dicSysModel)
+            {
+                if (!dicSysModel.TryGetValue(id, out model))
+                {
+                    model = new QuareNor.Cms.DAL.SysModel().GetSysModelInfo(id);
+                    if (model != null) dicSysModel[id] = model;
+                }
+            }
+            return model;
+        }
+
         #region  BasicMethod
         #region 公共方法===================================================================
-        public bool Add(QuareNor.Cms.Model.SysModelInfo model) { return dal.Add(model); }
-        public bool Update(QuareNor.Cms.Model.SysModelInfo model) { return dal.Update(model); }
-        public bool Update(List<Model_Field> fields, string andWhere) { return dal.Update(fields, andWhere); }
-        public bool Delete(int id){return dal.Delete(id);}
+        public bool Add(QuareNor.Cms.Model.SysModelInfo model) { dicSysModel.Clear(); return dal.Add(model); }
+        public bool Update(QuareNor.Cms.Model.SysModelInfo model) { dicSysModel.Clear(); return dal.Update(model); }
+        public bool Update(List<Model_Field> fields, string andWhere) { dicSysModel.Clear(); return dal.Update(fields, andWhere); }
+        public bool Delete(int id){dicSysModel.Clear(); return dal.Delete(id);}
         public QuareNor.Cms.Model.SysModelInfo GetSysModelInfo(int id){return dal.GetSysModelInfo(id);}
 		public QuareNor.Cms.Model.SysModelInfo GetSysModelInfo(NameValueCollection requests) { return dal.GetSysModelInfo(requests); }
         public string[] GetArray(string colNames, string andWhereOrderBy){return dal.GetArray(colNames, andWhereOrderBy);}

@@ -35,8 +35,8 @@ namespace QuareNor.Cms.BLL
 
         // 从数据库获取的用户统计信息
         public static int fakeCount { get { return DAL.User.fakeCount; } }
-        public static int onlineCount { get { return DAL.User.onlineCount; } }
-        public static int onlineUserCount { get { return DAL.User.onlineUserCount; } }
+        public static int onlineCount { get { return DAL.IUser.onlineCount; } }
+        public static int onlineUserCount { get { return DAL.User.userCount; } }
         public static int allCount { get { return DAL.User.allCount; } }
         public static string newUserName { get { return DAL.User.newUserName; } }
 
@@ -188,7 +188,9 @@ namespace QuareNor.Cms.BLL
         
         public void Logined(string idOrMame)
         {
-            idal.Logined(idOrMame);
+            int userId;
+            int.TryParse(GetObjectString(idOrMame, WebConfig.GetUserField("id")), out userId);
+            idal.Logined(userId);
         }
 
         /// <summary>
@@ -231,23 +233,23 @@ namespace QuareNor.Cms.BLL
         }
         public static void DelOnlineUser() 
         {
-            idal.DelOnlineUser(); 
+            idal.DeleteOnline(HttpContext.Current.Session.SessionID); 
         }
         public static void ReSetOnlineUser() 
         { 
-            idal.ReSetOnlineUser(); 
+            idal.DeleteOnline(null); 
         }
         public static void AddOnline() 
         {
-            idal.AddOnline(); 
+            DAL.IUser.AddOnline(); 
         }
         public static void DelOnline() 
         {
-            idal.DelOnline(); 
+            DAL.IUser.DelOnline(); 
         }
         public static void ReSetOnline() 
         { 
-            idal.ReSetOnline(); 
+            DAL.IUser.ReSetOnline(); 
         }
         #endregion
 

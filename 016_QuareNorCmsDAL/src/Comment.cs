@@ -146,6 +146,14 @@ namespace QuareNor.Cms.DAL
             return DbHelper.GetDataTable(strSql.ToString());
         }
 
+        public DataTable GetList(int sysModelId, int topCount, string andWhere)
+        {
+            StringBuilder strSql = new StringBuilder();
+            strSql.Append("select " + (topCount > 0 ? "top " + topCount : "") + " * from  [" + currTableName + "] where sys_model_id= " + sysModelId);
+            strSql.Append(andWhere);
+            return DbHelper.GetDataTable(strSql.ToString());
+        }
+
         public DataTable GetList(int sysModelId, int pageSize, int currPage, string andWhere, bool isReverse)
         {
             string strSql = "";

@@ -10,6 +10,7 @@ using QuareNor.Cms.Custom;
 using QuareNor.Database;
 using QuareNor.Cms.Model;
 using QuareNor.Safe;
+using SqlHelper = QuareNor.Cms.Custom.SqlHelper;
 namespace QuareNor.Cms.DAL
 {
     public class ITable
@@ -88,7 +89,7 @@ namespace QuareNor.Cms.DAL
                 }
                 return true;
             }
-            return DbHelper.Exists("select count(1) from syscolumns where [id]=object_id('" + tableName + "') and [name] in ('" + SqlHelper.FieldFilter(colNameList.Replace(",", "','")) + "')");
+            return DbHelper.Exists("select count(1) from syscolumns where [id]=object_id('" + tableName + "') and [name] in ('" + SqlHelper.StrFilter(colNameList).Replace(",", "','") + "')");
         }
 
         /// <summary>
@@ -268,13 +269,13 @@ namespace QuareNor.Cms.DAL
             }
             switch (ftype)
             {
-                case Type_FieldAction.增加字段:
+                case Type_FieldAction.add:
                     strSql = string.Format(strSql, "ADD", typeStr);
                     break;
-                case Type_FieldAction.修改字段:
+                case Type_FieldAction.update:
                     strSql = string.Format(strSql, "ALTER COLUMN", typeStr);
                     break;
-                case Type_FieldAction.删除字段:
+                case Type_FieldAction.delete:
                     strSql = string.Format(strSql, "DROP COLUMN", "");
                     break;
                 default:

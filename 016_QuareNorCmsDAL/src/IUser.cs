@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Web;
 using System.Threading;
-using QuareNor.Database.Common.Pagination;
-using QuareNor.Database.Common.Base;
 using QuareNor.Database.Common.Simple;
 using QuareNor.Safe;
 using QuareNor.Common;

@@ -138,6 +138,22 @@ namespace QuareNor.Cms.DAL {
             return QuareNor.Database.Common.Tables.Update(WebConfig.UsersTableName, model.GetDictionary(), " and " + WebConfig.GetUserField("id") + "=" + idValue);
         }
 
+        /// <summary>
+        /// 按用户名更新一条数据
+        /// </summary>
+        public bool Update(string userName, UserInfo model) {
+            return QuareNor.Database.Common.Tables.Update(WebConfig.UsersTableName, model.GetDictionary(), " and [" + WebConfig.GetUserField("username") + "]=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(userName));
+        }
+
+        /// <summary>
+        /// 更新密匙(用户名或id)
+        /// </summary>
+        public bool UpdatePassCode(string idOrMame, string newPassCode) {
+            string where = !QuareNor.Common.Utils.IsNumeric(idOrMame) ? "[" + WebConfig.GetUserField("username") + "]=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(idOrMame) : "[" + WebConfig.GetUserField("id") + "]=" + idOrMame;
+            System.Data.Common.DbParameter[] pars = { QuareNor.Database.Common.Simple.ParamHelper.MakeParam("@pass_code", newPassCode) };
+            return QuareNor.Database.Common.Simple.DbHelper.ExecuteSql("update [" + WebConfig.UsersTableName + "] set [" + WebConfig.GetUserField("pass_code") + "]=@pass_code where " + where, pars) > 0;
+        }
+
         #region 删除
         /// <summary>
         /// 删除一条数据
@@ -286,6 +302,25 @@ namespace QuareNor.Cms.DAL {
         }
         #endregion
 
+        /// <summary>
+        /// 通过密匙登录,成功后更换密匙
+        /// </summary>
+        public bool Login(string idOrMame, string passCode, string newPassCode, out string err) {
+            err = "对不起，您未能登录，请检查是否存在此用户,或者密码是否正确";
+            if (idOrMame.Contains("'") || passCode.Trim() == "" || ("," + WebConfig.UsersLockeds + ",").Contains("," + idOrMame + ",")) {
+                return false;
+            }
+            string where = !QuareNor.Common.Utils.IsNumeric(idOrMame) ? "[" + WebConfig.GetUserField("username") + "]=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(idOrMame) : "[" + WebConfig.GetUserField("id") + "]=" + idOrMame;
+            object obj = QuareNor.Database.Common.Simple.DbHelper.GetSingle("select top 1 [" + WebConfig.GetUserField("username") + "] from [" + WebConfig.UsersTableName + "] where " + where + " and [" + WebConfig.GetUserField("pass_code") + "]=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(passCode));
+            if (obj == null || obj.ToString() == "") {
+                return false;
+            }
+            System.Web.HttpContext.Current.Session[WebConfig.SessionUser] = obj.ToString();
+            userNames[System.Web.HttpContext.Current.Session.SessionID] = obj.ToString();
+            err = "";
+            return UpdatePassCode(obj.ToString(), newPassCode);
+        }
+
         #region 退出
         /// <summary>
         /// 退出
@@ -399,6 +434,28 @@ namespace QuareNor.Cms.DAL {
         }
         #endregion
 
+        /// <summary>
+        /// 在线会员列表
+        /// </summary>
+        public DataTable GetOnlineUsers() {
+            StringBuilder names = new StringBuilder("''");
+            foreach (string name in userNames.Values) {
+                names.Append("," + QuareNor.Cms.Custom.SqlHelper.FieldFilter(name));
+            }
+            return GetList(" and [" + WebConfig.GetUserField("username") + "] in (" + names.ToString() + ")");
+        }
+
+        /// <summary>
+        /// 退出在线的指定会员
+        /// </summary>
+        public void DelOnlineUser(string username) {
+            List<string> sessionids = new List<string>();
+            foreach (KeyValuePair<string, string> info in userNames) {
+                if (info.Value == username) sessionids.Add(info.Key);
+            }
+            DeleteOnline(sessionids.ToArray());
+        }
+
         #region 在线用户格式化
         /// <summary>
         /// 在线用户格式化
@@ -459,11 +516,11 @@ namespace QuareNor.Cms.DAL {
         public string Hasher(string hashText) {
             try {
                 switch (int.Parse(WebConfig.UsersEncryptWay)) {
-                    case (int)DataEncrypt.MD5:
+                    case (int)Type_UsersPass.standard:
                         return Encrypter.MD5(hashText);
-                    case (int)DataEncrypt.UserDefined:
+                    case (int)Type_UsersPass.custom:
                         return UserHasher(hashText);
-                    case (int)DataEncrypt.CustomDll:
+                    case (int)Type_UsersPass.other:
                         System.Net.WebRequest myHttpWebRequest = System.Net.WebRequest.Create(WebConfig.UsersEncryptInterface);
                         System.Net.WebResponse myHttpWebResponse = myHttpWebRequest.GetResponse();
                         System.IO.Stream receiveStream = myHttpWebResponse.GetResponseStream();

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using QuareNor.Safe;
 using QuareNor.Common;
 using System.Collections.Generic;
-using QuareNor.Common.Http;
+using QuareNor.Cms.Custom.Http;
 using System.Xml;
 
 namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite

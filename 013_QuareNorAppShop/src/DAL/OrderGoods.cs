@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Data.Common;
 using QuareNor.Common;
-using QuareNor.Common.Enum;
 using QuareNor.Cms.Model;
 using QuareNor.Database.Common.Factory;
 using QuareNor.Database.Common.Simple;

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using QuareNor.Common;
-using QuareNor.Common.Enum;
 using QuareNor.Cms.BLL;
 using QuareNor.Cms.Model;
 using QuareNor.Cms.Page;

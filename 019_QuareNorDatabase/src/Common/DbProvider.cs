@@ -76,6 +76,28 @@ namespace QuareNor.Database.Common
 		}
 
 		/// <summary>
+		/// 根据当前数据提供程序为传入的参数名和值创建参数对象(null值为DBNull)
+		/// </summary>
+		public static System.Data.Common.DbParameter MakeParam(DbInfo dbinfo, string paraName, object objValue)
+		{
+			System.Data.Common.DbParameter dbParameter = GetFactory(dbinfo).CreateParameter();
+			dbParameter.ParameterName = paraName;
+			dbParameter.Value = objValue ?? DBNull.Value;
+			return dbParameter;
+		}
+		/// <summary>
+		/// 根据当前数据提供程序为传入的参数名、类型和长度创建输出参数对象
+		/// </summary>
+		public static System.Data.Common.DbParameter MakeParam(DbInfo dbinfo, string paraName, System.Data.DbType dType, int dSize)
+		{
+			System.Data.Common.DbParameter dbParameter = GetFactory(dbinfo).CreateParameter();
+			dbParameter.ParameterName = paraName;
+			dbParameter.DbType = dType;
+			dbParameter.Size = dSize;
+			dbParameter.Direction = System.Data.ParameterDirection.Output;
+			return dbParameter;
+		}
+		/// <summary>
 		/// 根据当前数据提供程序为传入的参数名创建文本参数对象信息
 		/// </summary>
 		public static System.Data.Common.DbParameter MakeTextParam(DbInfo dbinfo, string paraName)

@@ -1,4 +1,4 @@
-namespace Pelnolia.Common
+namespace QuareNor.Common
 {
     public class NameValue
     {

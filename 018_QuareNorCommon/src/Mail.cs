@@ -7,7 +7,7 @@ using System.Web.Security;
 using System.Security;
 using System.Security.Authentication;
 
-namespace Pelnolia.Common
+namespace QuareNor.Common
 {
     public struct Mail
     {
@@ -20,11 +20,12 @@ namespace Pelnolia.Common
         /// <param name="port">smtp端口号</param>
         /// <param name="ssl">是否使用SSL加密（端口为25时不设置）</param>
         /// <param name="from">邮件的发送者，即显示在“发件人”栏的名字</param>
+        /// <param name="nickname">发件人昵称</param>
         /// <param name="to">接受者，即此邮件是要寄到哪个邮箱，如果有多个邮箱，请使用分号“;”分开</param>
         /// <param name="title">邮件标题</param>
         /// <param name="content">邮件主要内容</param>
         /// <returns>如果发送成功，则返回空字符串，如果出错，则返回提示信息</returns>
-        public static string Send(string username, string password, string host, int port, bool ssl, string from, string to,
+        public static string Send(string username, string password, string host, int port, bool ssl, string from, string nickname, string to,
             string title, string content)
         {
             StringBuilder strErr = new StringBuilder();
@@ -37,7 +38,7 @@ namespace Pelnolia.Common
             if (port != 25)
                 smtpClient.EnableSsl = ssl;
             System.Net.Mail.MailMessage mailMessage = new System.Net.Mail.MailMessage();
-            mailMessage.From = new System.Net.Mail.MailAddress(from);
+            mailMessage.From = new System.Net.Mail.MailAddress(from, nickname);
             mailMessage.Subject = title;
             mailMessage.SubjectEncoding = Encoding.UTF8;
             mailMessage.Body = content;

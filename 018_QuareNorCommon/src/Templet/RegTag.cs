@@ -1,4 +1,4 @@
-namespace Pelnolia.Common.Templet
+namespace QuareNor.Common.Templet
 {
     /// <summary>
     /// One matched tag: its attribute text, its inner text for paired tags, and the whole match.

@@ -7,7 +7,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.Caching;
 using System.Collections;
 
-namespace Pelnolia.Common
+namespace QuareNor.Common
 {
     public class DataCache
     {
