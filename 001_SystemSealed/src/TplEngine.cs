@@ -25,6 +25,8 @@ namespace System.Sealed
 
         // 引入的名称空间
         private static List<string> _namespaceImports;
+        // 模板服务(编译与缓存)
+        private static readonly TemplateService templateService = new TemplateService();
         public static List<string> NamespaceImports
         {
             // A null or empty list is ignored, so the list already held stays. This only replaces
@@ -45,6 +47,7 @@ namespace System.Sealed
         /// </summary>
         static TplEngine()
         {
+            Razor.SetTemplateService(templateService);
             // 从配制文件或数据库中读取名称空间
             _namespaceImports = SiteConfig.RazorNamespace;
             if (_namespaceImports != null)
@@ -53,7 +56,7 @@ namespace System.Sealed
                 {
                     if (name.Trim() != string.Empty)
                     {
-                        RazorEngine.Razor.DefaultTemplateService.Namespaces.Add(name);
+                        templateService.AddNamespace(name);
                     }
                 }
             }
@@ -133,10 +136,10 @@ namespace System.Sealed
                 else
                 {
                     // 判断是否存在缓存的组件 true 存在缓存
-                    if (RazorEngine.Razor.DefaultTemplateService.templateCache.ContainsKey(className))
+                    if (templateService.HasTemplate(className))
                     {
                         // A cached template is run without reading its files again.
-                        result = Razor.Run<T>(pageModel, className);
+                        result = Razor.Run<T>(className, pageModel);
                     }
                     else
                     {

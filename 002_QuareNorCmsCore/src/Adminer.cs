@@ -212,7 +212,7 @@ namespace QuareNor.Cms.Core
         error = "登录失败，您的帐号已禁用！";
         return false;
       }
-      string sessionName = "QuareNor.SessionAdminer";
+      string sessionName = "QuareNor_Adminer";
       if (context.Session[sessionName] != null)
       {
         context.Session.Remove(sessionName);
@@ -259,7 +259,7 @@ namespace QuareNor.Cms.Core
       {
         return false;
       }
-      string sessionName = "QuareNor.SessionAdminer";
+      string sessionName = "QuareNor_Adminer";
       if (maper.Update(new { password = newPass_new }, "and username=" + SqlHelper.FieldFilter(username)))
       {
         if (context.Session[sessionName] != null)

@@ -11,6 +11,7 @@ using QuareNor.Database.Common.Simple;
 using QuareNor.Database;
 using QuareNor.Safe;
 using QuareNor.Common;
+using SqlHelper = QuareNor.Cms.Custom.SqlHelper;
 
 namespace QuareNor.Cms.Core
 {

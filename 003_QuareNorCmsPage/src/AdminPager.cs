@@ -71,7 +71,7 @@ namespace QuareNor.Cms.Page
 
                 if (adminer.islock) //如果账号被锁定,跳转到提示页面
                 {
-                    ShowMessager("您的帐号已被锁定，请尽快与管理员联系！", Type_Message.no);
+                    ShowMessager("您的帐号已被锁定，请尽快与管理员联系！", Type_Message.Error);
                 }
                 else
                 {
@@ -124,10 +124,10 @@ namespace QuareNor.Cms.Page
 
             switch (type)
             {
-                case Type_Message.yes:
+                case Type_Message.Ok:
                     url = string.Format(url, title, "yes");
                     break;
-                case Type_Message.no:
+                case Type_Message.Error:
                     url = string.Format(url, title, "no");
                     break;
                 default:
@@ -144,6 +144,24 @@ namespace QuareNor.Cms.Page
         protected void ShowMessager(string title,Type_Message type)
         {
             Response.Redirect(GetMessagerUrl(title, type));
+        }
+
+        /// <summary>
+        /// 打开操作提示
+        /// </summary>
+        /// <param name="title">提示信息</param>
+        protected void ShowMessager(string title)
+        {
+            ShowMessager(title, Type_Message.Unknown);
+        }
+
+        /// <summary>
+        /// 打开操作提示
+        /// </summary>
+        /// <param name="title">提示信息</param>
+        protected void ShowMessager(string title, MessageType type)
+        {
+            ShowMessager(title, (Type_Message)type);
         }
 
         /// <summary>
@@ -213,12 +231,12 @@ namespace QuareNor.Cms.Page
                 GroupAdminInfo gai = ga.GetGroupAdminInfo(power);
                 if (gai == null)
                 {
-                    ShowMessager("您的账号不存在，请尽快与管理员联系！", Type_Message.no);
+                    ShowMessager("您的账号不存在，请尽快与管理员联系！", Type_Message.Error);
                 }
 
                 if (!gai.code_no_list.Contains("," + c + ","))
                 {
-                    ShowMessager("您没有权限对该页面执行操作，请尽快与管理员联系！", Type_Message.no);
+                    ShowMessager("您没有权限对该页面执行操作，请尽快与管理员联系！", Type_Message.Error);
                 }
 
                 if (Request.QueryString["cid"] != null && Utils.IsNumeric(Request.QueryString["cid"]))
@@ -226,7 +244,7 @@ namespace QuareNor.Cms.Page
                     int modelid = Channel.GetSysModelId(int.Parse(Request.QueryString["cid"]));
                     if (!gai.sys_model_idlist.Contains("," + modelid + ","))
                     {
-                        ShowMessager("您没有权限对该模型执行操作，请尽快与管理员联系！", Type_Message.no);
+                        ShowMessager("您没有权限对该模型执行操作，请尽快与管理员联系！", Type_Message.Error);
                     }
                 }
 
@@ -234,7 +252,7 @@ namespace QuareNor.Cms.Page
                 {
                     if (!(gai.form_idlist.Contains("," + formId + ",")))
                     {
-                        ShowMessager("您没有权限对该表单执行操作，请尽快与管理员联系！", Type_Message.no);
+                        ShowMessager("您没有权限对该表单执行操作，请尽快与管理员联系！", Type_Message.Error);
                     }
                 }
             }
@@ -254,18 +272,18 @@ namespace QuareNor.Cms.Page
                 GroupAdminInfo gai = ga.GetGroupAdminInfo(power);
                 if (gai == null)
                 {
-                    ShowMessager("您的账号不存在，请尽快与管理员联系！", Type_Message.no);
+                    ShowMessager("您的账号不存在，请尽快与管理员联系！", Type_Message.Error);
                 }
                 if (gai.page_readonly==true)
                 {
-                    ShowMessager("该页面已设置成只读权限，请尽快与管理员联系！", Type_Message.no);
+                    ShowMessager("该页面已设置成只读权限，请尽快与管理员联系！", Type_Message.Error);
                 }
                 if (Request.QueryString["cid"] != null && Utils.IsNumeric(Request.QueryString["cid"]))
                 {
                     int modelid = Channel.GetSysModelId(int.Parse(Request.QueryString["cid"]));
                     if (!gai.sys_model_idlist.Contains("," + modelid + ","))
                     {
-                        ShowMessager("您没有权限对该模型执行操作，请尽快与管理员联系！", Type_Message.no);
+                        ShowMessager("您没有权限对该模型执行操作，请尽快与管理员联系！", Type_Message.Error);
                     }
                 }
 
@@ -273,12 +291,22 @@ namespace QuareNor.Cms.Page
                 {
                     if (!(gai.form_idlist.Contains("," + formId + ",")))
                     {
-                        ShowMessager("您没有权限对该表单执行操作，请尽快与管理员联系！", Type_Message.no);
+                        ShowMessager("您没有权限对该表单执行操作，请尽快与管理员联系！", Type_Message.Error);
                     }
                 }
             }
         }
         #endregion
+
+        /// <summary>
+        /// 设置当前管理员的当前模型ID
+        /// </summary>
+        /// <param name="sysModelId">模型ID</param>
+        protected void SetSysModelId(int sysModelId)
+        {
+            adminer.sys_model_id = sysModelId;
+            Session["QuareNor_Adminer"] = adminer;
+        }
 
         #region Cookie操作： GetCookieChannelId(),SetCookieChannelId()
         /// <summary>

@@ -106,7 +106,7 @@ namespace QuareNor.Cms.Page
                 {
                     if (autoTimeString == time.ToString("H-m-s"))
                     {
-                        PageHelper.UpdatePages();
+                        PageBuilder.UpdatePages();
                     }
                 }
             }

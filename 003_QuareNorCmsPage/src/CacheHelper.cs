@@ -4,6 +4,14 @@ using QuareNor.Common;
 
 namespace QuareNor.Cms.Page
 {
+    public class CacheHelper
+    {
+        /// <summary>
+        /// 文件缓存目录(后台清除缓存时清空)
+        /// </summary>
+        public static readonly string cache_path = Utils.GetMapPath("~/Logs/Cache");
+    }
+
     public class CacheHelper<T>
     {
         public static T GetCache(string key)

@@ -22,7 +22,7 @@ namespace QuareNor.Cms.Page
         public bool RewriterPath(HttpContext context)
         {
             string url = context.Request.Path.ToLower();        //取得页面中所有文字与标识做比较
-            if (SiteConfig.State == "SiteColse")
+            if (SiteConfig.State == "SiteClose")
             {
                 if (!url.StartsWith(SiteConfig.AdminPath.ToLower())) //如果不是管理页面则跳转
                 {

@@ -104,7 +104,7 @@ namespace QuareNor.Cms.Page
         /// <returns></returns>
         public static Model_ActionResult VerifyMethod(HttpContext context, MethodInfo methodInfo, bool isVerifyLogin, bool isShowView, string powerCode)
         {
-            object sessionValue = context.Session["QuareNor.SessionAdminer"];
+            object sessionValue = context.Session["QuareNor_Adminer"];
             AdminerInfo ai = null;
             if (sessionValue != null)
             {

@@ -9,6 +9,7 @@ using QuareNor.Common;
 using LitJson;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Core;
+using QuareNor.Cms.Utility;
 using System.Sealed;
 
 

@@ -51,7 +51,7 @@ namespace QuareNor.Cms.Web.Admin
             }
             System.Data.DataTable usernameListTable = oAdminer.GetList("username");
             //用户名列表
-            List<Custom.Model_ListItem> usernameList = QuareNor.Cms.Page.DataHelper.GetItemList(usernameListTable, "username", "username", username);
+            List<Custom.Model_ListItem> usernameList = QuareNor.Cms.Utility.DataHelper.GetItemList(usernameListTable, "username", "username", username);
             usernameList.Insert(0, new Custom.Model_ListItem("所有用户", ""));
             //获取总记录条数
             int totalCount = oAdminer.GetLogCount(sbWhere.ToString());
@@ -89,7 +89,7 @@ namespace QuareNor.Cms.Web.Admin
             }
             oDefault.password = "";
             System.Data.DataTable groupList = oGroupPower.GetList("");
-            List<Custom.Model_ListItem> groupPowerList = QuareNor.Cms.Page.DataHelper.GetItemList(groupList, "power_name", "id", oDefault.group_power_id.ToString());
+            List<Custom.Model_ListItem> groupPowerList = QuareNor.Cms.Utility.DataHelper.GetItemList(groupList, "power_name", "id", oDefault.group_power_id.ToString());
             groupPowerList.Insert(0, new Custom.Model_ListItem()
             { Text = "超级管理员", Value = "0", Selected = (oDefault.group_power_id == 0) });
             this.RenderResult(new { tAdminer = oDefault, pList = groupPowerList, IsMoblie = QuareNor.Cms.Page.HandleHelper.IsMoblie(context) });

@@ -51,7 +51,7 @@ namespace QuareNor.Cms.Web.Admin
 
             DataTable dt = bll.GetList(string.Empty);
             // Every role is offered as a name/id item.
-            List<Model_ListItem> modelList = DataHelper.GetItemList(dt, "power_name", "id");
+            List<Model_ListItem> modelList = Utility.DataHelper.GetItemList(dt, "power_name", "id");
 
             var result = new
             {

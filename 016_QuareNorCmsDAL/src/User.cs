@@ -49,7 +49,7 @@ namespace QuareNor.Cms.DAL {
             #endregion
 
             #region 加载最新用户名
-            newUserName = QuareNor.Database.Common.Simple.DbHelper.GetSingle("select top 1 [" + WebConfig.GetUserField("username") + "] from [" + WebConfig.UsersTableName + "] order by " + WebConfig.GetUserField("id") + " desc").ToString();
+            newUserName = Convert.ToString(QuareNor.Database.Common.Simple.DbHelper.GetSingle("select top 1 [" + WebConfig.GetUserField("username") + "] from [" + WebConfig.UsersTableName + "] order by " + WebConfig.GetUserField("id") + " desc"));
             #endregion
         }
         #endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
+using System.Data.Common;
 
 using QuareNor.Common;
 using QuareNor.Safe;
@@ -8,6 +9,7 @@ using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
 using QuareNor.Cms.BLL;
 using QuareNor.Database;
+using QuareNor.Database.Common;
 using QuareNor.Database.Common.Simple;
 
 namespace QuareNor.Cms.Utility
@@ -28,6 +30,135 @@ namespace QuareNor.Cms.Utility
             // text came back.
             return DbHelper.ExecuteSqlTran(sqlList,out errorInfo)>0 && errorInfo =="";
             
+        }
+
+        /// <summary>
+        /// 创建系统数据表及初始数据(SqlClient)
+        /// </summary>
+        /// <param name="userTableIndex">用户管理表(TableType.User)：1会员表，2会员日志表，3会员等级表</param>
+        /// <param name="typeList">数据表类型</param>
+        /// <returns></returns>
+        public static bool CreateTable(int userTableIndex, List<TableType> typeList)
+        {
+            List<DbParamInfo> sqlList = new List<DbParamInfo>();
+            foreach (TableType type in typeList)
+            {
+                GetCreateTableSql(type, userTableIndex, sqlList);
+            }
+            return DbHelper.ExecuteSqlTran(sqlList) > 0;
+        }
+
+        private const string IdColumn = "[id] [int] IDENTITY (1, 1) NOT NULL , ";
+        private const string NoColumn = "[no] [nvarchar] (50) NULL , ";
+
+        /// <summary>
+        /// 按表类型生成建表SQL及初始数据
+        /// </summary>
+        private static void GetCreateTableSql(TableType type, int userTableIndex, List<DbParamInfo> sqlList)
+        {
+            string p = SiteConfig.TablePrefix;
+            switch (type)
+            {
+                case TableType.Adminer:
+                    sqlList.Add(GetCreateParamInfo(p + "adminer", IdColumn + NoColumn + "[username] [nvarchar] (50) NOT NULL , [password] [nvarchar] (50) NULL , [power] [nvarchar] (50) NULL , [group_power_id] [int] NULL , [isavailable] [int] NULL , [nickname] [nvarchar] (50) NULL , [email] [nvarchar] (100) NULL , [qq] [nvarchar] (50) NULL , [pic] [nvarchar] (255) NULL , [money] [int] NULL , [age] [int] NULL , [sex] [int] NULL , [logintime] [datetime] NULL , [sys_model_id] [int] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "adminer_log", IdColumn + "[username] [nvarchar] (50) NULL , [action] [nvarchar] (100) NULL , [ipcode] [nvarchar] (50) NULL , [fromurl] [nvarchar] (900) NULL , [addtime] [datetime] NULL"));
+                    //超级管理员(power为0)
+                    sqlList.Add(GetInsertParamInfo(p + "adminer", "no", SysManager.GetNoString(), "username", "admin", "password", new Adminer().Hasher("888888"),
+                        "power", "0", "group_power_id", 0, "isavailable", 1, "logintime", DateTime.Now, "sys_model_id", 1));
+                    break;
+                case TableType.Groupadmin:
+                    sqlList.Add(GetCreateParamInfo(p + "group_admin", IdColumn + "[power] [nvarchar] (50) NOT NULL , [name] [nvarchar] (50) NULL , [code_no_list] [ntext] NULL , [form_idlist] [nvarchar] (1000) NULL , [sys_model_idlist] [nvarchar] (1000) NULL , [page_readonly] [int] NULL , [menu_json] [ntext] NULL"));
+                    sqlList.Add(GetInsertParamInfo(p + "group_admin", "power", "0", "name", "超级管理员", "code_no_list", ",", "form_idlist", ",", "sys_model_idlist", ",1,", "page_readonly", 0, "menu_json", ""));
+                    break;
+                case TableType.Grouppages:
+                    sqlList.Add(GetCreateParamInfo(p + "group_pages", IdColumn + "[code_no] [nvarchar] (100) NULL , [page_name] [nvarchar] (100) NULL , [page_path] [nvarchar] (255) NULL , [group_name] [nvarchar] (100) NULL"));
+                    break;
+                case TableType.Sys:
+                    sqlList.Add(GetCreateParamInfo(p + "sys", IdColumn + "[str_filter] [ntext] NULL , [new_users] [ntext] NULL , [max_online_count] [int] NULL , [max_online_time] [datetime] NULL , [updated_count] [int] NULL , [updated_time] [datetime] NULL , [users_admin_html] [ntext] NULL"));
+                    sqlList.Add(GetInsertParamInfo(p + "sys", "str_filter", "", "new_users", "", "max_online_count", 0, "max_online_time", DateTime.Now, "updated_count", 0, "updated_time", DateTime.Now, "users_admin_html", ""));
+                    break;
+                case TableType.Article:
+                    //模型编号由添加时指定,非自增
+                    sqlList.Add(GetCreateParamInfo(p + "sys_model", "[id] [int] NOT NULL , [name] [nvarchar] (50) NULL , [enable] [int] NULL , [article_path] [nvarchar] (255) NULL , [dyn_article_path] [nvarchar] (255) NULL , [article_isedithtml] [int] NULL , [article_ext_nav] [ntext] NULL , [article_search_fields] [nvarchar] (1000) NULL , [article_search_html] [ntext] NULL , [channel_no_list] [nvarchar] (1000) NULL , [is_create_static] [int] NULL , [is_ziphtml] [int] NULL , [arr_str] [ntext] NULL , [article_headcode] [ntext] NULL"));
+                    sqlList.Add(new DbParamInfo(SqlClient_GetCreateArticleTableSql(1), null));
+                    sqlList.Add(GetInsertParamInfo(p + "sys_model", "id", 1, "name", "文章", "enable", 1, "article_path", "/detail-{0}.aspx", "dyn_article_path", "/detail-{0}.aspx",
+                        "article_isedithtml", 0, "article_ext_nav", "", "article_search_fields", "", "article_search_html", "", "channel_no_list", "", "is_create_static", 0, "is_ziphtml", 0, "arr_str", "", "article_headcode", ""));
+                    break;
+                case TableType.Category:
+                    sqlList.Add(GetCreateParamInfo(p + "category", IdColumn + NoColumn + "[name] [nvarchar] (100) NULL , [no_list] [nvarchar] (500) NULL , [parent_id] [int] NULL , [no_list_len] [int] NULL , [has_sub] [int] NULL , [order] [int] NULL , [h_value] [nvarchar] (255) NULL , [is_h_value] [int] NULL"));
+                    break;
+                case TableType.Channel:
+                    sqlList.Add(GetCreateParamInfo(p + "channel", IdColumn + NoColumn + "[title] [nvarchar] (100) NULL , [url] [nvarchar] (255) NULL , [parent_id] [int] NULL , [no_list] [nvarchar] (500) NULL , [no_list_len] [int] NULL , [has_sub] [int] NULL , [order] [int] NULL , [tag] [nvarchar] (100) NULL , [sys_model_id] [int] NULL , [is_create_static] [int] NULL , [is_front_show] [int] NULL , [is_single] [int] NULL , [is_ziphtml] [int] NULL , [keyhtml] [ntext] NULL , [keylist] [ntext] NULL , [keywords] [nvarchar] (255) NULL , [description] [nvarchar] (500) NULL , [content] [ntext] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "templet", IdColumn + NoColumn + "[channel_id] [int] NULL , [type] [int] NULL , [enable] [int] NULL , [description] [nvarchar] (255) NULL , [file_path] [nvarchar] (255) NULL , [file_create_path] [nvarchar] (255) NULL , [file_name] [nvarchar] (100) NULL , [file_ext_name] [nvarchar] (20) NULL , [has_site_map] [int] NULL , [order] [int] NULL"));
+                    break;
+                case TableType.Field:
+                    sqlList.Add(GetCreateParamInfo(p + "field", IdColumn + "[sys_model_id] [int] NULL , [title] [nvarchar] (100) NULL , [column] [nvarchar] (50) NULL , [column_index] [nvarchar] (100) NULL , [column_type] [nvarchar] (20) NULL , [html_type] [nvarchar] (20) NULL , [html_depth] [nvarchar] (255) NULL , [default_value] [nvarchar] (255) NULL , [category_no_list] [nvarchar] (500) NULL , [is_sub_category] [int] NULL , [order] [int] NULL , [length] [int] NULL , [message] [nvarchar] (255) NULL , [list_value] [ntext] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "field_search", IdColumn + "[sys_model_id] [int] NULL , [column] [nvarchar] (50) NULL , [column_index] [nvarchar] (100) NULL , [title] [nvarchar] (100) NULL , [type] [nvarchar] (20) NULL , [type_text] [nvarchar] (100) NULL , [symbol] [nvarchar] (20) NULL , [symbol_text] [nvarchar] (100) NULL , [default_value] [nvarchar] (255) NULL , [category_no_list] [nvarchar] (500) NULL , [is_sub_category] [int] NULL"));
+                    break;
+                case TableType.Comment:
+                    sqlList.Add(GetCreateParamInfo(p + "comment", IdColumn + "[sys_model_id] [int] NULL , [channel_id] [int] NULL , [article_id] [int] NULL , [username] [nvarchar] (50) NULL , [ip] [nvarchar] (50) NULL , [address] [nvarchar] (100) NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL , [locked] [int] NULL , [addtime] [datetime] NULL , [tip] [int] NULL , [layer] [int] NULL"));
+                    break;
+                case TableType.Feedback:
+                    sqlList.Add(GetCreateParamInfo(p + "feedback", IdColumn + "[sys_model_id] [int] NULL , [username] [nvarchar] (50) NULL , [ip] [nvarchar] (50) NULL , [locked] [int] NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL , [reply] [ntext] NULL , [addtime] [datetime] NULL , [contacts] [nvarchar] (255) NULL"));
+                    break;
+                case TableType.Ad:
+                    sqlList.Add(GetCreateParamInfo(p + "ad", IdColumn + NoColumn + "[class_id] [int] NULL , [type] [int] NULL , [target_url] [nvarchar] (255) NULL , [description] [nvarchar] (500) NULL , [file_path] [nvarchar] (255) NULL , [width] [int] NULL , [height] [int] NULL , [target_html_id] [nvarchar] (100) NULL , [start_time] [datetime] NULL , [end_time] [datetime] NULL , [disabled] [int] NULL , [code] [ntext] NULL , [order] [int] NULL"));
+                    break;
+                case TableType.AdClass:
+                    sqlList.Add(GetCreateParamInfo(p + "ad_class", IdColumn + "[name] [nvarchar] (100) NULL"));
+                    break;
+                case TableType.Friendlink:
+                    sqlList.Add(GetCreateParamInfo(p + "friendlink", IdColumn + "[class_id] [int] NULL , [target_url] [nvarchar] (255) NULL , [description] [nvarchar] (500) NULL , [text] [nvarchar] (100) NULL , [order] [int] NULL"));
+                    break;
+                case TableType.FriendlinkClass:
+                    sqlList.Add(GetCreateParamInfo(p + "friendlink_class", IdColumn + "[name] [nvarchar] (100) NULL"));
+                    break;
+                case TableType.Tables:
+                    sqlList.Add(GetCreateParamInfo(p + "attachment", IdColumn + "[title] [nvarchar] (255) NULL , [file_path] [nvarchar] (255) NULL , [file_type] [nvarchar] (20) NULL , [file_size] [int] NULL , [grade] [int] NULL , [addtime] [datetime] NULL , [down_count] [int] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "email_templet", IdColumn + "[tmpname] [nvarchar] (100) NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "sms_templet", IdColumn + "[tmpname] [nvarchar] (100) NULL , [mobiles] [nvarchar] (1000) NULL , [content] [ntext] NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "data_form", IdColumn + "[title] [nvarchar] (100) NULL , [table_name] [nvarchar] (100) NULL , [table_id_name] [nvarchar] (50) NULL , [search_fields] [nvarchar] (1000) NULL , [search_html] [ntext] NULL , [ext_nav] [ntext] NULL , [back_html] [ntext] NULL , [operate_fields] [nvarchar] (1000) NULL , [state] [int] NULL , [is_captcha] [int] NULL , [is_logined] [int] NULL , [add_url] [nvarchar] (255) NULL , [upt_url] [nvarchar] (255) NULL , [del_url] [nvarchar] (255) NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "data_label", IdColumn + "[type] [int] NULL , [title] [nvarchar] (100) NULL , [key] [nvarchar] (100) NULL , [value] [ntext] NULL , [depth] [nvarchar] (255) NULL"));
+                    //按列顺序插入,列顺序不可变
+                    sqlList.Add(GetCreateParamInfo(p + "ip_part", IdColumn + "[ip_start_str] [nvarchar] (50) NULL , [ip_end_str] [nvarchar] (50) NULL , [ip_start] [float] NULL , [ip_end] [float] NULL , [addtime] [datetime] NULL"));
+                    break;
+                case TableType.User:
+                    if (userTableIndex == 1)
+                    {
+                        //会员表(user.config与site.config所指表名)
+                        foreach (string userTableName in new HashSet<string>(new string[] { UserConfig.UsersTableName, WebConfig.UsersTableName }))
+                        {
+                            sqlList.Add(GetCreateParamInfo(userTableName, IdColumn + "[username] [nvarchar] (50) NOT NULL , [password] [nvarchar] (50) NULL , [pass_code] [nvarchar] (50) NULL , [email] [nvarchar] (100) NULL , [email_code] [nvarchar] (50) NULL , [enable] [int] NULL DEFAULT (1) , [grade] [int] NULL DEFAULT (3) , [nickname] [nvarchar] (50) NULL , [loginedfrom] [nvarchar] (50) NULL , [last_ip] [nvarchar] (50) NULL , [login_time] [datetime] NULL , [create_time] [datetime] NULL DEFAULT (getdate()) , [pic] [nvarchar] (255) NULL , [mark] [nvarchar] (500) NULL , [money] [float] NULL DEFAULT (0) , [money_saveon] [float] NULL DEFAULT (0) , [integral] [int] NULL DEFAULT (0) , [medal] [nvarchar] (255) NULL , [topic_count] [int] NULL DEFAULT (0) , [reply_count] [int] NULL DEFAULT (0)"));
+                        }
+                    }
+                    else if (userTableIndex == 2)
+                        sqlList.Add(GetCreateParamInfo(p + "user_log", IdColumn + "[username] [nvarchar] (50) NULL , [action] [nvarchar] (100) NULL , [ipcode] [nvarchar] (50) NULL , [logintime] [datetime] NULL"));
+                    else if (userTableIndex == 3)
+                        sqlList.Add(GetCreateParamInfo(p + "user_grade", IdColumn + "[grade] [int] NULL , [grade_name] [nvarchar] (50) NULL"));
+                    break;
+            }
+        }
+
+        private static DbParamInfo GetCreateParamInfo(string tableName, string columns)
+        {
+            return new DbParamInfo("CREATE TABLE [dbo].[" + tableName + "] (\r\n" + columns + "\r\n) ON [PRIMARY]\r\n"
+                + "ALTER TABLE [dbo].[" + tableName + "] WITH NOCHECK ADD CONSTRAINT [PK_" + tableName + "] PRIMARY KEY CLUSTERED ([id]) ON [PRIMARY]", null);
+        }
+
+        /// <summary>
+        /// 插入一行(参数化)，参数为列名、值交替
+        /// </summary>
+        private static DbParamInfo GetInsertParamInfo(string tableName, params object[] nameValues)
+        {
+            string cols = "", pars = "";
+            DbParameter[] parms = new DbParameter[nameValues.Length / 2];
+            for (int i = 0; i < parms.Length; i++)
+            {
+                cols += ",[" + nameValues[i * 2] + "]";
+                pars += ",@" + nameValues[i * 2];
+                parms[i] = ParamHelper.MakeParam("@" + nameValues[i * 2], nameValues[i * 2 + 1]);
+            }
+            return new DbParamInfo("insert into [" + tableName + "](" + cols.Substring(1) + ") values (" + pars.Substring(1) + ")", parms);
         }
 
         /// <summary>
@@ -117,13 +248,13 @@ namespace QuareNor.Cms.Utility
 
             switch (ftype)
             {
-                case Type_FieldAction.Create:
+                case Type_FieldAction.add:
                     sqlStrTemplete = string.Format(sqlStrTemplete, "ADD", sqlString);
                     break;
-                case Type_FieldAction.Alter:
+                case Type_FieldAction.update:
                     sqlStrTemplete = string.Format(sqlStrTemplete, "ALTER COLUMN", sqlString);
                     break;
-                case Type_FieldAction.Delete:
+                case Type_FieldAction.delete:
                     // Dropping a column needs no type, so {1} is filled with an empty string.
                     sqlStrTemplete = string.Format(sqlStrTemplete, "DROP COLUMN", "");
                     break;

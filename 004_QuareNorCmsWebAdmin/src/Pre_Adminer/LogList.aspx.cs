@@ -10,7 +10,6 @@ using QuareNor.Cms.BLL;
 using QuareNor.Cms.Model;
 using QuareNor.Common;
 using QuareNor.Safe;
-using QuareNor.Pack.SqlServerDAL;
 using System.Data.SqlClient;
 using QuareNor.Cms.Page;
 using QuareNor.Cms.Custom;

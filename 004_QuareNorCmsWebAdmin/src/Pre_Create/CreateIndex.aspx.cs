@@ -13,7 +13,6 @@ using QuareNor.Cms.Page;
 using QuareNor.Cms.Utility;
 using QuareNor.Cms.BLL;
 using QuareNor.Cms.Model;
-using QuareNor.Pack.Html;
 using QuareNor.Common;
 
 namespace QuareNor.Cms.Web.Admin.Pre_Create

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using QuareNor.Cms.BLL;
 using QuareNor.Cms.Page;
 using QuareNor.Cms.Custom;
-using QuareNor.Pack.Html;
 
 namespace QuareNor.Cms.Web.Admin.Pre_GroupAdmin
 {

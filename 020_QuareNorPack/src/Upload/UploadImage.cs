@@ -659,7 +659,7 @@ namespace QuareNor.Pack.Upload
                     flgStatus = false;
                     continue;
                 }
-                if (file.ContentLength > int.Parse(AllowFileLength))
+                if (file.ContentLength > int.Parse(AllowFileLength) * 1024)
                 {
                     sb.Append("文件　" + filename + "　不能超过" + AllowFileLength + "KB！<br><hr>");
                     flgStatus = false;

@@ -33,6 +33,9 @@ namespace QuareNor.Cms.Web.Install
         /// </summary>
         protected void Button1_Click(object sender, EventArgs e)
         {
+            string errMsg = CreateConfig();
+            if (errMsg == "") errMsg = CreateDatabase();
+            this.labState.Text = errMsg != "" ? errMsg : "安装成功！管理员帐号admin，密码888888，请登录后台修改。";
         }
 
         /// <summary>
@@ -148,29 +151,29 @@ namespace QuareNor.Cms.Web.Install
                     case "SqlServer":
                         {
                             List<TableType> typeList = new List<TableType>();
-                            typeList.Add(TableType.Admin);//初始化数据库表
+                            typeList.Add(TableType.Adminer);//初始化数据库表
 
                             typeList.Add(TableType.Category);//初始化数据库表
                             typeList.Add(TableType.Channel);//初始化数据库表
-                            typeList.Add(TableType.Content);//初始化数据库表
-                            typeList.Add(TableType.Job);
+                            typeList.Add(TableType.Article);//初始化数据库表
+                            typeList.Add(TableType.Sys);
 
-                            typeList.Add(TableType.Acl);
+                            typeList.Add(TableType.Groupadmin);
+                            typeList.Add(TableType.Grouppages);
 
                             #region 附加表
 
-                            typeList.Add(TableType.AdDataall);//初始化数据库表
+                            typeList.Add(TableType.Ad);//初始化数据库表
+                            typeList.Add(TableType.AdClass);
                             typeList.Add(TableType.Comment);
                             typeList.Add(TableType.Feedback);
-                            typeList.Add(TableType.Photo);
-                            typeList.Add(TableType.Vote);
-                            typeList.Add(TableType.WeChat);
-                            typeList.Add(TableType.Link);
-                            typeList.Add(TableType.Tag);
+                            typeList.Add(TableType.Friendlink);
+                            typeList.Add(TableType.FriendlinkClass);
+                            typeList.Add(TableType.Tables);
                             
                             #endregion
                             
-                            typeList.Add(TableType.Attribute);
+                            typeList.Add(TableType.Field);
                                 
 
                             #region 用户管理
@@ -179,15 +182,15 @@ namespace QuareNor.Cms.Web.Install
                             
                             typeList.Clear();
                             typeList.Add(TableType.User);//初始化数据库表
-                            flag = TableHelper.CreateTable(1, typeList);//执行，建立用户管理表
+                            flag &= TableHelper.CreateTable(1, typeList);//执行，建立用户管理表
 
                             typeList.Clear();
                             typeList.Add(TableType.User);//初始化数据库表
-                            flag = TableHelper.CreateTable(2, typeList);//执行，建立用户管理表
+                            flag &= TableHelper.CreateTable(2, typeList);//执行，建立用户管理表
 
                             typeList.Clear();
                             typeList.Add(TableType.User);//初始化数据库表
-                            flag = TableHelper.CreateTable(3, typeList);//执行，建立用户管理表
+                            flag &= TableHelper.CreateTable(3, typeList);//执行，建立用户管理表
 
                             #endregion
                             

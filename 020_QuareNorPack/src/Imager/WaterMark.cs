@@ -1,4 +1,4 @@
-namespace Pelnolia.Pack.Imager
+namespace QuareNor.Pack.Imager
 {
     using System;
     using System.Drawing;

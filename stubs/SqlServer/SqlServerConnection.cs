@@ -1,0 +1,64 @@
+// Stand-in for SQL Server: a connection taking the SQL Server connection string the install wizard writes
+// ("Data Source=<server>;...;Initial Catalog=<db>;...") and opening the SQLite file <server folder>/<db>.db.
+using System;
+using System.Data;
+using System.Data.Common;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace QuareNor.Stubs.SqlServer
+{
+    public sealed class SqlServerConnection : DbConnection
+    {
+        internal readonly SqliteConnection Inner = new SqliteConnection();
+
+        public override string ConnectionString { get; set; }
+
+        public override string Database { get { return Inner.Database; } }
+
+        public override string DataSource { get { return Inner.DataSource; } }
+
+        public override string ServerVersion { get { return Inner.ServerVersion; } }
+
+        public override ConnectionState State { get { return Inner.State; } }
+
+        /// <summary>
+        /// 服务器为本机文件夹,数据库为其中的"数据库名.db"文件(没有时建立)
+        /// </summary>
+        public override void Open()
+        {
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
+            builder.ConnectionString = ConnectionString;
+            string folder = (string)builder["Data Source"];
+            Directory.CreateDirectory(folder);
+            Inner.ConnectionString = new SqliteConnectionStringBuilder { DataSource = Path.Combine(folder, builder["Initial Catalog"] + ".db") }.ToString();
+            Inner.Open();
+        }
+
+        public override void Close()
+        {
+            Inner.Close();
+        }
+
+        public override void ChangeDatabase(string databaseName)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            return Inner.BeginTransaction();
+        }
+
+        protected override DbCommand CreateDbCommand()
+        {
+            return new SqlServerCommand { Connection = this };
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Inner.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+}

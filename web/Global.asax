@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="QuareNor.Site.Web.Global" %>
