@@ -103,7 +103,7 @@ namespace QuareNor.Cms.Web.Admin
             }
             else
             {
-                ShowMessager("批量删除<b>" + sucCount + "</b>条信息成功！", MessageType.Success);
+                ShowMessager("批量删除<b>" + sucCount + "</b>条信息成功！", MessageType.Ok);
             }
         }
     }

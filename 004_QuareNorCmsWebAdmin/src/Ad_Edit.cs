@@ -84,13 +84,13 @@ namespace QuareNor.Cms.Web.Admin
                 string url = this.Request.Url != null ? this.Request.Url.ToString() : this.Request.RawUrl;
                 if (ref1 == "" || ref1 == url)
                 {
-                    ShowMessager("修改成功!", QuareNor.Cms.Custom.Type_Message.succeed);
+                    ShowMessager("修改成功!", QuareNor.Cms.Custom.Type_Message.Ok);
                 }
                 else
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("修改成功!", QuareNor.Cms.Custom.Type_Message.succeed);
+                        ShowMessager("修改成功!", QuareNor.Cms.Custom.Type_Message.Ok);
                     }
                     else
                     {
@@ -100,7 +100,7 @@ namespace QuareNor.Cms.Web.Admin
             }
             else
             {
-                ShowMessager("修改失败!", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("修改失败!", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
     }

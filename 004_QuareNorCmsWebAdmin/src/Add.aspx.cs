@@ -77,7 +77,7 @@ namespace QuareNor.Cms.Web.Admin
             fModel.disabled = this.cbxDisabled.Checked;
             if (bllAd.Add(fModel))
             {
-                ShowMessager("添加成功!", Type_Message.Success);
+                ShowMessager("添加成功!", Type_Message.Ok);
             }
             else
             {

@@ -114,7 +114,7 @@ namespace QuareNor.Cms.Web.Admin
             }
             else
             {
-                ShowMessager("批量删除<b>" + count + "</b>条信息成功！", Type_Message.Success);
+                ShowMessager("批量删除<b>" + count + "</b>条信息成功！", Type_Message.Ok);
             }
         }
     }

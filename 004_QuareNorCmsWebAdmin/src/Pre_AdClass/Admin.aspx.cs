@@ -51,7 +51,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             if (bllAdClass.Add(model))
             {
                 //添加成功！
-                ShowMessager("添加成功！", QuareNor.Cms.Custom.MessageType.Right);
+                ShowMessager("添加成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
             else
             {
@@ -67,7 +67,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             model.name = txtClsname.Text;
             if (bllAdClass.Update(model))
             {
-                ShowMessager("修改成功！", QuareNor.Cms.Custom.MessageType.Right);
+                ShowMessager("修改成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
             else
             {
@@ -81,7 +81,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             int id = int.Parse(ddlMenu.SelectedValue);
             if (bllAdClass.Delete(id))
             {
-                ShowMessager("删除成功！", QuareNor.Cms.Custom.MessageType.Right);
+                ShowMessager("删除成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
             else
             {

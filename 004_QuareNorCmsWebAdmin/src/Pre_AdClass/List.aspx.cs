@@ -53,7 +53,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             adClass.name = txtClsname.Text;
             if (bllAdClass.Add(adClass))
             {
-                ShowMessager("添加成功！", Custom.Type_Message.Success);
+                ShowMessager("添加成功！", Custom.Type_Message.Ok);
             }
             else
             {
@@ -71,7 +71,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             adClass.name = txtClsname.Text;
             if (bllAdClass.Update(adClass))
             {
-                ShowMessager("修改成功！", Custom.Type_Message.Success);
+                ShowMessager("修改成功！", Custom.Type_Message.Ok);
             }
             else
             {
@@ -88,7 +88,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
             int id = int.Parse(ddlMenu.SelectedValue);
             if (bllAdClass.Delete(id))
             {
-                ShowMessager("删除成功！", Custom.Type_Message.Success);
+                ShowMessager("删除成功！", Custom.Type_Message.Ok);
             }
             else
             {

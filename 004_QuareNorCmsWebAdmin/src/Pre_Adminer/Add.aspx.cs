@@ -76,7 +76,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
 
                 if (bllAdminer.Add(info))
                 {
-                    ShowMessager("添加管理员--<b>[" + username + "]</b>--成功！", Type_Message.Success);
+                    ShowMessager("添加管理员--<b>[" + username + "]</b>--成功！", Type_Message.Ok);
                 }
                 else
                 {

@@ -94,11 +94,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
             }
             if (del_number == 0)
             {
-                ShowMessager("批量删除信息失败！", MessageType.操作失败);
+                ShowMessager("批量删除信息失败！", MessageType.Error);
             }
             else
             {
-                ShowMessager("批量删除<b>" + del_number + "</b>条信息成功！", MessageType.操作成功);
+                ShowMessager("批量删除<b>" + del_number + "</b>条信息成功！", MessageType.Ok);
             }
         }
     }

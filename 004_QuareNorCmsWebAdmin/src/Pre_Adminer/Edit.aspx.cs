@@ -118,13 +118,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
                 // of redirecting back here.
                 if (u1 == "" || u1 == u2)
                 {
-                    this.ShowMessager("修改管理员--<b>[" + name + "]</b>--成功！", Type_Message.succeed);
+                    this.ShowMessager("修改管理员--<b>[" + name + "]</b>--成功！", Type_Message.Ok);
                 }
                 else
                 {
                     if (this.IsGotoMessager())
                     { // 判断从提示页面转向
-                        this.ShowMessager("修改管理员--<b>[" + name + "]</b>--成功！", Type_Message.succeed);
+                        this.ShowMessager("修改管理员--<b>[" + name + "]</b>--成功！", Type_Message.Ok);
                     }
                     else
                     {
@@ -134,7 +134,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
             }
             else
             {
-                this.ShowMessager("修改管理员--<b>[" + name + "]</b>--失败！", Type_Message.error);
+                this.ShowMessager("修改管理员--<b>[" + name + "]</b>--失败！", Type_Message.Error);
             }
         }
     }

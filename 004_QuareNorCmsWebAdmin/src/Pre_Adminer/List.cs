@@ -98,11 +98,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
             }
             if (n == 0)
             {
-                ShowMessager("批量删除信息失败！", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("批量删除信息失败！", QuareNor.Cms.Custom.Type_Message.Error);
             }
             else
             {
-                ShowMessager("批量删除<b>" + n.ToString() + "</b>条信息成功！", QuareNor.Cms.Custom.Type_Message.succeed);
+                ShowMessager("批量删除<b>" + n.ToString() + "</b>条信息成功！", QuareNor.Cms.Custom.Type_Message.Ok);
             }
         }
     }

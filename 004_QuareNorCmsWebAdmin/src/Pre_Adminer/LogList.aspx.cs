@@ -75,11 +75,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
             }
             if (counter == 0)
             {
-                this.ShowMessager("批量删除信息失败！",Type_Message.failure);
+                this.ShowMessager("批量删除信息失败！",Type_Message.Error);
             }
             else
             {
-                this.ShowMessager("批量删除<b>"+counter+"</b>条信息成功！",Type_Message.succeed);
+                this.ShowMessager("批量删除<b>"+counter+"</b>条信息成功！",Type_Message.Ok);
             }
         }
         #endregion

@@ -334,7 +334,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                     bllArticle.UpdateData(slInfo.id, model);
                     if (!hasbind)
                     {
-                        base.ShowMessager("发布新闻失败未绑定模板，录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Success);
+                        base.ShowMessager("发布新闻失败未绑定模板，录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                         return;
                     }
                     var builder = new QuareNor.Cms.Utility.FileBuilder()
@@ -350,11 +350,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                     string err = QuareNor.Cms.Page.PageHelper.CreateFile(builder, TempletTypes.ArticleDetail);
                     if (err != "")
                     {
-                        base.ShowMessager("发布新闻失败：" + err + "，录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Wrong);
+                        base.ShowMessager("发布新闻失败：" + err + "，录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Error);
                         return;
                     }
                 }
-                base.ShowMessager("录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Success);
+                base.ShowMessager("录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Ok);
             }
             else
             {

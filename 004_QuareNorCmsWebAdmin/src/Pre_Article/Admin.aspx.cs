@@ -414,7 +414,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                this.ShowMessager("批量删除<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Success);
+                this.ShowMessager("批量删除<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
         }
 
@@ -442,7 +442,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                this.ShowMessager("批量推荐<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Success);
+                this.ShowMessager("批量推荐<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
         }
 
@@ -470,7 +470,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                this.ShowMessager("批量置顶<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Success);
+                this.ShowMessager("批量置顶<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
         }
 
@@ -507,7 +507,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                this.ShowMessager("批量发布<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Success);
+                this.ShowMessager("批量发布<b>" + okCount + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
         }
     }

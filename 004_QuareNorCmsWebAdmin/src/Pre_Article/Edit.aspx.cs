@@ -80,7 +80,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             //如果记录不存在，则返回错误信息
             if (rowValue == null)
             {
-                ShowMessager("编号" + infoId + "的记录不存在！", Type_Message.Warning);
+                ShowMessager("编号" + infoId + "的记录不存在！", Type_Message.Unknown);
                 return;
             }
 
@@ -434,7 +434,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
             if (!bllArticle.Update(slInfo.id, artinfo))
             {
-                ShowMessager("修改新闻--<b>[" + title + "]</b>--失败！", Type_Message.Warning);
+                ShowMessager("修改新闻--<b>[" + title + "]</b>--失败！", Type_Message.Unknown);
                 return;
             }
 
@@ -446,7 +446,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                 {
                     if (ddlMenuHasBind == false)
                     {
-                        ShowMessager("发布新闻失败未绑定模板，修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Success);
+                        ShowMessager("发布新闻失败未绑定模板，修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Ok);
                         return;
                     }
                     else
@@ -464,7 +464,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
                         if (result != "")
                         {
-                            ShowMessager("发布新闻失败：" + result + "，修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Richtext);
+                            ShowMessager("发布新闻失败：" + result + "，修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Unknown);
                             return;
                         }
                     }
@@ -488,7 +488,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
             #endregion
 
-            ShowMessager("修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Success);
+            ShowMessager("修改新闻--<b>[" + title + "]</b>--成功！", Type_Message.Ok);
         }
     }
 }

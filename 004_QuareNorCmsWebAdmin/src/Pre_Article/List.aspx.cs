@@ -452,7 +452,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", Custom.Type_Message.Right);
+                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", Custom.Type_Message.Ok);
             }
         }
 
@@ -479,7 +479,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                ShowMessager("批量推荐<b>" + t + "</b>条信息成功！", Custom.Type_Message.Right);
+                ShowMessager("批量推荐<b>" + t + "</b>条信息成功！", Custom.Type_Message.Ok);
             }
         }
 
@@ -506,7 +506,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                ShowMessager("批量置顶<b>" + t + "</b>条信息成功！", Custom.Type_Message.Right);
+                ShowMessager("批量置顶<b>" + t + "</b>条信息成功！", Custom.Type_Message.Ok);
             }
         }
 
@@ -536,7 +536,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                ShowMessager("批量发布<b>" + t + "</b>条信息成功！", Custom.Type_Message.Right);
+                ShowMessager("批量发布<b>" + t + "</b>条信息成功！", Custom.Type_Message.Ok);
             }
         }
     }

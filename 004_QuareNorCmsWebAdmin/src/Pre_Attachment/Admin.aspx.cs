@@ -73,7 +73,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Attachment
             else
             {
                 //批量删除信息成功
-                ShowMessager("批量删除<b>" + del_count + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Right);
+                ShowMessager("批量删除<b>" + del_count + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
             }
         }
     }

@@ -101,11 +101,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Attachment
             if (strid_succeed == 0)
             {
                 // 批量删除信息失败！
-                this.ShowMessager("批量删除信息失败！", Type_Message.Failure);
+                this.ShowMessager("批量删除信息失败！", Type_Message.Error);
             }
             else
             {
-                this.ShowMessager("批量删除<b>" + strid_succeed + "</b>条信息成功！", Type_Message.Success);
+                this.ShowMessager("批量删除<b>" + strid_succeed + "</b>条信息成功！", Type_Message.Ok);
             }
 
         }

@@ -92,7 +92,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Category
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("类别修改操作成功!", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                        ShowMessager("类别修改操作成功!", QuareNor.Cms.Custom.Type_Message.Ok);
                     }
                     else
                     {
@@ -103,7 +103,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Category
             else
             {
                 // 提示类别修改操作失败
-                ShowMessager("类别修改操作失败!", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("类别修改操作失败!", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
     }

@@ -102,7 +102,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Category
                     else
                     {
                         // 删除操作失败!
-                        this.ShowMessager("删除操作失败!", Type_Message.Failure);
+                        this.ShowMessager("删除操作失败!", Type_Message.Error);
                     }
                     break;
             }

@@ -113,7 +113,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("栏目修改操作成功!", QuareNor.Cms.Custom.Type_Message.succeed);
+                        ShowMessager("栏目修改操作成功!", QuareNor.Cms.Custom.Type_Message.Ok);
                     }
                     else
                     {
@@ -123,7 +123,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             }
             else
             {
-                ShowMessager("栏目修改操作失败!", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("栏目修改操作失败!", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
     }

@@ -65,7 +65,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
             if (!bll.UpdateKeyHtml(infoId, txtKeyhtml.Text.Trim()))
             {
-                ShowMessager("关键字表单修改操作失败!", the.Type_Message.错误);
+                ShowMessager("关键字表单修改操作失败!", the.Type_Message.Error);
             }
             else
             {
@@ -79,7 +79,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("关键字表单修改操作成功!", the.Type_Message.成功);
+                        ShowMessager("关键字表单修改操作成功!", the.Type_Message.Ok);
                     }
                     else
                     {

@@ -66,7 +66,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
             if (!bll.Update(info))
             {
-                ShowMessager("栏目修改操作失败!", the.Type_Message.错误);
+                ShowMessager("栏目修改操作失败!", the.Type_Message.Error);
                 return;
             }
 
@@ -78,7 +78,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
                 if (dt.Rows.Count == 0)
                 {
-                    ShowMessager("栏目修改操作成功，生成静态文件失败，模板中没有绑定聚合页类型的文件!", the.Type_Message.警告);
+                    ShowMessager("栏目修改操作成功，生成静态文件失败，模板中没有绑定聚合页类型的文件!", the.Type_Message.Unknown);
                     return;
                 }
                 StringBuilder sbMessage = new StringBuilder();
@@ -107,7 +107,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 }
                 if (sbMessage.ToString() != "")
                 {
-                    ShowMessager("栏目修改操作成功，生成静态文件失败，" + sbMessage.ToString(), the.Type_Message.警告);
+                    ShowMessager("栏目修改操作成功，生成静态文件失败，" + sbMessage.ToString(), the.Type_Message.Unknown);
                     return;
                 }
             }
@@ -123,7 +123,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             {
                 if (IsGotoMessager())
                 {
-                    ShowMessager("栏目修改操作成功!", the.Type_Message.成功);
+                    ShowMessager("栏目修改操作成功!", the.Type_Message.Ok);
                 }
                 else
                 {

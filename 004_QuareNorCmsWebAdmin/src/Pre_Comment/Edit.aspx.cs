@@ -47,7 +47,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Comment
                     modComment.layer = 0;
                     if (bllComment.UpdateContent(modComment.id, modComment.layer, modComment.content))
                     {
-                        ShowMessager("回复成功！", MessageType.Success);
+                        ShowMessager("回复成功！", MessageType.Ok);
                     }
                 }
                 else

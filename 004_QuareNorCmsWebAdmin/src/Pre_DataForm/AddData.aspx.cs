@@ -35,24 +35,24 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
             if (dfInfo == null)
             {
                 //表单信息不存在！
-                ShowMessager("表单信息不存在！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("表单信息不存在！", QuareNor.Cms.Custom.Type_Message.Error);
             }
 
             if (dfInfo.search_html == "")
             {
-                ShowMessager("表单搜索操作Html为空！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("表单搜索操作Html为空！", QuareNor.Cms.Custom.Type_Message.Error);
             }
 
             if (dfInfo.search_fields == "")
             {
                 //表单列表字段为空！
-                ShowMessager("表单列表字段为空！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("表单列表字段为空！", QuareNor.Cms.Custom.Type_Message.Error);
             }
 
             if (!IsPostBack)
             {
-                okUrl = GetMessagerUrl("添加数据成功", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
-                noUrl = GetMessagerUrl("添加数据失败", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                okUrl = GetMessagerUrl("添加数据成功", QuareNor.Cms.Custom.Type_Message.Ok);
+                noUrl = GetMessagerUrl("添加数据失败", QuareNor.Cms.Custom.Type_Message.Error);
                 addUrl = dfInfo.add_url.IndexOf("?") >= 0 ? dfInfo.add_url + base.GetBaseParams("&") : dfInfo.add_url + base.GetBaseParams("?");
                 litHtml.Text = dfInfo.back_html;
             }

@@ -197,13 +197,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
                 string _url1 = Request.Url != null ? Request.Url.ToString() : Request.RawUrl;
                 if (_url == "" || _url == _url1)
                 {
-                    base.ShowMessager("修改成功！", Type_Message.Success);
+                    base.ShowMessager("修改成功！", Type_Message.Ok);
                 }
                 else
                 {
                     if (base.IsGotoMessager() == true)
                     {
-                        base.ShowMessager("修改成功！", Type_Message.Success);
+                        base.ShowMessager("修改成功！", Type_Message.Ok);
                     }
                     else
                     {

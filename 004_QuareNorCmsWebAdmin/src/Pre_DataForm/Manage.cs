@@ -61,7 +61,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
 
             if (!Page.IsPostBack)
             {
-                okUrl = GetMessagerUrl("删除{0}条数据成功", Type_Message.Success);
+                okUrl = GetMessagerUrl("删除{0}条数据成功", Type_Message.Ok);
                 noUrl = GetMessagerUrl("删除数据失败", Type_Message.Error);
                 delUrl = dfInfo.del_url;
                 extNavHtml = dfInfo.ext_nav;

@@ -54,7 +54,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataLabel
             }
             else
             {//失败
-                this.ShowMessager("添加失败！", Type_Message.error);
+                this.ShowMessager("添加失败！", Type_Message.Error);
             }
         }
     }

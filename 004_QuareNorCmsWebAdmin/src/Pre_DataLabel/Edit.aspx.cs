@@ -95,13 +95,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataLabel
                 // of redirecting.
                 if (_url == "" || _url == _url1)
                 {
-                    base.ShowMessager("修改成功！", Type_Message.Success);
+                    base.ShowMessager("修改成功！", Type_Message.Ok);
                 }
                 else
                 {
                     if (base.IsGotoMessager() == true)
                     {
-                        base.ShowMessager("修改成功！", Type_Message.Success);
+                        base.ShowMessager("修改成功！", Type_Message.Ok);
                     }
                     else
                     {

@@ -32,7 +32,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_EmailTemplet
             else
             {
                 // 提示添加邮件模板失败！
-                this.ShowMessager("添加邮件模板失败！", Type_Message.Failure);
+                this.ShowMessager("添加邮件模板失败！", Type_Message.Error);
             }
         }
         #endregion

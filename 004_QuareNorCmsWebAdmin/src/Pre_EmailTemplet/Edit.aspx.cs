@@ -84,7 +84,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_EmailTemplet
                     // straight to the referrer.
                     if (IsGotoMessager())
                     {
-                        ShowMessager("修改成功！", Type_Message.Success);
+                        ShowMessager("修改成功！", Type_Message.Ok);
                     }
                     else
                     {

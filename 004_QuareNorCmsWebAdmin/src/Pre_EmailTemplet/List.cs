@@ -32,7 +32,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_EmailTemplet
             }
             else
             {
-                ShowMessager("邮件模板删除失败！", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("邮件模板删除失败！", QuareNor.Cms.Custom.Type_Message.Error);
             }
 
         }

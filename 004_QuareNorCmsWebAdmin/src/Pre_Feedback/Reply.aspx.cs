@@ -52,7 +52,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Feedback
 
                 if (curFeedback.Update(modFeedback))
                 {
-                    ShowMessager("回复用户--<b>[" + modFeedback.username + "]</b>--成功！", MessageType.Success);
+                    ShowMessager("回复用户--<b>[" + modFeedback.username + "]</b>--成功！", MessageType.Ok);
                 }
                 else
                 {

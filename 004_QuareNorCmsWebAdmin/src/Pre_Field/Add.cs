@@ -136,7 +136,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                     //非access数据访问时通过执行增加字段sql来创建字段
                     if (!bllField.ExistsField(sysModelId, modelInfo.column))
                     {
-                        bool result = TableHelper.SqlClient_ModifyTable(Type_FieldAction.Add, modelInfo);
+                        bool result = TableHelper.SqlClient_ModifyTable(Type_FieldAction.add, modelInfo);
                         if (!result)
                         {
                             ShowMessager("添加字段失败，请手动添加[" + modelInfo.column + "]字段！", Type_Message.Error);

@@ -142,9 +142,9 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
             if (!SiteConfig.IsAccess)
             {
                 // 修改表中的字段
-                if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.Modify, model))
+                if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.update, model))
                 {
-                    this.ShowMessager("修改字段失败，请手动修改[" + model.column + "]字段！", Type_Message.Failure);
+                    this.ShowMessager("修改字段失败，请手动修改[" + model.column + "]字段！", Type_Message.Error);
                     return;
                 }
             }
@@ -158,7 +158,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                 {
                     if (this.IsGotoMessager())
                     {
-                        this.ShowMessager("修改成功！", Type_Message.Success);
+                        this.ShowMessager("修改成功！", Type_Message.Ok);
                     }
                     else
                     {
@@ -169,7 +169,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
             }
             else
             {
-                this.ShowMessager("修改字段失败！", Type_Message.Failure);
+                this.ShowMessager("修改字段失败！", Type_Message.Error);
             }
             #endregion
         }

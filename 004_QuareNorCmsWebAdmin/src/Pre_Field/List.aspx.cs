@@ -74,7 +74,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
             {
                 // If the column cannot be dropped the field record is kept, so record and table
                 // stay in step and the message names the column to remove by hand.
-                if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.Drop, fModel))
+                if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.delete, fModel))
                 {
                     ShowMessager("删除字段失败，请手动删除[" + fModel.column + "]字段！", Type_Message.Error);
                     return;

@@ -46,7 +46,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                         }
                     default:
                         {
-                            ShowMessager("字段绑定失败，请从正确路径入口！", MessageType.Information);
+                            ShowMessager("字段绑定失败，请从正确路径入口！", MessageType.Unknown);
                             break;
                         }
                 }
@@ -125,7 +125,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
             {
                 if (!WebConfig.IsAccess)
                 {
-                    if (!TableHelper.ModifyTable(FieldActionType.DeleteField, model))
+                    if (!TableHelper.ModifyTable(FieldActionType.delete, model))
                     {
                         ShowMessager("删除字段失败，请手动删除[" + model.column + "]字段！", MessageType.Error);
                     }
@@ -171,7 +171,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
 
                             if (!WebConfig.IsAccess)
                             {
-                                if (!TableHelper.ModifyTable(FieldActionType.AddField, model))
+                                if (!TableHelper.ModifyTable(FieldActionType.add, model))
                                 {
                                     ShowMessager("添加字段失败，请手动添加[" + model.column + "]字段！", MessageType.Error);
                                 }
@@ -199,7 +199,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                         {
                         if (!WebConfig.IsAccess)
                         {
-                            if (!TableHelper.ModifyTable(FieldActionType.ModifyField, model))
+                            if (!TableHelper.ModifyTable(FieldActionType.update, model))
                             {
                                 ShowMessager("修改字段失败，请手动修改[" + model.column + "]字段！", MessageType.Error);
                             }

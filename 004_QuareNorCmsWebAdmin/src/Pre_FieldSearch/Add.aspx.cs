@@ -34,7 +34,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
             int.TryParse(Request.QueryString["gid"], out sysModelId);
             if (sysModelId == 0)
             {
-                ShowMessager("添加字段失败，模型参数为空！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("添加字段失败，模型参数为空！", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
 
@@ -63,11 +63,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
             }
             if (!bllFieldSearch.Exists(sysModelId, model.column))
             {
-                ShowMessager("添加字段查询失败，字段不在内容表中！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("添加字段查询失败，字段不在内容表中！", QuareNor.Cms.Custom.Type_Message.Error);
             }
             else if (!bllFieldSearch.Add(model))
             {
-                ShowMessager("添加字段查询失败！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("添加字段查询失败！", QuareNor.Cms.Custom.Type_Message.Error);
             }
             else
             {

@@ -70,7 +70,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("修改成功！", QuareNor.Cms.Custom.Type_Message.succeed);
+                        ShowMessager("修改成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                     }
                     else
                     {
@@ -85,7 +85,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
             }
             else
             {
-                ShowMessager("修改字段查询失败！", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("修改字段查询失败！", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
     }

@@ -70,7 +70,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             fModel.order = order;
             if (bllFriendLink.Add(fModel))
             {
-                ShowMessager("添加链接成功!", Type_Message.Success);
+                ShowMessager("添加链接成功!", Type_Message.Ok);
             }
             else
             {

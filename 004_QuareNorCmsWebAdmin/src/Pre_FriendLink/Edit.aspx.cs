@@ -114,13 +114,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
                 // instead of redirecting.
                 if (u1 == "" || u1 == u2)
                 {
-                    this.ShowMessager("修改链接成功!", Type_Message.succeed);
+                    this.ShowMessager("修改链接成功!", Type_Message.Ok);
                 }
                 else
                 {
                     if (this.IsGotoMessager())
                     { // 判断从提示页面转向
-                        this.ShowMessager("修改链接成功!", Type_Message.succeed);
+                        this.ShowMessager("修改链接成功!", Type_Message.Ok);
                     }
                     else
                     {
@@ -130,7 +130,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             }
             else
             {//失败
-                this.ShowMessager("修改链接失败!", Type_Message.error);
+                this.ShowMessager("修改链接失败!", Type_Message.Error);
             }
         }
     }

@@ -125,7 +125,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             }
             else
             {
-                ShowMessager("批量删除<b>" + CountAll + "</b>条信息成功！", Type_Message.Success);
+                ShowMessager("批量删除<b>" + CountAll + "</b>条信息成功！", Type_Message.Ok);
             }
         }
     }

@@ -71,11 +71,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
 
             if (bllFriendLinkClass.Add(model))
             {
-                ShowMessager("添加成功！", MessageType.操作成功);
+                ShowMessager("添加成功！", MessageType.Ok);
             }
             else
             {
-                ShowMessager("添加失败！", MessageType.操作失败);
+                ShowMessager("添加失败！", MessageType.Error);
             }
         }
 
@@ -88,11 +88,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
 
             if (bllFriendLinkClass.Update(model))
             {
-                ShowMessager("修改成功！", MessageType.操作成功);
+                ShowMessager("修改成功！", MessageType.Ok);
             }
             else
             {
-                ShowMessager("修改失败！", MessageType.操作失败);
+                ShowMessager("修改失败！", MessageType.Error);
             }
         }
 
@@ -101,11 +101,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
             CheckReadOnly();
             if (bllFriendLinkClass.Delete(int.Parse(ddlMenu.SelectedValue)))
             {
-                ShowMessager("删除成功！", MessageType.操作成功);
+                ShowMessager("删除成功！", MessageType.Ok);
             }
             else
             {
-                ShowMessager("删除失败！", MessageType.操作失败);
+                ShowMessager("删除失败！", MessageType.Error);
             }
         }
 

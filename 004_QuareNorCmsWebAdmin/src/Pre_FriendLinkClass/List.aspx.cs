@@ -66,7 +66,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
             fModel.name = this.txtClsname.Text;
             if (bllFriendLinkClass.Add(fModel))
             {
-                ShowMessager("添加成功！", Type_Message.Success);
+                ShowMessager("添加成功！", Type_Message.Ok);
             }
             else
             {
@@ -89,7 +89,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
             fModel.name = this.txtClsname.Text;
             if (bllFriendLinkClass.Update(fModel))
             {
-                ShowMessager("修改成功！", Type_Message.Success);
+                ShowMessager("修改成功！", Type_Message.Ok);
             }
             else
             {
@@ -108,7 +108,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
             // name box.
             if (bllFriendLinkClass.Delete(int.Parse(ddlMenu.SelectedValue)))
             {
-                ShowMessager("删除成功！", Type_Message.Success);
+                ShowMessager("删除成功！", Type_Message.Ok);
             }
             else
             {

@@ -163,16 +163,16 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupAdmin
                 if (curGroupAdmin.Add(m))
                 {
                     // The count is the number of ticked pages, not of models or forms.
-                    ShowMessager("已添加<b>" + i + "</b>个页面！", Type_Message.succeed);
+                    ShowMessager("已添加<b>" + i + "</b>个页面！", Type_Message.Ok);
                 }
                 else
                 {
-                    ShowMessager("添加失败！", Type_Message.error);
+                    ShowMessager("添加失败！", Type_Message.Error);
                 }
             }
             else
             {
-                ShowMessager("添加失败！", Type_Message.error);
+                ShowMessager("添加失败！", Type_Message.Error);
             }
         }
 

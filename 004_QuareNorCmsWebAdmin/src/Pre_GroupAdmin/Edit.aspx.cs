@@ -215,7 +215,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupAdmin
                         // returning to the referrer.
                         if (base.IsGotoMessager() == true)
                         {
-                            base.ShowMessager("修改成功！", Type_Message.Success);
+                            base.ShowMessager("修改成功！", Type_Message.Ok);
                         }
                         else
                         {

@@ -56,7 +56,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupAdmin
                 string url = hidReferrer.Value.Trim();
                 if (url == "" || url == Request.Path.Trim())
                 {
-                    ShowMessager("修改成功!", Type_Message.Succeed);
+                    ShowMessager("修改成功!", Type_Message.Ok);
                 }
                 else
                 {

@@ -58,22 +58,22 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
                 {
                     if (bllGroupPages.Add(model))
                     {
-                        this.ShowMessager("添加授权页成功！", Type_Message.Success);
+                        this.ShowMessager("添加授权页成功！", Type_Message.Ok);
                     }
                     else
                     {
-                        this.ShowMessager("添加授权页失败！", Type_Message.Failure);
+                        this.ShowMessager("添加授权页失败！", Type_Message.Error);
                     }
                 }
                 else
                 {
-                    this.ShowMessager("添加授权页失败，数据库中已有记录！", Type_Message.Failure);
+                    this.ShowMessager("添加授权页失败，数据库中已有记录！", Type_Message.Error);
                 }
                 #endregion
             }
             else
             {
-                this.ShowMessager("添加授权页失败！", Type_Message.Failure);
+                this.ShowMessager("添加授权页失败！", Type_Message.Error);
             }
             #endregion
         }

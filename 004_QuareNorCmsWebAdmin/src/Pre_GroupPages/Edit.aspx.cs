@@ -86,13 +86,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
                 string reqrawurl = (Request.Url != null) ? Request.Url.ToString() : Request.RawUrl; // 当前页
                 if (referrer == "" || referrer == reqrawurl)
                 {
-                    ShowMessager("修改授权页成功！", Type_Message.Success);
+                    ShowMessager("修改授权页成功！", Type_Message.Ok);
                 }
                 else
                 {
                     if (this.IsGotoMessager())
                     {
-                        this.ShowMessager("修改授权页成功！", Type_Message.Success);
+                        this.ShowMessager("修改授权页成功！", Type_Message.Ok);
                     }
                     else
                     {
@@ -102,7 +102,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
             }
             else
             {
-                this.ShowMessager("修改授权页失败，授权代码不存在！", Type_Message.Failure);
+                this.ShowMessager("修改授权页失败，授权代码不存在！", Type_Message.Error);
             }
             #endregion
         }

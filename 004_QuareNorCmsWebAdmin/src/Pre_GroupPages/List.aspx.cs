@@ -99,11 +99,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
             // failure.
             if (i == 0)
             {
-                ShowMessager("批量删除信息失败！", Type_Message.error);
+                ShowMessager("批量删除信息失败！", Type_Message.Error);
             }
             else
             {
-                ShowMessager("批量删除<b>" + i + "</b>条信息成功！", Type_Message.succeed);
+                ShowMessager("批量删除<b>" + i + "</b>条信息成功！", Type_Message.Ok);
             }
         }
     }

@@ -78,7 +78,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SmsTemplet
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("修改短信模板成功！", Type_Message.Success);
+                        ShowMessager("修改短信模板成功！", Type_Message.Ok);
                     }
                     else
                     {

@@ -32,7 +32,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SmsTemplet
             }
             else
             {
-                ShowMessager("短信模板删除失败！", QuareNor.Cms.Custom.Type_Message.error);
+                ShowMessager("短信模板删除失败！", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
 

@@ -101,7 +101,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("模型修改成功！", Type_Message.Success);
+                        ShowMessager("模型修改成功！", Type_Message.Ok);
                     }
                     else
                     {

@@ -27,7 +27,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
 
             if (the.SiteConfig.IsAccess)
             {
-                ShowMessager("模型添加失败，Access数据库无此项功能", the.Type_Message.错误);
+                ShowMessager("模型添加失败，Access数据库无此项功能", the.Type_Message.Error);
             }
         }
         protected void btnAdd_Click(object sender, EventArgs e)

@@ -53,7 +53,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             else
             {
                 // 修改操作内容脚本失败！
-                this.ShowMessager("修改操作内容脚本失败！", Type_Message.Failure);
+                this.ShowMessager("修改操作内容脚本失败！", Type_Message.Error);
             }
         }
     }

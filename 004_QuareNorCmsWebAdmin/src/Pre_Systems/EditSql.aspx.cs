@@ -69,7 +69,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
             NameValue nv = new NameValue(_key, _value);
             string _msg = "<b>[{0}SQL]</b>--{1}！";
-            MessageType _msgType = MessageType.Success;
+            MessageType _msgType = MessageType.Ok;
 
             if (_key != "" && _value != "")
             {
@@ -96,7 +96,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
                 _msgType = MessageType.Error;
             }
 
-            if (_msgType == MessageType.Success)
+            if (_msgType == MessageType.Ok)
             {
                 Response.Redirect("SqlList.aspx");
             }

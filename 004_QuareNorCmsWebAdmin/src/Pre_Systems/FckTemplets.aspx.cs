@@ -140,11 +140,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
                             xmlElementHtml.AppendChild(xmlElementScript);
                             root.AppendChild(xmlElementHtml);
                             xmldoc.Save(xmlName);
-                            ShowMessager("Fck模板文件添加成功！", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                            ShowMessager("Fck模板文件添加成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                         }
                         else
                         {
-                            ShowMessager("Fck模板文件添加失败，该模板文件已存在！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                            ShowMessager("Fck模板文件添加失败，该模板文件已存在！", QuareNor.Cms.Custom.Type_Message.Error);
                         }
                         break;
 
@@ -165,11 +165,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
                             xmlElementHtml.AppendChild(xmlElementScript);
                             root.AppendChild(xmlElementHtml);
                             xmldoc.Save(xmlName);
-                            ShowMessager("Fck模板文件修改成功！", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                            ShowMessager("Fck模板文件修改成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                         }
                         else
                         {
-                            ShowMessager("Fck模板文件修改失败，该模板文件不存在！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                            ShowMessager("Fck模板文件修改失败，该模板文件不存在！", QuareNor.Cms.Custom.Type_Message.Error);
                         }
                         break;
 
@@ -179,22 +179,22 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
                         {
                             root.RemoveChild(xmlNode);
                             xmldoc.Save(xmlName);
-                            ShowMessager("Fck模板文件删除成功！", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                            ShowMessager("Fck模板文件删除成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                         }
                         else
                         {
-                            ShowMessager("Fck模板文件修改失败，该模板文件不存在！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                            ShowMessager("Fck模板文件修改失败，该模板文件不存在！", QuareNor.Cms.Custom.Type_Message.Error);
                         }
                         break;
 
                     case "restore":
                         string repathmap = Server.MapPath(repath);
                         File.Copy(repathmap, xmlName, true);
-                        ShowMessager("Fck模板文件还原成功！", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                        ShowMessager("Fck模板文件还原成功！", QuareNor.Cms.Custom.Type_Message.Ok);
                         break;
                       
                     default:
-                        ShowMessager("Fck模板文件修改失败！", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                        ShowMessager("Fck模板文件修改失败！", QuareNor.Cms.Custom.Type_Message.Error);
                         break;
                 }
             }

@@ -24,7 +24,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             {
                 if (curAdminer.ModifyPass(adminer.username, txtOldPass.Text.Trim(), txtNewPass.Text.Trim()))
                 {
-                    ShowMessager("密码修改成功！", Custom.Type_Message.Right);
+                    ShowMessager("密码修改成功！", Custom.Type_Message.Ok);
                 }
                 else
                 {

@@ -30,7 +30,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             QuareNor.Cms.BLL.Sys.Info.str_filter = txtStrfilter.Text.Trim();
             if (QuareNor.Cms.BLL.Sys.UpdateStrfilter())
             {
-                ShowMessager("修改过滤字符成功！", the.Type_Message.成功);
+                ShowMessager("修改过滤字符成功！", the.Type_Message.Ok);
             }
             else
             {

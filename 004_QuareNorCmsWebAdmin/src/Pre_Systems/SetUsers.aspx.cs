@@ -68,7 +68,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
             if (!XmlWriter_UserConfig.Update(nvl))
             {
-                ShowMessager("用户配置修改成功！", Type_Message.Success);
+                ShowMessager("用户配置修改成功！", Type_Message.Ok);
             }
             else
             {

@@ -161,7 +161,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             nameValues.Add(new QuareNor.Common.NameValue("/configs/recordnumber", TextBox_recordnumber.Text.Trim()));
             if (XmlWriter_SiteConfig.Update(nameValues))
             {
-                ShowMessager("配置文件修改成功!", Type_Message.Success);
+                ShowMessager("配置文件修改成功!", Type_Message.Ok);
             }
             else
             {
@@ -224,7 +224,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
                 }
                 // This message reports the site configuration result only. The outcome of the
                 // rewrite write does not change it.
-                ShowMessager("配置文件修改成功!", Type_Message.Success);
+                ShowMessager("配置文件修改成功!", Type_Message.Ok);
             }
             else
             {
@@ -263,7 +263,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
             if (XmlWriter_SiteConfig.Update(nameValues))
             {
-                ShowMessager("配置文件修改成功!", Type_Message.Success);
+                ShowMessager("配置文件修改成功!", Type_Message.Ok);
             }
             else
             {
@@ -287,7 +287,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
             if (XmlWriter_SiteConfig.Update(nameValues))
             {
-                ShowMessager("配置邮件修改成功!", Type_Message.Success);
+                ShowMessager("配置邮件修改成功!", Type_Message.Ok);
             }
             else
             {
@@ -306,7 +306,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
             if (XmlWriter_SiteConfig.Update(nameValues))
             {
-                ShowMessager("配置短信修改成功!", Type_Message.Success);
+                ShowMessager("配置短信修改成功!", Type_Message.Ok);
             }
             else
             {

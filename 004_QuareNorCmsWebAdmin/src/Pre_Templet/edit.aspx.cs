@@ -140,7 +140,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
                         return;
                     }
                 }
-                ShowMessager("<b>[模板修改]</b>--成功！", Type_Message.Success);
+                ShowMessager("<b>[模板修改]</b>--成功！", Type_Message.Ok);
             }
             else
             {

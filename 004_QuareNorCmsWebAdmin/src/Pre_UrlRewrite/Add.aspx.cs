@@ -45,7 +45,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
             {
                 // The cached rule set is dropped so the next request reloads it with the new rule.
                 SiteUrls.RemoveInstance();//清除缓存
-                ShowMessager("添加URl成功!", Type_Message.Success);
+                ShowMessager("添加URl成功!", Type_Message.Ok);
             }
             else
             {

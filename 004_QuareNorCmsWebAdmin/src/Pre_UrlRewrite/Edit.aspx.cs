@@ -83,11 +83,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
             }
             if (flag)
             {
-                ShowMessager("修改URl成功!", QuareNor.Cms.Custom.Type_Message.Type_MessagerSuccess);
+                ShowMessager("修改URl成功!", QuareNor.Cms.Custom.Type_Message.Ok);
             }
             else
             {
-                ShowMessager("修改URl失败!", QuareNor.Cms.Custom.Type_Message.Type_MessagerFailure);
+                ShowMessager("修改URl失败!", QuareNor.Cms.Custom.Type_Message.Error);
             }
         }
 

@@ -72,7 +72,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
 
             if (bo)
             {
-                base.ShowMessager("删除URl成功!", QuareNor.Cms.Custom.Type_Message.Succeed);
+                base.ShowMessager("删除URl成功!", QuareNor.Cms.Custom.Type_Message.Ok);
             }
             else
             {

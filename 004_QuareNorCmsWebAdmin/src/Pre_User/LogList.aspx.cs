@@ -75,7 +75,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
             }
             else
             {
-                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", the.Type_Message.成功);
+                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", the.Type_Message.Ok);
             }
         }
         #endregion

@@ -94,7 +94,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
             DataRow dt = QuareNor.Cms.BLL.User.GetUserDataRow(sid.ToString());//独立记录
             string usernam = dt == null ? "" : dt[WebConfig.GetUserField("username")].ToString();
             string strmess = usernam == "" ? "{0}用户{1}！" : "{0}用户--<b>[" + usernam + "]</b>--{1}！";
-            MessageType mestatus = MessageType.Exclaim;//success error
+            MessageType mestatus = MessageType.Unknown;//success error
 
             int reqTotal = Request.Form.Keys.Count;
 
@@ -126,7 +126,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
                     if (QuareNor.Cms.BLL.User.Add(li))
                     {
                         strmess = string.Format(strmess, "添加", "成功");
-                        mestatus = MessageType.Success;
+                        mestatus = MessageType.Ok;
                     }
                     else
                     {
@@ -146,7 +146,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
                         {
 
                             strmess = string.Format(strmess, "修改", "成功");
-                            mestatus = MessageType.Success;
+                            mestatus = MessageType.Ok;
                         }
                         else
                         {

@@ -83,7 +83,7 @@ namespace QuareNor.App.Bbs.Web
         protected void btnUpdate_Click(object sender, EventArgs e) {
             string showstr = "{0}论坛栏目{1}！";
             SectionInfo model = null;
-            MessageType type_ = MessageType.Normal;
+            MessageType type_ = MessageType.Unknown;
             try
             {
                 if (this.type == "add")
@@ -127,7 +127,7 @@ namespace QuareNor.App.Bbs.Web
                     if (bllSection.Update(model))
                     {
                         showstr = string.Format(showstr, "修改", "成功");
-                        type_ = MessageType.Success;
+                        type_ = MessageType.Ok;
                     }
                     else
                     {

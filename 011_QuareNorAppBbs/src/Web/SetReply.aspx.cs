@@ -70,7 +70,7 @@ namespace QuareNor.App.Bbs.Web
                     model.layer = 0;
                     if (this.bllReply.UpdateContent(model.id, model.layer, model.content))
                     {
-                        ShowMessager("回复成功！", Type_Message.Succeed);
+                        ShowMessager("回复成功！", Type_Message.Ok);
                     }
                 }
                 else

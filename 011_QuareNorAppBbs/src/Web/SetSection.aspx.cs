@@ -47,13 +47,13 @@ namespace QuareNor.App.Bbs.Web
                     }
                     else
                     {
-                        ShowMessager("删除栏目失败，请从正确路径入口！", Type_Message.Faild);
+                        ShowMessager("删除栏目失败，请从正确路径入口！", Type_Message.Error);
                     }
                     // Return after delete so the rest of the load, including binding, never runs
                     // for a delete request.
                     return;
                 default:
-                    ShowMessager("设置栏目失败，请从正确路径入口！", Type_Message.Faild);
+                    ShowMessager("设置栏目失败，请从正确路径入口！", Type_Message.Error);
                     return;
             }
 
@@ -70,7 +70,7 @@ namespace QuareNor.App.Bbs.Web
                 {   //输出提示
                     // With the forum not installed, the lists stay unbound, and a later submit
                     // would find no grades to parse.
-                    ShowMessager("您未安装论坛系统，请先安装后再使用！", Type_Message.Faild);
+                    ShowMessager("您未安装论坛系统，请先安装后再使用！", Type_Message.Error);
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace QuareNor.App.Bbs.Web
         {
             string msg = "{0}论坛栏目{1}！";
             SectionInfo info = null;
-            Type_Message level = Type_Message.None;
+            Type_Message level = Type_Message.Unknown;
             try
             {
                 if (this.type == "add")
@@ -187,7 +187,7 @@ namespace QuareNor.App.Bbs.Web
                     else
                     {
                         msg = string.Format(msg, "添加", "失败");
-                        level = Type_Message.Faild;
+                        level = Type_Message.Error;
                     }
                 }
                 else
@@ -211,12 +211,12 @@ namespace QuareNor.App.Bbs.Web
                     if (this.bllSection.Update(info))
                     {   //成功
                         msg = string.Format(msg, "修改", "成功");
-                        level = Type_Message.Sucess;
+                        level = Type_Message.Ok;
                     }
                     else
                     {   //失败
                         msg = string.Format(msg, "修改", "失败");
-                        level = Type_Message.Faild;
+                        level = Type_Message.Error;
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace QuareNor.App.Bbs.Web
                 // Any exception, including a parse error or a failure inside the business layer,
                 // is shown with its raw message.
                 msg = "栏目设置失败->" + ex.Message;
-                level = Type_Message.Faild;
+                level = Type_Message.Error;
             }
 
             //输出提示

@@ -66,7 +66,7 @@ namespace QuareNor.App.Bbs.Web
 
                 if (this.bllTopic.Update(model))
                 {
-                    ShowMessager("修改成功！", Type_Message.Succeed);
+                    ShowMessager("修改成功！", Type_Message.Ok);
                 }
                 else
                 {

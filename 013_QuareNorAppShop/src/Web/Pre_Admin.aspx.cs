@@ -33,10 +33,10 @@ namespace QuareNor.App.Shop.Web
                         BindData();
                     }
                     else
-                        ShowMessager("您未安装商城系统，请先安装后再使用！", MessageType.Complete);
+                        ShowMessager("您未安装商城系统，请先安装后再使用！", MessageType.Ok);
                 }
                 else
-                    ShowMessager("当前模型不是商城模型！", MessageType.Complete);
+                    ShowMessager("当前模型不是商城模型！", MessageType.Ok);
             }
         }
         //绑定数据

@@ -137,7 +137,7 @@ namespace QuareNor.App.Shop.Web
 
             if (ShopConfig.SetShopInfo(shopModel))
             {
-                ShowMessager("商城设置成功！", Type_Message.Success);
+                ShowMessager("商城设置成功！", Type_Message.Ok);
             }
             else
             {

@@ -251,7 +251,7 @@ namespace QuareNor.App.Shop.Web
                 Boolean suc = new Balance().PayForMoney(adminer.id, orderModel.no, orderMoney, out err);
                 if (suc)
                 {
-                    ShowMessager("收款成功！", Type_Message.Success);
+                    ShowMessager("收款成功！", Type_Message.Ok);
                 }
                 else
                 {
@@ -279,7 +279,7 @@ namespace QuareNor.App.Shop.Web
             Boolean suc = new Balance().RefundForMoney(adminer.id,orderNo, refundMoney, out err);
             if (suc)
             {
-                ShowMessager("退款成功！", Type_Message.Success);
+                ShowMessager("退款成功！", Type_Message.Ok);
             }
             else
             {
@@ -293,7 +293,7 @@ namespace QuareNor.App.Shop.Web
             Boolean suc = curOrder.SendGoods(infoId,txtDelName.Text,txtDelNo.Text,out err);
             if (suc)
             {
-                ShowMessager("发货成功！", Type_Message.Success);
+                ShowMessager("发货成功！", Type_Message.Ok);
             }
             else
             {
@@ -314,7 +314,7 @@ namespace QuareNor.App.Shop.Web
             Boolean suc = curOrder.Finished(infoId,out err);
             if (suc)
             {
-                ShowMessager("订单已完成！", Type_Message.Success);
+                ShowMessager("订单已完成！", Type_Message.Ok);
             }
             else
             {
@@ -328,7 +328,7 @@ namespace QuareNor.App.Shop.Web
             Boolean suc = curOrder.Disabled(infoId, out err);
             if (suc)
             {
-                ShowMessager("订单已作废！", Type_Message.Success);
+                ShowMessager("订单已作废！", Type_Message.Ok);
             }
             else
             {

@@ -190,7 +190,7 @@ namespace QuareNor.App.Shop.Web
             }
             else
             {
-                ShowMessager("批量删除<b>" + count + "</b>条订成功！", Type_Message.Right);
+                ShowMessager("批量删除<b>" + count + "</b>条订成功！", Type_Message.Ok);
             }
         }
         #endregion

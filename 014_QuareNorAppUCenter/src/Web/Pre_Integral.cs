@@ -28,7 +28,7 @@ namespace QuareNor.App.UCenter.Web
 				if (UcConfig.assSetuped)
 					Repeater_admin_bind();
 				else
-					ShowMessager("您未安装支付插件，请先安装后再使用！", Type_Message.Messager);
+					ShowMessager("您未安装支付插件，请先安装后再使用！", Type_Message.Unknown);
 			}
 		}
 

@@ -43,7 +43,7 @@ namespace QuareNor.App.UCenter.Web
 						Delete();
 						break;
 					default:
-						ShowMessager("设置等级失败，请从正确路径入口！",Type_Message.Messager);
+						ShowMessager("设置等级失败，请从正确路径入口！",Type_Message.Unknown);
 						break;
 				}
 
@@ -84,7 +84,7 @@ namespace QuareNor.App.UCenter.Web
 			}
 			else
 			{
-				ShowMessager("等级失败,该等级已经被删除！",Type_Message.Messager);
+				ShowMessager("等级失败,该等级已经被删除！",Type_Message.Unknown);
 			}
 		}
 		#endregion
@@ -108,7 +108,7 @@ namespace QuareNor.App.UCenter.Web
 				}
 				else
 				{
-					ShowMessager("添加等级失败！",Type_Message.Messager);			
+					ShowMessager("添加等级失败！",Type_Message.Unknown);			
 				}
 			}
 			else if (hidAction.Value=="edit")	//修改
@@ -119,12 +119,12 @@ namespace QuareNor.App.UCenter.Web
 				}
 				else
 				{
-					ShowMessager("修改等级失败！",Type_Message.Messager);
+					ShowMessager("修改等级失败！",Type_Message.Unknown);
 				}
 			}
 			else
 			{
-				ShowMessager("修改等级失败，未知操作！",Type_Message.Messager);			
+				ShowMessager("修改等级失败，未知操作！",Type_Message.Unknown);			
 			}							
 			#endregion
 		}
