@@ -23,12 +23,18 @@ namespace QuareNor.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "quarenor-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             CopyDir(Path.Combine(RepoRoot, "web"), Root);
+            File.Copy(typeof(Site).Assembly.Location, Path.Combine(Root, "bin", "QuareNor.Tests.dll"));
+            string config = Path.Combine(Root, "Web.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("</httpModules>",
+                "<add name=\"Captcha\" type=\"QuareNor.Tests.CaptchaModule, QuareNor.Tests\" /></httpModules>"));
             Port = FreePort();
             server = Process.Start(new ProcessStartInfo("bash", "\"" + RepoRoot + "/tools/start-site.sh\" " + Port + " \"" + Root + "\"") { UseShellExecute = false });
             for (int i = 0; i < 120; i++)
             {
-                try { new Browser(this).Get("/install/install_step1.aspx"); return; }
-                catch (WebException) { Thread.Sleep(1000); }
+                var b = new Browser(this);
+                try { b.Get("/install/install_step1.aspx"); if (b.Status == 200) return; }
+                catch (WebException) { }
+                Thread.Sleep(1000);
             }
             throw new Exception("the site did not start");
         }
@@ -75,7 +81,7 @@ namespace QuareNor.Tests
         public InstalledSite()
         {
             string html = new Browser(this).Submit("/install/install_step1.aspx", Install());
-            Assert.DoesNotContain("失败", html);
+            Assert.Contains("安装成功", html);
         }
 
         public string[] Install(params string[] change)
@@ -98,6 +104,7 @@ namespace QuareNor.Tests
         readonly CookieContainer cookies = new CookieContainer();
         public Uri LastUri;
         public int Status;
+        public string Captcha;
 
         public Browser(Site site) { this.site = site; }
 
@@ -118,6 +125,13 @@ namespace QuareNor.Tests
                 fields[Attr(m.Value, "name")] = WebUtility.HtmlDecode(Attr(m.Value, "value"));
             for (int i = 0; i < nameValues.Length; i += 2) fields[nameValues[i]] = nameValues[i + 1];
             return Post(path, fields);
+        }
+
+        /// <summary>Logs in at /admin/login.aspx with the captcha the image handler drew.</summary>
+        public string LoginAdmin(string name = "admin", string password = "888888")
+        {
+            Get("/tools/verifyimager.ashx");
+            return Submit("/admin/login.aspx", "username", name, "password", password, "captcha", Captcha, "btnSubmit", "登录");
         }
 
         static string Attr(string tag, string name)
@@ -143,6 +157,7 @@ namespace QuareNor.Tests
             using (var r = new StreamReader(res.GetResponseStream(), Encoding.UTF8))
             {
                 LastUri = res.ResponseUri;
+                Captcha = res.Headers["X-Captcha"] ?? Captcha;
                 Status = (int)res.StatusCode;
                 return r.ReadToEnd();
             }
