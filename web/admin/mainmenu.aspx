@@ -26,7 +26,11 @@ var menu = {
         "text": "系统",
         "default": "modify_pass",
         "children": {
-            "modify_pass": { "text": "修改密码", "url": "./Systems/ModifyPass.aspx" }
+            "modify_pass": { "text": "修改密码", "url": "./Systems/ModifyPass.aspx" },
+            "adminer_list": { "text": "管理员", "url": "./Adminer/List.aspx" },
+            "adminer_log": { "text": "管理日志", "url": "./Adminer/LogList.aspx" },
+            "group_admin": { "text": "管理组", "url": "./GroupAdmin/List.aspx" },
+            "group_pages": { "text": "授权页", "url": "./GroupPages/List.aspx" }
         }
     },
     "plugin": {

@@ -73,6 +73,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
                 info.pic = "none";
                 info.power = ddlPower.SelectedValue.Trim();
                 info.nickname = "none";
+                info.isavailable = 1;
 
                 if (bllAdminer.Add(info))
                 {

@@ -71,7 +71,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
             int intPage = Int32.Parse(page);
 
             int totalrecord = 0;
-            DataTable rList = bllAdminer.GetList(pageSize, intPage - 1, power, out totalrecord);
+            DataTable rList = bllAdminer.GetList(pageSize, intPage - 1, power, "id", out totalrecord);
             litPager.Text = Pager.Pagination(totalrecord, pageSize, intPage, "?power=" + this.power + "&page={0}", "", true, true);
             rptAdmin.DataSource = rList;
             rptAdmin.DataBind();

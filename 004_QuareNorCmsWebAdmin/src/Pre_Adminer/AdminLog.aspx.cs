@@ -67,7 +67,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
 
             //取得分页数
             int count = 0;
-            DataTable dt = bllAdminer.GetLogList(pageSize, _page - 1, action, out count);
+            DataTable dt = bllAdminer.GetLogList(pageSize, _page - 1, action, "id", out count);
             //初始化分页数值
             litPager.Text = Pager.Pagination(count, pageSize, _page, "?action=" + HttpUtility.UrlEncode(action) + "&page={0}", "", true, true); ;
             rptAdmin.DataSource = dt;

@@ -43,7 +43,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
             string page = (Request.QueryString["page"] == null) ? "0" : Request.QueryString["page"].Trim();
             int intPage = Int32.Parse(page);
             int totalrecord = 0;
-            DataTable rList = bllGroupPages.GetList(pageSize, intPage - 1, out totalrecord);
+            DataTable rList = bllGroupPages.GetList(pageSize, intPage - 1, "id", out totalrecord);
             litPager.Text = Pager.Pagination(totalrecord, pageSize, intPage, "?page={0}", "", true, true);
             rptAdmin.DataSource = rList;
             rptAdmin.DataBind();

@@ -74,7 +74,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
 
 
             #region 更新授权页表
-            GroupPagesInfo model = bllGroupPages.GetGroupPagesInfo(code_no);
+            GroupPagesInfo model = bllGroupPages.GetGroupPagesInfo(code_no) ?? new GroupPagesInfo();
             model.code_no = pageCode == "" ? code_no : pageCode;  //授权代码
             model.page_name = this.txtPageName.Text.Trim();   //授权页名
             model.page_path = this.txtPagePath.Text.Trim();   // 授权页相对路径
