@@ -19,7 +19,31 @@ var menu = {
         "default": "smi_article_list",
         "children": {
             "smi_add_data": { "text": "内容入口", "url": "./Article/Enter.aspx?msg=1" },
-            "smi_article_list": { "text": "内容管理", "url": "./Article/List.aspx" }
+            "smi_article_list": { "text": "内容管理", "url": "./Article/List.aspx" },
+            "smi_comment": { "text": "评论管理", "url": "./Comment/Admin.aspx" },
+            "smi_feedback": { "text": "留言管理", "url": "./Feedback/Admin.aspx" }
+        }
+    },
+    "module": {
+        "text": "功能",
+        "default": "smi_ad",
+        "children": {
+            "smi_adclass": { "text": "广告分类", "url": "./AdClass/List.aspx" },
+            "smi_ad": { "text": "广告管理", "url": "./Ad/List.aspx" },
+            "smi_ad_add": { "text": "添加广告", "url": "./Ad/Add.aspx" },
+            "smi_friendlinkclass": { "text": "友情链接分类", "url": "./FriendLinkClass/List.aspx" },
+            "smi_friendlink": { "text": "友情链接", "url": "./FriendLink/List.aspx" },
+            "smi_friendlink_add": { "text": "添加友情链接", "url": "./FriendLink/Add.aspx" }
+        }
+    },
+    "extend": {
+        "text": "扩展",
+        "default": "smi_dataform",
+        "children": {
+            "smi_dataform": { "text": "自定义表单", "url": "./DataForm/List.aspx" },
+            "smi_dataform_add": { "text": "添加表单", "url": "./DataForm/Add.aspx" },
+            "smi_datalabel": { "text": "数据标签", "url": "./DataLabel/List.aspx" },
+            "smi_datalabel_add": { "text": "添加标签", "url": "./DataLabel/Add.aspx" }
         }
     },
     "system": {
@@ -30,7 +54,9 @@ var menu = {
             "adminer_list": { "text": "管理员", "url": "./Adminer/List.aspx" },
             "adminer_log": { "text": "管理日志", "url": "./Adminer/LogList.aspx" },
             "group_admin": { "text": "管理组", "url": "./GroupAdmin/List.aspx" },
-            "group_pages": { "text": "授权页", "url": "./GroupPages/List.aspx" }
+            "group_pages": { "text": "授权页", "url": "./GroupPages/List.aspx" },
+            "smi_emailtemplet": { "text": "邮件模板", "url": "./EmailTemplet/List.aspx" },
+            "smi_smstemplet": { "text": "短信模板", "url": "./SmsTemplet/List.aspx" }
         }
     },
     "plugin": {
