@@ -38,7 +38,7 @@ namespace QuareNor.Cms.Web.Admin
 
         private void BindData()
         {
-            System.Data.DataTable dt = bllAdClass.GetList(adminer.sys_model_id);
+            System.Data.DataTable dt = bllAdClass.GetList();
             ddlMenu.Items.Clear();
             ddlMenu.Items.Add(new ListItem("所有分类", "0"));
             foreach (System.Data.DataRow dr in dt.Rows)
@@ -58,7 +58,7 @@ namespace QuareNor.Cms.Web.Admin
             string curPage = Request.QueryString["page"] == null ? "0" : Request.QueryString["page"].Trim();
             int iCurPage = int.Parse(curPage);
             int recordCount = 0;
-            System.Data.DataTable dt = bllAd.GetList(adminer.sys_model_id, pageSize, iCurPage - 1, classId, out recordCount);
+            System.Data.DataTable dt = bllAd.GetCDataList(pageSize, iCurPage, classId, "id", out recordCount);
 
             litPager.Text = Pager.Pagination(recordCount, pageSize, iCurPage, "?class_id=" + classId + "&page={0}", "", true, true);
 

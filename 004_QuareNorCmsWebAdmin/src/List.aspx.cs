@@ -69,7 +69,7 @@ namespace QuareNor.Cms.Web.Admin
             // text throws.
             int pageIndex = int.Parse(pageText);
             int recordCount = 0;
-            DataTable dt = bllAd.GetList(pageSize, pageIndex, classId, "id", out recordCount);
+            DataTable dt = bllAd.GetCDataList(pageSize, pageIndex, classId, "id", out recordCount);
             // The link template keeps the class filter and base parameters, and {0} is filled in
             // with each page number.
             litPager.Text = Pager.Pagination(recordCount, pageSize, pageIndex, "?class_id=" + classId + "&page={0}" + GetBaseParams("&"), "", true, true);

@@ -21,12 +21,12 @@ namespace QuareNor.Cms.DAL
         private const string filePath = "~/Logs/Cache/";
 
         /// <summary>
-        /// 按广告样式生成广告js(写入 Ad_样式Id.js 并返回内容)
+        /// 按广告样式生成使用期内的广告js(写入 Ad_样式Id.js 并返回内容)
         /// </summary>
         public string CreateAdLinks(int classId)
         {
             StringBuilder sb = new StringBuilder();
-            DataTable dt = DalHelper.GetList(currTableName, -1, "code", " and [class_id]=" + classId + " and disabled=0 order by [order] asc,id asc");
+            DataTable dt = DalHelper.GetList(currTableName, -1, "code", " and [class_id]=" + classId + " and disabled=0 and [start_time]<=getdate() and [end_time]>=getdate() order by [order] asc,id asc");
             foreach (DataRow dr in dt.Rows)
             {
                 sb.Append(dr["code"].ToString());

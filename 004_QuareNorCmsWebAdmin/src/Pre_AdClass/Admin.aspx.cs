@@ -31,7 +31,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_AdClass
 
         void BindData()
         {
-            DataTable rList = bllAdClass.GetList(adminer.sys_model_id);
+            DataTable rList = bllAdClass.GetList();
             ddlMenu.Items.Clear();
             ddlMenu.Items.Add(new ListItem("请选择所属分类", "0"));
             foreach (DataRow dr in rList.Rows)

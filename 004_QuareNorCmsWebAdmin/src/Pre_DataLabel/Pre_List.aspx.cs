@@ -34,7 +34,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataLabel
         {
             switch (type)
             {
-                case "0": return "<b style='color:#ff0000;'>SQL语句<b>";
+                case "0": return "<b style='color:#ff0000;'>SQL语句</b>";
                 case "1": return "简单文本";
                 case "2": return "富文本";
                 case "3": return "高亮代码";

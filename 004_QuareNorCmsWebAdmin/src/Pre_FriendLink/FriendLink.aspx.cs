@@ -73,7 +73,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
         #region 初始化菜单列表 cms_friendlink_class
         private void BindData()
         {
-            DataTable dt = bllFriendLinkClass.GetList(adminer.sys_model_id);
+            DataTable dt = bllFriendLinkClass.GetList();
             this.ddlMenu.Items.Clear();
             this.ddlMenu.Items.Add(new ListItem("所有分类", ""));
             foreach (DataRow dr in dt.Rows)
@@ -101,7 +101,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             para = "class_id=" + classId + "&page={0}";
             //取得分页数
             int count = 0;
-            DataTable dt = bllFriendLink.GetList(adminer.sys_model_id, pageSize, _page - 1, classId, out count);
+            DataTable dt = bllFriendLink.GetCDataList(pageSize, _page, classId, "id", out count);
             //初始化分页数值
             litPager.Text = QuareNor.Common.Pager.Pagination(count, pageSize, _page, para, "", true, true); ;
             this.rptAdmin.DataSource = dt;

@@ -78,7 +78,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             string urlReplace = "class_id=" + classId + "&page={0}" + GetBaseParams("&");
             
             int totalCount = 0;
-            DataTable dt = bllFriendLink.GetList(pageSize, page, classId, "id", out totalCount);
+            DataTable dt = bllFriendLink.GetCDataList(pageSize, page, classId, "id", out totalCount);
             litPager.Text = Pager.Pagination(totalCount, pageSize, page, urlReplace, "", true, true);
 
             rptAdmin.DataSource = dt;

@@ -50,7 +50,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLinkClass
         #region 初始化菜单列表 cms_friendlink_class
         private void BindData()
         {
-            DataTable dt = bllFriendLinkClass.GetList(adminer.sys_model_id);
+            DataTable dt = bllFriendLinkClass.GetList();
             this.ddlMenu.Items.Clear();
             this.ddlMenu.Items.Add(new ListItem("请选择所属分类", ""));
             foreach (DataRow dr in dt.Rows)

@@ -63,6 +63,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SmsTemplet
             CheckReadOnly();
 
             SmsTempletInfo m = new SmsTempletInfo();
+            m.id = int.Parse(sid);
             m.tmpname = txtName.Text.Trim();
             m.mobiles = txtMobiles.Text.Trim();
             m.content = txtContent.Text.Trim();

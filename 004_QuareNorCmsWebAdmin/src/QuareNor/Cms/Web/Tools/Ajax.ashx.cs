@@ -91,7 +91,7 @@ namespace QuareNor.Cms.Web.Tools
                 string[] arr_field = dfInfo.operate_fields.Split(',');
                 foreach (string r in arr_field)
                 {
-                    string[] arr_field_r = Utils.SplitString(r, "=>");
+                    string[] arr_field_r = Utils.SplitString(r, ":");
                     if (arr_field_r.Length == 2)
                     {
                         string k = arr_field_r[0].Trim();
