@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Web;
+using System.Web.Hosting;
 using QuareNor.Cms.BLL;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
@@ -106,6 +108,9 @@ namespace QuareNor.Cms.Page
                 {
                     if (autoTimeString == time.ToString("H-m-s"))
                     {
+                        //计时器线程没有请求，建立请求上下文以执行模板
+                        HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", new StringWriter()));
+                        HttpContext.Current.ApplicationInstance = new HttpApplication();
                         PageBuilder.UpdatePages();
                     }
                 }

@@ -133,13 +133,17 @@ namespace QuareNor.Cms.Page
             bool is_create_static = false;
             foreach (DataRow dr in dt.Rows)
             {
-                string has_index_templet = dr["has_index_templet"].ToString();
-                string has_list_templet = dr["has_list_templet"].ToString();
-                string has_aspx_templet = dr["has_aspx_templet"].ToString();
-                string create_path = dr["create_path"].ToString();
+                string type = dr["type"].ToString();
+                string has_index_templet = type == "1" ? "1" : "0";
+                string has_list_templet = type == "2" ? "1" : "0";
+                string has_show_templet = type == "3" ? "1" : "0";
+                string has_aspx_templet = type == "0" ? "1" : "0";
+                string create_path = dr["file_create_path"].ToString();
                 string file_path = dr["file_path"].ToString();
-                string sys_model_id = dr["sys_model_id"].ToString();
+                string file_name = dr["file_name"].ToString();
+                string file_ext_name = dr["file_ext_name"].ToString();
                 string channel_id = dr["channel_id"].ToString();
+                string sys_model_id = Channel.GetSysModelId(int.Parse(channel_id)).ToString();
                 // Model settings are looked up only when sys_model_id changes between consecutive
                 // rows, so rows should arrive grouped by model for the cache to help.
                 if (_sys_model_id != sys_model_id)
@@ -148,8 +152,9 @@ namespace QuareNor.Cms.Page
                     // int.Parse throws on a non-numeric sys_model_id, which aborts the whole
                     // update since nothing here catches it.
                     QuareNor.Cms.Model.SysModelInfo modelInfo = SysModel.GetSysModelInfoFromDictionary(int.Parse(sys_model_id));
-                    is_ziphtml = modelInfo.is_ziphtml;
-                    is_create_static = modelInfo.is_create_static;
+                    //栏目不存在时不生成
+                    is_ziphtml = modelInfo != null && modelInfo.is_ziphtml;
+                    is_create_static = modelInfo != null && modelInfo.is_create_static;
                 }
                 FileBuilder fbFile;
                 // Index and list pages are built only for models that create static output; ASPX
@@ -163,6 +168,8 @@ namespace QuareNor.Cms.Page
                         fbFile.ChannelId = int.Parse(channel_id);
                         fbFile.FileCreatePath = create_path;
                         fbFile.FilePath = file_path;
+                        fbFile.FileName = file_name;
+                        fbFile.FileExtName = file_ext_name;
                         fbFile.IsZipFile = is_ziphtml;
                         // The returned error text is discarded, so a template that throws
                         // HtmlException is skipped silently and the loop continues.
@@ -175,8 +182,19 @@ namespace QuareNor.Cms.Page
                         fbFile.ChannelId = int.Parse(channel_id);
                         fbFile.FileCreatePath = create_path;
                         fbFile.FilePath = file_path;
+                        fbFile.FileName = file_name;
+                        fbFile.FileExtName = file_ext_name;
                         fbFile.IsZipFile = is_ziphtml;
                         CreateStatic(fbFile, 2);
+                    }
+                    if (has_show_templet != "0")//有内容模板
+                    {
+                        fbFile = new FileBuilder();
+                        fbFile.SysModelId = int.Parse(sys_model_id);
+                        fbFile.ChannelId = int.Parse(channel_id);
+                        fbFile.FilePath = file_path;
+                        fbFile.IsZipFile = is_ziphtml;
+                        CreateStatic(fbFile, 3);
                     }
                 }
                 if (has_aspx_templet != "0")//有ASPX模板
@@ -186,6 +204,8 @@ namespace QuareNor.Cms.Page
                     fbFile.ChannelId = int.Parse(channel_id);
                     fbFile.FileCreatePath = create_path;
                     fbFile.FilePath = file_path;
+                    fbFile.FileName = file_name;
+                    fbFile.FileExtName = file_ext_name;
                     fbFile.IsZipFile = is_ziphtml;
                     CreateStatic(fbFile, 0);
                 }

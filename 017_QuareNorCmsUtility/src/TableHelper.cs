@@ -81,8 +81,11 @@ namespace QuareNor.Cms.Utility
                     //模型编号由添加时指定,非自增
                     sqlList.Add(GetCreateParamInfo(p + "sys_model", "[id] [int] NOT NULL , [name] [nvarchar] (50) NULL , [enable] [int] NULL , [article_path] [nvarchar] (255) NULL , [dyn_article_path] [nvarchar] (255) NULL , [article_isedithtml] [int] NULL , [article_ext_nav] [ntext] NULL , [article_search_fields] [nvarchar] (1000) NULL , [article_search_html] [ntext] NULL , [channel_no_list] [nvarchar] (1000) NULL , [is_create_static] [int] NULL , [is_ziphtml] [int] NULL , [arr_str] [ntext] NULL , [article_headcode] [ntext] NULL"));
                     sqlList.Add(new DbParamInfo(SqlClient_GetCreateArticleTableSql(1), null));
+                    //内容页静态文件及上下篇字段(文章编辑、发布时写入)
+                    foreach (string col in new string[] { "[create_path] [nvarchar] (255)", "[pagename] [nvarchar] (255)", "[extname] [nvarchar] (20)", "[prevpage] [ntext]", "[nextpage] [ntext]" })
+                        sqlList.Add(new DbParamInfo("ALTER TABLE [" + p + "article_1] ADD " + col + " NULL", null));
                     sqlList.Add(GetInsertParamInfo(p + "sys_model", "id", 1, "name", "文章", "enable", 1, "article_path", "/detail-{0}.aspx", "dyn_article_path", "/detail-{0}.aspx",
-                        "article_isedithtml", 0, "article_ext_nav", "", "article_search_fields", "", "article_search_html", "", "channel_no_list", "", "is_create_static", 0, "is_ziphtml", 0, "arr_str", "", "article_headcode", ""));
+                        "article_isedithtml", 0, "article_ext_nav", "", "article_search_fields", "", "article_search_html", "", "channel_no_list", "", "is_create_static", 1, "is_ziphtml", 0, "arr_str", "", "article_headcode", ""));
                     break;
                 case TableType.Category:
                     sqlList.Add(GetCreateParamInfo(p + "category", IdColumn + NoColumn + "[name] [nvarchar] (100) NULL , [no_list] [nvarchar] (500) NULL , [parent_id] [int] NULL , [no_list_len] [int] NULL , [has_sub] [int] NULL , [order] [int] NULL , [h_value] [nvarchar] (255) NULL , [is_h_value] [int] NULL"));
@@ -90,6 +93,13 @@ namespace QuareNor.Cms.Utility
                 case TableType.Channel:
                     sqlList.Add(GetCreateParamInfo(p + "channel", IdColumn + NoColumn + "[title] [nvarchar] (100) NULL , [url] [nvarchar] (255) NULL , [parent_id] [int] NULL , [no_list] [nvarchar] (500) NULL , [no_list_len] [int] NULL , [has_sub] [int] NULL , [order] [int] NULL , [tag] [nvarchar] (100) NULL , [sys_model_id] [int] NULL , [is_create_static] [int] NULL , [is_front_show] [int] NULL , [is_single] [int] NULL , [is_ziphtml] [int] NULL , [keyhtml] [ntext] NULL , [keylist] [ntext] NULL , [keywords] [nvarchar] (255) NULL , [description] [nvarchar] (500) NULL , [content] [ntext] NULL"));
                     sqlList.Add(GetCreateParamInfo(p + "templet", IdColumn + NoColumn + "[channel_id] [int] NULL , [type] [int] NULL , [enable] [int] NULL , [description] [nvarchar] (255) NULL , [file_path] [nvarchar] (255) NULL , [file_create_path] [nvarchar] (255) NULL , [file_name] [nvarchar] (100) NULL , [file_ext_name] [nvarchar] (20) NULL , [has_site_map] [int] NULL , [order] [int] NULL"));
+                    //默认风格的首页、列表页、内容页模板(栏目1；内容模板编号为 类型-栏目Id)
+                    string[][] templets = { new string[] { "1", "首页", "index", "/html/a/", "index" }, new string[] { "2", "列表页", "list", "/list/", "list" }, new string[] { "3", "内容页", "show", "/html/", "{0}" } };
+                    foreach (string[] tpl in templets)
+                    {
+                        sqlList.Add(GetInsertParamInfo(p + "templet", "no", tpl[0] == "3" ? "3-1" : SysManager.GetNoString(), "channel_id", 1, "type", int.Parse(tpl[0]), "enable", 1, "description", tpl[1],
+                            "file_path", "/templets/{tmp:templetdir}/" + tpl[2] + ".aspx", "file_create_path", tpl[3], "file_name", tpl[4], "file_ext_name", ".html", "has_site_map", 1, "order", 0));
+                    }
                     break;
                 case TableType.Field:
                     sqlList.Add(GetCreateParamInfo(p + "field", IdColumn + "[sys_model_id] [int] NULL , [title] [nvarchar] (100) NULL , [column] [nvarchar] (50) NULL , [column_index] [nvarchar] (100) NULL , [column_type] [nvarchar] (20) NULL , [html_type] [nvarchar] (20) NULL , [html_depth] [nvarchar] (255) NULL , [default_value] [nvarchar] (255) NULL , [category_no_list] [nvarchar] (500) NULL , [is_sub_category] [int] NULL , [order] [int] NULL , [length] [int] NULL , [message] [nvarchar] (255) NULL , [list_value] [ntext] NULL"));

@@ -127,16 +127,16 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     {
                         if (drv["is_single"].ToString() != "1")
                         {
-                            builderLog.Append(templetCateList.IndexOf(((int)CreateCategoryTypeEnum.ShowPage).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "内容页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=show');\" >内容</a> | ");
+                            builderLog.Append(templetCateList.IndexOf(((int)PageType.Show).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "内容页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=show');\" >内容</a> | ");
                         }
-                        builderLog.Append(templetCateList.IndexOf(((int)CreateCategoryTypeEnum.IndexPage).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "聚合页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=index');\" >聚合</a> | ");
-                        builderLog.Append(templetCateList.IndexOf(((int)CreateCategoryTypeEnum.ListPage).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "列表页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=list');\" >列表</a> | ");
+                        builderLog.Append(templetCateList.IndexOf(((int)PageType.Index).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "聚合页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=index');\" >聚合</a> | ");
+                        builderLog.Append(templetCateList.IndexOf(((int)PageType.List).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "列表页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=list');\" >列表</a> | ");
                     }
                     else
                     {
                         builderLog.Append("禁用静态 | ");
                     }
-                    builderLog.Append(templetCateList.IndexOf(((int)CreateCategoryTypeEnum.AspxPage).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "动态页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=aspx');\" >动态</a> | ");
+                    builderLog.Append(templetCateList.IndexOf(((int)PageType.Aspx).ToString()) <= 0 ? "" : "<a href=\"#\" onclick=\"OpenDialog('" + str + "动态页','CreateFilePrompt.aspx?cid=" + hidChannelId.Value + "&type=aspx');\" >动态</a> | ");
                 }
                 string showString = builderLog.ToString().TrimEnd(' ').TrimEnd('|').TrimEnd(' ');
                 if (articleCount > 0)

@@ -93,7 +93,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             StringBuilder sbResponse = new StringBuilder();
             try
             {
-                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)TempletFileType.indexFile, 1);
+                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)PageType.Index, 1);
                 if (dtTemplet.Rows.Count == 0)
                 {
                     return "模板中没有绑定聚合页类型的文件！";
@@ -123,7 +123,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dt["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channelInfo.is_ziphtml;
 
-                    string strResponse = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.indexFile);
+                    string strResponse = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Index);
 
                     if (strResponse != "")
                     {
@@ -153,7 +153,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             StringBuilder sbResponse = new StringBuilder();
             try
             {
-                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)TempletFileType.listFile, 1);
+                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)PageType.List, 1);
                 if (dtTemplet.Rows.Count == 0)
                 {
                     return "模板中没有绑定列表页类型的文件！";
@@ -185,7 +185,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dt["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channelInfo.is_ziphtml;
 
-                    string strResponse = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.listFile);
+                    string strResponse = PageBuilder.CreateStatic(fileBuilder, (int)PageType.List);
 
                     if (strResponse != "")
                     {
@@ -274,7 +274,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                             fileBuilder.FileName = dr["pagename"].ToString();
                             fileBuilder.FileExtName = dr["extname"].ToString();
 
-                            message = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.showFile);
+                            message = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Show);
                             if (message != "")
                             {
                                 if (logmessage == "")
@@ -320,7 +320,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             StringBuilder sbResponse = new StringBuilder();
             try
             {
-                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)TempletFileType.aspxFile, 1);
+                DataTable dtTemplet = bllTemplet.GetList(channelId, (int)PageType.Aspx, 1);
                 if (dtTemplet.Rows.Count == 0)
                 {
                     return "模板中没有绑定动态页类型的文件！";
@@ -348,7 +348,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dt["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channelInfo.is_ziphtml;
 
-                    string strResponse = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.aspxFile);
+                    string strResponse = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Aspx);
 
                     if (strResponse != "")
                     {
@@ -382,7 +382,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             try
             {
                 
-                DataTable dt_t = bllTemplet.GetList(-1, (int)TempletFileType.showFile, 1);
+                DataTable dt_t = bllTemplet.GetList(-1, (int)PageType.Show, 1);
                 DataTable dt_c = (new Channel()).GetOrderList("");
                 if(dt_t.Rows.Count==0){ return "模板中没有绑定内容页类型的文件！"; }
 
@@ -434,7 +434,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                             fileBuilder.FileExtName = dr["file_ext_name"].ToString();
                             fileBuilder.IsZipFile = channel_row["is_ziphtml"].ToString() == "1" ? true : false;
 
-                            string msg = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.showFile);
+                            string msg = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Show);
                             if (msg != "")
                             {
                                 if (now_message == "")
@@ -476,7 +476,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             try
             {
                 StringBuilder sbResponse = new StringBuilder();
-                DataTable dt_t = bllTemplet.GetList(-1, (int)TempletFileType.indexFile, 1);
+                DataTable dt_t = bllTemplet.GetList(-1, (int)PageType.Index, 1);
                 if (dt_t.Rows.Count == 0) return "模板中没有绑定聚合页类型的文件！";
                 DataTable dt_c = (new Channel()).GetOrderList("");
                 int iChangeId = 0;
@@ -508,7 +508,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dr["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channel_row["is_ziphtml"].ToString() == "1"?true:false;
 
-                    string msg = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.indexFile);
+                    string msg = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Index);
                     if (msg != "")
                     {
                         sbResponse.Append(msg + "<br />");
@@ -543,7 +543,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             try
             {
                 StringBuilder sbResponse = new StringBuilder();
-                DataTable dt_t = bllTemplet.GetList(-1, (int)TempletFileType.listFile, 1);
+                DataTable dt_t = bllTemplet.GetList(-1, (int)PageType.List, 1);
                 if (dt_t.Rows.Count == 0) return "模板中没有绑定列表页类型的文件！";
                 DataTable dt_c = (new Channel()).GetOrderList("");
 
@@ -576,7 +576,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dr["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channel_row["is_ziphtml"].ToString() == "1";
 
-                    string msg = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.listFile);
+                    string msg = PageBuilder.CreateStatic(fileBuilder, (int)PageType.List);
                     if (msg != "")
                     {
                         sbResponse.Append(msg + "<br />");
@@ -610,7 +610,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             try
             {
                 StringBuilder sbResponse = new StringBuilder();
-                DataTable dt_t = bllTemplet.GetList(-1, (int)TempletFileType.aspxFile, 1);
+                DataTable dt_t = bllTemplet.GetList(-1, (int)PageType.Aspx, 1);
                 if (dt_t.Rows.Count == 0) return "模板中没有绑定动态页类型的文件！";                
                 DataTable dt_c = (new Channel()).GetOrderList("");
 
@@ -642,7 +642,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     fileBuilder.FileExtName = dr["file_ext_name"].ToString();
                     fileBuilder.IsZipFile = channel_row["is_ziphtml"].ToString() == "1";
 
-                    string msg = PageHelper.CreateFile(fileBuilder, (int)TempletFileType.aspxFile);
+                    string msg = PageBuilder.CreateStatic(fileBuilder, (int)PageType.Aspx);
                     if (msg != "")
                     {
                         sbResponse.Append(msg + "<br />");

@@ -35,8 +35,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
 
         private void BindData()
         {
-            dic = this.bllTemplet.GetHasTempletDictionary(adminer.sys_model_id);
-            System.Data.DataTable dt = this.bllChannel.GetCreateList(adminer.sys_model_id, bindNoList);
+            dic = this.bllTemplet.GetHasTempletDictionary();
+            System.Data.DataTable dt = this.bllChannel.GetOrderList(bindNoList);
             rptMenuList.DataSource = dt.DefaultView;
             rptMenuList.DataBind();
         }

@@ -341,7 +341,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                 }
                 string cid = "";
 
-                DataTable artListId = bllArticle.GetCreateList(adminer.sys_model_id, Int32.Parse(idstart), Int32.Parse(idend));
+                DataTable artListId = bllArticle.GetCreateList(adminer.sys_model_id, 0, Int32.Parse(idstart), Int32.Parse(idend));
                 int total = artListId.Rows.Count;//总页数
                 int i = 0;//当前已执行数
                 int tag = 0; //可能没生成数
@@ -668,7 +668,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                 bool astrue = false;
                 int mm = WebConfig.IndexPath.LastIndexOf('/');
                 string tp = mm > 0 ? WebConfig.IndexPath.Substring(0, mm) + "/" : "/";//找出首页templet路径
-                DataTable dt = bllTemplet.GetList(adminer.sys_model_id, tp);//获取同路径下所有的模板列表
+                DataTable dt = bllTemplet.GetList(-1, -1, 1);//获取同路径下所有的模板列表
 
                 if (dt.Rows.Count > 0)
                 {

@@ -97,7 +97,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     builder.FileName = dr["file_name"].ToString();
                     builder.FileExtName = dr["file_ext_name"].ToString();
                     builder.IsZipFile = drChannel["is_ziphtml"].ToString() == "1";
-                    string strMessage2 = PageHelper.CreateFile(builder, type);
+                    string strMessage2 = PageBuilder.CreateStatic(builder, type);
                     if (strMessage2 != "")
                     {
                         noCount++;
@@ -139,7 +139,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             System.Data.DataTable dt = bllTemplet.GetList(-1, -1, 1);
             foreach (DataRow dr in dt.Rows)
             {
-                if (dr["type"].ToString() == ((int)Type_PageHtml.Files).ToString())
+                if (dr["type"].ToString() == ((int)PageType.Show).ToString())
                 {
                     continue;
                 }

@@ -74,7 +74,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             try
             {
                 StringBuilder errors = new StringBuilder();
-                DataTable dt = bllTemplet.GetList(adminer.sys_model_id, -1, 0);
+                DataTable dt = bllTemplet.GetList(-1, -1, 1);
                 int totalCount = dt.Rows.Count;
                 int cur = 0;
                 int error = 0;
@@ -106,17 +106,17 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
 
                     if (_is_create_static)
                     {
-                        if (myRow["has_index_templet"].ToString() != "0")
+                        if (myRow["type"].ToString() == "1")
                         {
                             _err_result = PageBuilder.CreateStatic(filebuilder, 1);
                         }
-                        if (myRow["has_list_templet"].ToString() != "0")
+                        if (myRow["type"].ToString() == "2")
                         {
                             _err_result = PageBuilder.CreateStatic(filebuilder, 2);
                         }
 
                     }
-                    if (myRow["has_aspx_templet"].ToString() != "0")
+                    if (myRow["type"].ToString() == "0")
                     {
                         _err_result = PageBuilder.CreateStatic(filebuilder, 0);
                     }

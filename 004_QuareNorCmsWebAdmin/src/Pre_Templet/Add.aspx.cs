@@ -104,7 +104,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
             model.order = int.Parse(txtOrder.Text.Trim());
             // Type 3 is refused for single-page sections; the check runs after the model is built
             // but before anything is saved.
-            if (bllChannel.GetSingle("is_single", "and [id]=" + model.channel_id) == "1" && model.type == 3)
+            if (bllChannel.GetObjectString("is_single", "and [id]=" + model.channel_id) == "1" && model.type == 3)
             {
                 ShowMessager("<b>[添加模板]</b>--失败，单页栏目不允许添加内容模板！", Type_Message.Error);
                 return;

@@ -37,7 +37,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
 
         private void BindData()
         {
-            dic = bllTemplet.GetHasTempletDictionary(adminer.sys_model_id);
+            dic = bllTemplet.GetHasTempletDictionary();
             DataTable dt = bllChannel.GetOrderList(bindNoList);
 
             rptStaticTemplets.DataSource = dt.DefaultView;
@@ -72,10 +72,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
                 dic.TryGetValue(row["id"].ToString(), out templetString);
                 templetString = templetString == null ? "empty" : templetString;
                 StringBuilder sbHtml = new StringBuilder();
-                sbHtml.Append(templetString.IndexOf(((int)TempletType.ListTemplet).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
-                sbHtml.Append(templetString.IndexOf(((int)TempletType.IndexTemplet).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
-                sbHtml.Append(templetString.IndexOf(((int)TempletType.PageTemplet).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
-                sbHtml.Append(templetString.IndexOf(((int)TempletType.ZidingyiTemplet).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
+                sbHtml.Append(templetString.IndexOf(((int)PageType.List).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
+                sbHtml.Append(templetString.IndexOf(((int)PageType.Index).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
+                sbHtml.Append(templetString.IndexOf(((int)PageType.Show).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
+                sbHtml.Append(templetString.IndexOf(((int)PageType.Aspx).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>×</span></td>");
 
                 LitHasTemplet.Text = sbHtml.ToString();
             }

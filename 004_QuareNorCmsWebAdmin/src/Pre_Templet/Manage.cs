@@ -82,10 +82,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
                 if (unique_page_temp == null) unique_page_temp = "empty";
 
                 StringBuilder sb = new StringBuilder();
-                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.Type_TempletTag.unique_page).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
-                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.Type_TempletTag.index_page).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
-                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.Type_TempletTag.detail_page).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
-                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.Type_TempletTag.common_page).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
+                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.PageType.Aspx).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
+                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.PageType.Index).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
+                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.PageType.Show).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
+                sb.Append(unique_page_temp.IndexOf(((int)QuareNor.Cms.Custom.PageType.List).ToString()) > 0 ? "<td><span class='span_y'>√</span></td>" : "<td><span class='span_n'>X</span></td>");
 
                 litHasTemplet.Text = sb.ToString();
 

@@ -76,7 +76,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
         /// <param name="fullname"></param>
         protected string GetPathUrl(string fullname)
         {
-            return fullname.Replace(SiteConfig.RootPath, "").Replace("\\", "/").Replace("templets/" + SiteConfig.TempletDir, "templets/[tmp:templetdir]");
+            return fullname.Replace(SiteConfig.RootPath, "").Replace("\\", "/").Replace("templets/" + SiteConfig.TempletDir, "templets/{tmp:templetdir}");
         }
         /// <summary>
         /// 将物理路径转成页面相对路径

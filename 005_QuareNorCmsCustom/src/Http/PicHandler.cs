@@ -56,13 +56,13 @@ namespace QuareNor.Cms.Custom.Http
                 else
                 {
                     // A missing file on an allowed request gets a placeholder image.
-                    context.Response.WriteFile("/images/none.gif");
+                    context.Response.WriteFile(context.Server.MapPath("/images/none.gif"));
                 }
             }
             else
             {
                 // Requests from other hosts or without a referrer receive the logo instead.
-                context.Response.WriteFile("/images/logo.gif");
+                context.Response.WriteFile(context.Server.MapPath("/images/logo.gif"));
             }
             #endregion
         }

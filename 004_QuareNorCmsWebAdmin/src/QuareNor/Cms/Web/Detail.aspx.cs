@@ -34,7 +34,7 @@ namespace QuareNor.Cms.Web
                 int id = 0;
                 int.TryParse(Request.QueryString["id"], out id);
 
-                DataRow dr = Article.GetDataRow(sysModelId, id);
+                DataRow dr = new Article().GetDataRow(sysModelId, id);
                 if (dr == null)
                 {
                     Response.Redirect("/error.html");
@@ -45,9 +45,9 @@ namespace QuareNor.Cms.Web
                     AssignData(dc.ColumnName, dr[dc.ColumnName]);
                 }
                 AssignData("gid", sysModelId);
-                string prevstr = Article.GetPrevFormat(sysModelId, int.Parse(dr["channel_id"].ToString()), id, "id,title", "<a href='/detail-{0}.aspx'>{1}</a>");
+                string prevstr = new Article().GetPrevFormat(sysModelId, int.Parse(dr["channel_id"].ToString()), id, "id,title", "<a href='/detail-{0}.aspx'>{1}</a>");
                 AssignData("prevlink", prevstr != "" ? prevstr : "没有了");
-                string nextstr = Article.GetNextFormat(sysModelId, int.Parse(dr["channel_id"].ToString()), id, "id,title", "<a href='/detail-{0}.aspx'>{1}</a>");
+                string nextstr = new Article().GetNextFormat(sysModelId, int.Parse(dr["channel_id"].ToString()), id, "id,title", "<a href='/detail-{0}.aspx'>{1}</a>");
                 AssignData("nextlink", nextstr != "" ? nextstr : "没有了");
             }
         }

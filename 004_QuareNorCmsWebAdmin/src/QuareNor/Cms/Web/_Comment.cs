@@ -31,7 +31,7 @@ namespace QuareNor.Cms.Web
 
                 if (currPageIndex < 1) { currPageIndex = 1; }
 
-                DataRow dr = BLL.Article.GetDataRow(this.sysModelId, aid);
+                DataRow dr = new BLL.Article().GetDataRow(this.sysModelId, aid);
                 if (dr == null)
                 {
                     Response.Redirect("/error.html");

@@ -35,7 +35,7 @@ namespace QuareNor.Cms.Web
                     currPageIndex = 1;
 
 
-                DataTable dt = bllArticle.GetList(sysModelId, pageSize, currPageIndex, " and channel_id=5",out totalCount);
+                DataTable dt = bllArticle.GetList(sysModelId, pageSize, currPageIndex, " and channel_id=5", "id desc", out totalCount);
 
                 //获取分页码HTML代码
                 string pageHtml = dt.Rows.Count == 0 ? "": QuareNor.Common.Pager.Pagination(totalCount, pageSize, currPageIndex, baseUrl, 

@@ -48,9 +48,9 @@ namespace QuareNor.Cms.Web
                 else
                 {
                     Article Mgr = new Article();
-                    if (SysModel.Exists(sysModelId))
+                    if (new SysModel().Exists(sysModelId))
                     {
-                        rList = Mgr.GetList(sysModelId, pageSize, currPageIndex, " and title like '%" + word + "%'", out totalpage);
+                        rList = Mgr.GetList(sysModelId, pageSize, currPageIndex, " and title like '%" + word + "%'", "id desc", out totalpage);
                     }
                 }
                 string pageStr = (rList == null) ? "" : Pager.Pagination(totalpage, pageSize, currPageIndex, strcol, "<a class=\"page-start\" href=\"{0}\">首页</a>", "<a class=\"page-prev\" href=\"{0}\">上一页</a>", "<a class=\"page-next\" href=\"{0}\">下一页</a>", "<a class=\"page-end\" href=\"{0}\">末页</a>", "<span class=\"page-cur\">{0}</span>", "<span class=\"page-break\">{0}</span>", "<span class=\"page-break\" title=\"已经是第一页了\">首页</span><span  class=\"page-break\" title=\"已经是第一页了\">上一页</span>", "<span class=\"page-break\" title=\"已经是最后一页了\">下一页</span><span  class=\"page-break\" title=\"已经是最后一页了\">末页</span>", true, true);
