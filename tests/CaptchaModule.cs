@@ -12,7 +12,8 @@ namespace QuareNor.Tests
             {
                 var ctx = app.Context;
                 if (ctx.Session != null && ctx.Session["QuareNor_Code"] != null)
-                    ctx.Response.AppendHeader("X-Captcha", ctx.Session["QuareNor_Code"].ToString());
+                    try { ctx.Response.AppendHeader("X-Captcha", ctx.Session["QuareNor_Code"].ToString()); }
+                    catch (HttpException) { } // the page flushed its output already
             };
         }
 
