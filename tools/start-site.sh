@@ -32,6 +32,8 @@ http {
 }
 CONF
 export MONO_IOMAP=all
+# relative URLs such as "/images/a.png" parse as relative (as on .NET), not as file paths
+export MONO_URI_DOTNETRELATIVEORABSOLUTE=true
 fastcgi-mono-server4 /applications=/:"$WEB" /socket=tcp:127.0.0.1:$FCGI /loglevels=Error /printlog=true > "$RUN/mono.log" 2>&1 &
 MONO_PID=$!
 nginx -p "$RUN" -c "$RUN/nginx.conf" &

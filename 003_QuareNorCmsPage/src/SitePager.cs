@@ -73,6 +73,17 @@ namespace QuareNor.Cms.Page
         /// </summary>
         public virtual bool IsLogined()
         {
+            if (!DataHelper.IsUserLogined())
+            {
+                //从cookie(用户名|密匙)重新登陆,成功后更换密匙
+                string[] code = QuareNor.Common.Utils.GetCookie(KeyFlags.CookieUserCode).Split('|');
+                string newCode = SysManager.GetLongNoString();
+                string err;
+                if (code.Length == 2 && QuareNor.Cms.BLL.User.Login(code[0], code[1], newCode, out err))
+                {
+                    QuareNor.Common.Utils.SetCookie(KeyFlags.CookieUserCode, code[0] + "|" + newCode);
+                }
+            }
             return DataHelper.IsUserLogined();
         }
 

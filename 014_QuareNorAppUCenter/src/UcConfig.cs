@@ -25,6 +25,11 @@ namespace QuareNor.App.UCenter
 		/// </summary>
 		public static readonly bool assSetuped = false;
 
+		/// <summary>
+		/// 模块入口路径
+		/// </summary>
+		public static readonly string indexPath = "";
+
 		public static readonly int registerEmailTempletId = 0;
 		public static readonly int getpasswordEmailTempletId = 0;
 
@@ -35,6 +40,7 @@ namespace QuareNor.App.UCenter
 			// GetModel_AppPlugin must return an entry for this add-on name; the result is used
 			// without a null check.
 			assSetuped = ap.setuped;
+			indexPath = ap.indexPath;
 
 
 			//加载邮件模板编号列表

@@ -108,6 +108,7 @@ namespace QuareNor.Stubs.SqlServer
         {
             string sql = TSql.Rewrite(statement);
             if (sql == null) return false;
+            sql = AddInsertColumns(sql);
             foreach (SqliteParameter p in inner.Parameters)
             {
                 object date = TSql.Date(p.Value);
@@ -120,6 +121,19 @@ namespace QuareNor.Stubs.SqlServer
             inner.Connection = ((SqlServerConnection)DbConnection).Inner;
             inner.CommandText = sql;
             return true;
+        }
+
+        /// <summary>
+        /// SQL Server的"insert into 表 values(...)"不填自增列:补上主键以外的列名
+        /// </summary>
+        private string AddInsertColumns(string sql)
+        {
+            Match m = Regex.Match(sql, @"^insert\s+into\s+""?(\w+)""?(?=\s+values\b)", RegexOptions.IgnoreCase);
+            if (!m.Success) return sql;
+            using (SqliteCommand cmd = new SqliteCommand("select group_concat('\"'||name||'\"') from pragma_table_info('" + m.Groups[1].Value + "') where pk=0", ((SqlServerConnection)DbConnection).Inner))
+            {
+                return m.Value + " (" + cmd.ExecuteScalar() + ")" + sql.Substring(m.Length);
+            }
         }
     }
 }

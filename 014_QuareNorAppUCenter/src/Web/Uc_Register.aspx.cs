@@ -56,7 +56,8 @@ namespace QuareNor.App.UCenter.Web
                             model.AddField(WebConfig.GetUserField("email_code"), longNoString);
                             model.AddField(WebConfig.GetUserField("grade"), 3);
                         }
-                        if (QuareNor.Cms.BLL.User.Add(model))
+                        // A taken user name is refused like a failed add.
+                        if (!QuareNor.Cms.BLL.User.Exists(this.userName.Text.Trim()) && QuareNor.Cms.BLL.User.Add(model))
                         {
                             EmailTempletInfo emailTempletInfo = new EmailTemplet().GetEmailTempletInfo(UcConfig.registerEmailTempletId);
                             string mailResult = "";
@@ -77,6 +78,11 @@ namespace QuareNor.App.UCenter.Web
                             JScript.AlertAndRedirect("注册失败!", "./register.aspx");
                         }
                     }
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    // AlertAndRedirect ends the response by aborting the thread; that is no error.
+                    throw;
                 }
                 catch
                 {

@@ -59,7 +59,7 @@ namespace QuareNor.App.Payment.Web.Alipay
                             double amount = Utils.IsDouble(pay_amount) ? double.Parse(pay_amount) : 0;
                             if (inModel.money > amount)
                             {
-                                Response.Write("订单金额和支付金额不相符!");
+                                Response.Write("fail");//订单金额和支付金额不相符
                                 return;
                             }
 

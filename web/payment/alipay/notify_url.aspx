@@ -1,0 +1,1 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="QuareNor.App.Payment.Web.Alipay.notify_url" %>
