@@ -347,7 +347,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         FileExtName = model.GetExtField("extname").fieldValue,
                         IsZipFile = clInfo.is_ziphtml
                     };
-                    string err = QuareNor.Cms.Page.PageHelper.CreateFile(builder, TempletTypes.ArticleDetail);
+                    string err = QuareNor.Cms.Page.PageBuilder.CreateStatic(builder, PageType.Show);
                     if (err != "")
                     {
                         base.ShowMessager("发布新闻失败：" + err + "，录入新闻--<b>[" + title + "]</b>--成功！", QuareNor.Cms.Custom.Type_Message.Error);

@@ -83,7 +83,9 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
             int _currPageCount = int.Parse(currPageCount);
             int allCount = 0;
-            DataTable dtPage = bllArticle.GetList(adminer.sys_model_id, pageSize, _currPageCount-1, no_list, keyword, isexact == "1", where, GetExtFieldSql(ext_field), out allCount);
+            int channelId;
+            int.TryParse(new Channel().GetObjectString("id", " and [no_list]=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(no_list)), out channelId);
+            DataTable dtPage = bllArticle.GetList(adminer.sys_model_id, channelId, pageSize, _currPageCount-1, keyword, isexact == "1", "id", where + GetExtFieldSql(ext_field), out allCount);
             //===============================================
             this.litPager.Text = Pager.Pagination(allCount, pageSize, _currPageCount, urlStr, "", true, true);
             rptAdmin.DataSource = dtPage.DefaultView;
@@ -202,7 +204,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
         /// </summary>
         void BindData()
         {
-            DataTable dt = (new Channel()).GetMenuList(adminer.sys_model_id, bindNoList);
+            DataTable dt = (new Channel()).GetMenuList(bindNoList);
 
             ddlMenu.Items.Clear();
             ddlMenu.Items.Add(new ListItem("所有栏目", ""));
@@ -236,17 +238,17 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
         {
             this.CheckReadOnly();
 
-            DataRow dr = Article.GetDataRow(adminer.sys_model_id, id);
+            DataRow dr = bllArticle.GetDataRow(adminer.sys_model_id, id);
             if (dr != null)
             {
                 //生成上一篇，下一篇的HTML Start ==============================
                 ArticleInfo model = new ArticleInfo();
                 model.id = id;
 
-                string prevpage = Article.GetPrevFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
+                string prevpage = bllArticle.GetPrevFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
                 model.SetExtField("prevpage", "string", prevpage == "" ? "没有了" : prevpage);
 
-                string nextPage = Article.GetNextFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntNext{0}\" href=\"{1}{2}.html\">{3}</a>");
+                string nextPage = bllArticle.GetNextFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntNext{0}\" href=\"{1}{2}.html\">{3}</a>");
                 model.SetExtField("nextpage", "string", nextPage == "" ? "没有了" : nextPage);
 
                 if (bllArticle.UpdateData(adminer.sys_model_id, model))
@@ -274,7 +276,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             this.CheckReadOnly();
 
             bool r = true;
-            DataRow dr = Article.GetDataRow(adminer.sys_model_id, id);
+            DataRow dr = bllArticle.GetDataRow(adminer.sys_model_id, id);
             if (isPublish)
             {
                 if (bllArticle.Publish(adminer.sys_model_id, id, true))
@@ -297,10 +299,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         ArticleInfo model = new ArticleInfo();
                         model.id = id;
 
-                        string prevpage = Article.GetPrevFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
+                        string prevpage = bllArticle.GetPrevFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
                         model.SetExtField("prevpage", "string", prevpage == "" ? "没有了" : prevpage);
 
-                        string nextPage = Article.GetNextFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntNext{0}\" href=\"{1}{2}.html\">{3}</a>");
+                        string nextPage = bllArticle.GetNextFormat(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), id, "id,create_path,pagename,title", "<a id=\"pntNext{0}\" href=\"{1}{2}.html\">{3}</a>");
                         model.SetExtField("nextpage", "string", nextPage == "" ? "没有了" : nextPage);
 
                         if (bllArticle.UpdateData(adminer.sys_model_id, model))

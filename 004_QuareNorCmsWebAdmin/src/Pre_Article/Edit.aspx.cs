@@ -129,9 +129,9 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
             //绑定扩展数据            
             this.txttitle.Text = rowValue["title"].ToString();
-            this.commend.Checked = rowValue["commend"].ToString() == "1";
-            this.stick.Checked = rowValue["stick"].ToString() == "1";
-            this.publish.Checked = rowValue["publish"].ToString() == "1";
+            this.commend.Checked = Convert.ToBoolean(rowValue["commend"]);
+            this.stick.Checked = Convert.ToBoolean(rowValue["stick"]);
+            this.publish.Checked = Convert.ToBoolean(rowValue["publish"]);
             this.publish.Text = clInfo.is_create_static ? "发布(生成)" : "发布";
             this.hidClsno.Value = rowValue["no"].ToString();
             this.artContent = rowValue["contents"].ToString();
@@ -460,7 +460,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         builder.FileExtName = artinfo.GetExtField("extname").fieldValue;
                         builder.IsZipFile = clInfo.is_ziphtml;
 
-                        string result = QuareNor.Cms.Page.PageHelper.CreateFile(builder, 3);
+                        string result = QuareNor.Cms.Page.PageBuilder.CreateStatic(builder, 3);
 
                         if (result != "")
                         {

@@ -58,7 +58,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                                 string[] keyValue = extfield.Split('=');
                                 if (keyValue.Length > 1)
                                 {
-                                    FieldModel fieldModel = new FieldModel();
+                                    Model_Field fieldModel = new Model_Field();
                                     fieldModel.fieldName = keyValue[0].Substring(keyValue[0].IndexOf('_') + 1, keyValue[0].LastIndexOf('_') - keyValue[0].IndexOf('_') - 1);
                                     fieldModel.fieldType = keyValue[0].Substring(keyValue[0].LastIndexOf('_') + 1);
                                     fieldModel.fieldValue = keyValue[1];
@@ -79,11 +79,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                                     bool pagenameEmpty = false;
                                     if (creStatic)
                                     {
-                                        TempletInfo templet = new Templet().GetTempletInfo(sysModelInfo.id + "-" + model.channel_id);
+                                        TempletInfo templet = new Templet().GetTempletInfo(PageType.Show + "-" + model.channel_id);
                                         if (templet != null)
                                         {
                                             oldPath = templet.file_path;
-                                            FieldModel fieldModel = model.GetExtField("create_path");
+                                            Model_Field fieldModel = model.GetExtField("create_path");
                                             fieldModel.fieldValue = h_create_path.Value.Trim();
                                             fieldModel = model.GetExtField("pagename");
                                             fieldModel.fieldValue = h_pagename.Value.Trim();
@@ -101,12 +101,12 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
                                     if (!pagenameEmpty)
                                     {
-                                        FieldModel fieldModel = model.GetExtField("pagename");
+                                        Model_Field fieldModel = model.GetExtField("pagename");
                                         fieldModel.fieldValue = fieldModel.fieldValue == "" ? model.id.ToString() : fieldModel.fieldValue + "-" + model.id;
                                     }
 
-                                    string prevInfo = Article.GetPrevFormat(sysModelInfo.id, model.channel_id, model.id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
-                                    FieldModel fieldmodel = model.GetExtField("prevpage");
+                                    string prevInfo = bllArticle.GetPrevFormat(sysModelInfo.id, model.channel_id, model.id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");
+                                    Model_Field fieldmodel = model.GetExtField("prevpage");
                                     fieldmodel.fieldValue = prevInfo != "" ? prevInfo : "没有了";
 
                                     bllArticle.UpdateData(sysModelInfo.id, model);

@@ -53,7 +53,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                 _channelId = channelId.ToString();
                 if (channelId == 0)
                 {
-                    int.TryParse(bllChannel.GetSingle("id",""), out channelId);
+                    int.TryParse(bllChannel.GetObjectString("id",""), out channelId);
                     if (channelId == 0)
                     {
                         Response.Redirect("../Channel/Add.aspx");
@@ -107,7 +107,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             currPageCount = Request.QueryString["page"] == null ? "0" : Request.QueryString["page"].Trim();
             int currpage = int.Parse(currPageCount);
             int count = 0;
-            DataTable dt = bllArticle.GetList(QuareNor.Cms.BLL.Channel.GetSysModelId(channelId), channelId, pageSize, (currpage - 1), keyword, (isexact=="1"), orderBy, GetExtFieldSql(sExtField), out count);
+            DataTable dt = bllArticle.GetList(QuareNor.Cms.BLL.Channel.GetSysModelId(channelId), channelId, pageSize, currpage, keyword, (isexact=="1"), orderBy, GetExtFieldSql(sExtField), out count);
             //分页
             litPager.Text = QuareNor.Common.Pager.Pagination(count, pageSize, currpage, URL, "", true, true);
             //数据绑定
@@ -356,7 +356,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                             aInfo.SetExtField("nextpage", "string", nextPage != "" ? nextPage : "没有了");
                             if (bllArticle.UpdateData(slInfo.id, aInfo))
                             {
-                                string _vTemp = PageHelper.CreateFile(_fileBuilder, (int)Cms.Custom.SysNumber.FilePageSrc.showPageNoLogin);
+                                string _vTemp = PageBuilder.CreateStatic(_fileBuilder, PageType.Show);
                                 if (_vTemp != "")
                                 {
                                     result = false;

@@ -42,7 +42,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Attachment
             string strCol = "?keyword="+keyword+"&page={0}";
             string where = (keyword == "") ? "" : " and title='" + keyword.Replace("'", "''") + "'";
             int totalrecord = 0;
-            DataTable rList = bllAttachment.GetList(adminer.sys_model_id,pageSize, intPage - 1, where, out totalrecord);
+            DataTable rList = bllAttachment.GetList(pageSize, intPage - 1, where, "id", out totalrecord);
             litPager.Text = Pager.Pagination(totalrecord, pageSize, intPage, strCol, "", true, true);
             rptAdmin.DataSource = rList.DefaultView;
             rptAdmin.DataBind();

@@ -45,9 +45,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Attachment
                 {
                     return "{\"success\": false, \"error\": \"上传文件不能超过" + SiteConfig.UploadFileSize + "字节！\", \"text\":\"null\"}";
                 }
-                // The allowed list is matched as "|.ext|", so its entries must be pipe-delimited
-                // with dots, and the match ignores case.
-                if (!SiteConfig.UploadFileType.ToLower().Contains("|" + newFileType.ToLower() + "|"))
+                // The allowed list is matched as "|ext|" (SiteConfig wraps it in pipes), ignoring case.
+                if (!SiteConfig.UploadFileType.ToLower().Contains("|" + newFileType.TrimStart('.').ToLower() + "|"))
                 {
                     return "{\"success\": false, \"error\": \"不允许这种类型的文件上传\", \"text\":\"null\"}";
                 }

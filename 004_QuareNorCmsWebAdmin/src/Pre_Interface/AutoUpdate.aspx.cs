@@ -38,7 +38,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Interface
                         // answered before regeneration finishes.
                         Response.Write("autoupdate-ok");
                         Response.Flush();
-                        PageHelper.UpdatePages();
+                        PageBuilder.UpdatePages();
                     }
                     else
                     {
