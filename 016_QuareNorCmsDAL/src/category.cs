@@ -222,6 +222,11 @@ namespace QuareNor.Cms.DAL
         ///</summary>
         public bool Add(CategoryInfo model)
         {
+            //编号路径已存在
+            if (DbHelper.Exists("select top 1 [id] from " + currTableName + " where no_list=@no_list", new DbParameter[] { ParamHelper.MakeParam("@no_list", model.no_list) }))
+            {
+                return false;
+            }
             StringBuilder strSql = new StringBuilder();
             strSql.Append("insert into ");
             strSql.Append(currTableName);
@@ -238,7 +243,12 @@ namespace QuareNor.Cms.DAL
             pars[6] = ParamHelper.MakeParam("@order", model.order);
             pars[7] = ParamHelper.MakeParam("@h_value", model.h_value);
             pars[8] = ParamHelper.MakeParam("@is_h_value", (model.is_h_value ? 1 : 0));
-            return ((DbHelper.ExecuteSql(strSql.ToString(), pars) > 0) ? true : false);
+            if (DbHelper.ExecuteSql(strSql.ToString(), pars) > 0)
+            {
+                Update(model.parent_id, true);
+                return true;
+            }
+            return false;
         }
 
         #region 修改
@@ -306,13 +316,14 @@ namespace QuareNor.Cms.DAL
             string noList = GetNoList(id);
             if (noList != "")
             {
+                int parentId = GetCategoryInfo(id).parent_id;
                 // 批量删除子类结构
                 StringBuilder strSql = new StringBuilder();
                 strSql.Append("Delete From " + currTableName);
                 strSql.Append(" where no_list like " + SqlHelper.FieldFilter(noList + "%"));
                 if (DbHelper.ExecuteSql(strSql.ToString()) > 0)
                 {
-                    Update(id, false);
+                    Update(parentId, ExistsParent(parentId));
                     return true;
                 }
                 return false;

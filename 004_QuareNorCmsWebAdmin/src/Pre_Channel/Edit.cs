@@ -64,7 +64,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             cbxIsSingle.Checked = info.is_single;
             cbxIsFrontShow.Checked = info.is_front_show;
             this.litExtend.Text = info.keyhtml;
-            jsonString = "{\"dat_" + info.keylist.Replace(":", "\":\"").Replace(",", "\",\"dat_") + "\"}";
+            jsonString = info.keylist == "" ? "{}" : "{\"dat_" + info.keylist.Replace(":", "\":\"").Replace(",", "\",\"dat_") + "\"}";
             if (this.hidReferrer.Value.Trim() == "")
             {
                 System.Uri ur = Request.UrlReferrer;

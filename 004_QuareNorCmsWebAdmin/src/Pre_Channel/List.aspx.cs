@@ -71,7 +71,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             if (id <= 0) return false;
 
             //得到上一个或下一个ID
-            string currOrder = bllChannel.GetSingle("order", "and id=" + id);
+            string currOrder = bllChannel.GetObjectString("order", "and id=" + id);
             // The current order is checked as numeric before it is spliced into the next filter
             // text.
             if (!Utils.IsNumeric(currOrder))
@@ -79,7 +79,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 return false;
             }
             string orderBy = orderType == "up" ? " order by [order] desc" : " order by [order] asc";
-            string otherId = bllChannel.GetSingle("id", "and [order]" + (orderType == "up" ? "<" : ">") + currOrder + orderBy);
+            string otherId = bllChannel.GetObjectString("id", "and [order]" + (orderType == "up" ? "<" : ">") + currOrder + orderBy);
             if (Utils.IsNumeric(otherId))
             {
                 return bllChannel.SwapOrder(id, int.Parse(otherId));

@@ -85,7 +85,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 ChannelInfo channelInfo = bll.GetChannelInfo(info.id);
                 foreach (System.Data.DataRow dr in dt.Rows)
                 {
-                    if (dr["type"].ToString() == ((int)BLL.ENUM.E_TempletType.单页).ToString())
+                    if (dr["type"].ToString() == PageType.Show.ToString())
                     {
                         continue;
                     }
@@ -98,7 +98,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                         fb.FileName = dr["file_name"].ToString();
                         fb.FileExtName = dr["file_ext_name"].ToString();
                         fb.IsZipFile = channelInfo.is_ziphtml;
-                        string res = PageHelper.CreateFile(fb, int.Parse(dr["type"].ToString()));
+                        string res = PageBuilder.CreateStatic(fb, int.Parse(dr["type"].ToString()));
                         if (res != "")
                         {
                             sbMessage.Append(res + "<br />");

@@ -146,7 +146,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
 
                 if (bllField.Add(modelInfo))
                 {
-                    Response.Redirect("./List.aspx?gid=" + modelInfo.sys_model_id + GetBaseParams("&"));
+                    Response.Redirect("./List.aspx" + GetBaseParams("?"));
                 }
                 else
                 {

@@ -165,7 +165,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                         Response.Redirect(referrer);
                     }
                 }
-                Response.Redirect("./List.aspx?gid=" + model.sys_model_id + GetBaseParams("&"));
+                Response.Redirect("./List.aspx" + GetBaseParams("?"));
             }
             else
             {

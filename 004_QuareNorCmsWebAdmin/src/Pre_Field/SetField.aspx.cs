@@ -125,7 +125,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
             {
                 if (!WebConfig.IsAccess)
                 {
-                    if (!TableHelper.ModifyTable(FieldActionType.delete, model))
+                    if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.delete, model))
                     {
                         ShowMessager("删除字段失败，请手动删除[" + model.column + "]字段！", MessageType.Error);
                     }
@@ -171,7 +171,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
 
                             if (!WebConfig.IsAccess)
                             {
-                                if (!TableHelper.ModifyTable(FieldActionType.add, model))
+                                if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.add, model))
                                 {
                                     ShowMessager("添加字段失败，请手动添加[" + model.column + "]字段！", MessageType.Error);
                                 }
@@ -199,7 +199,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                         {
                         if (!WebConfig.IsAccess)
                         {
-                            if (!TableHelper.ModifyTable(FieldActionType.update, model))
+                            if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.update, model))
                             {
                                 ShowMessager("修改字段失败，请手动修改[" + model.column + "]字段！", MessageType.Error);
                             }

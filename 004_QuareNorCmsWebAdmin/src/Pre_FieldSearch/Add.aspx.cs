@@ -61,7 +61,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
                 model.category_no_list = categoryArr[0];
                 model.is_sub_category = categoryArr[1] == "1";
             }
-            if (!bllFieldSearch.Exists(sysModelId, model.column))
+            if (!new Field().ExistsField(sysModelId, model.column))
             {
                 ShowMessager("添加字段查询失败，字段不在内容表中！", QuareNor.Cms.Custom.Type_Message.Error);
             }
@@ -71,7 +71,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
             }
             else
             {
-                Response.Redirect("./List.aspx?gid=" + model.sys_model_id + base.GetBaseParams("&"));
+                Response.Redirect("./List.aspx" + base.GetBaseParams("?"));
             }
         }
     }

@@ -79,7 +79,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FieldSearch
                 }
                 else
                 {
-                    Response.Redirect("./List.aspx?gid="+info.sys_model_id + GetBaseParams("&"));
+                    Response.Redirect("./List.aspx" + GetBaseParams("?"));
                 }
                 
             }
