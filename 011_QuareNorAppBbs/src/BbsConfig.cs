@@ -67,6 +67,35 @@ namespace QuareNor.App.Bbs
         }
 
         /// <summary>
+        /// 论坛内容模型ID列表(旧版按模型建版块,plugin.config的assembly/sysmodelidlist)
+        /// </summary>
+        private static string GetSysModelIdList()
+        {
+            AppModel am = AppPlugin.appList.Find(m => m.assemblyName == "QuareNor.App.Bbs");
+            return am == null || am.sysModelIdList == null ? "" : am.sysModelIdList;
+        }
+
+        /// <summary>
+        /// 论坛内容模型ID(列表中的第一个,无则为0)
+        /// </summary>
+        public static int sysModelId
+        {
+            get
+            {
+                string first = GetSysModelIdList().Split(',')[0];
+                return Utils.IsNumeric(first) ? int.Parse(first) : 0;
+            }
+        }
+
+        /// <summary>
+        /// 是否论坛内容模型
+        /// </summary>
+        public static bool ExistId(int id)
+        {
+            return ("," + GetSysModelIdList() + ",").Contains("," + id + ",");
+        }
+
+        /// <summary>
         /// 获取论坛配置信息
         /// </summary>
         public static BbsInfo GetBbsInfo()

@@ -192,5 +192,70 @@ namespace QuareNor.App.Bbs.BLL
         }
         #endregion
 
+        #region 旧版(版块按内容模型,实体为QuareNor.Cms.Model.SectionInfo)
+        /// <summary>
+        /// 获取版块信息(旧版实体)
+        /// </summary>
+        public QuareNor.Cms.Model.SectionInfo GetSectionInfo(int sysModelId, int id)
+        {
+            SectionInfo info = dal.GetSectionInfo(id);
+            if (info == null) return null;
+            QuareNor.Cms.Model.SectionInfo model = new QuareNor.Cms.Model.SectionInfo();
+            model.id = info.id;
+            model.sys_model_id = sysModelId;
+            model.title = info.title;
+            model.description = info.description;
+            model.parent_id = info.parent_id;
+            model.user_names = info.user_names;
+            model.last_topic_time = info.last_topic_time;
+            model.user_look_grade = info.user_look_grade;
+            model.user_add_grade = info.user_add_grade;
+            model.user_upt_grade = info.user_upt_grade;
+            model.user_del_grade = info.user_del_grade;
+            return model;
+        }
+
+        /// <summary>
+        /// 增加版块(旧版实体)
+        /// </summary>
+        public bool Add(QuareNor.Cms.Model.SectionInfo model)
+        {
+            return Add(CopyTo(new SectionInfo(), model));
+        }
+
+        /// <summary>
+        /// 更新版块(旧版实体)
+        /// </summary>
+        public bool Update(QuareNor.Cms.Model.SectionInfo model)
+        {
+            SectionInfo info = dal.GetSectionInfo(model.id);
+            return info != null && Update(CopyTo(info, model));
+        }
+
+        private static SectionInfo CopyTo(SectionInfo info, QuareNor.Cms.Model.SectionInfo model)
+        {
+            info.title = model.title;
+            info.description = model.description;
+            info.parent_id = model.parent_id;
+            info.user_names = model.user_names;
+            info.last_topic_time = model.last_topic_time;
+            info.user_look_grade = model.user_look_grade;
+            info.user_add_grade = model.user_add_grade;
+            info.user_upt_grade = model.user_upt_grade;
+            info.user_del_grade = model.user_del_grade;
+            return info;
+        }
+
+        /// <summary>
+        /// 版块树(旧版,no_list_len为层级:顶级1,下级2)
+        /// </summary>
+        public DataTable GetBindList(int sysModelId, string channelNoList)
+        {
+            DataTable dt = dal.GetViewList().Copy();
+            dt.Columns.Add("no_list_len", typeof(int), "iif(parent_id=0,1,2)");
+            return dt;
+        }
+        #endregion
+
     }
 }

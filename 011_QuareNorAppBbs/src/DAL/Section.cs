@@ -347,7 +347,7 @@ namespace QuareNor.App.Bbs.DAL
             sqlList.Add( userSql );
             UMessageInfo messageInfo = new UMessageInfo( );
             messageInfo.user_id = topicUserId;
-            messageInfo.type = ( int )UCenter.Model.UserConfig.UMessageType.收入支出;
+            messageInfo.type = ( int )UCenter.Type_UMessage.Integral;
             messageInfo.create_time = DateTime.Now;
             messageInfo.info = addOption ? "+" + bbsInfo.user_add_topic_integral : "-" + bbsInfo.user_del_topic_integral;
             messageInfo.remark = addOption ? "发布主题所得" + bbsInfo.user_add_topic_integral + "分" : "删除主题减去" + bbsInfo.user_del_topic_integral + "分";
@@ -367,7 +367,7 @@ namespace QuareNor.App.Bbs.DAL
             sqlList.Add( userSql );
             UMessageInfo messageInfo = new UMessageInfo( );
             messageInfo.user_id = replyUserId;
-            messageInfo.type = ( int )UCenter.Model.UserConfig.UMessageType.收入支出;
+            messageInfo.type = ( int )UCenter.Type_UMessage.Integral;
             messageInfo.create_time = DateTime.Now;
             messageInfo.info = addOption ? "+" + bbsInfo.user_add_reply_integral : "-" + bbsInfo.user_del_reply_integral;
             messageInfo.remark = addOption ? "发布回帖所得" + bbsInfo.user_add_reply_integral + "分" : "删除回帖减去" + bbsInfo.user_del_reply_integral + "分";

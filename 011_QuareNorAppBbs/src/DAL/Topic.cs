@@ -487,9 +487,13 @@ namespace QuareNor.App.Bbs.DAL
                     //发布者发帖数-1
                     Section.UserTopic(model.user_id, false);
                     //删除板块主题数-1
-                    Section.RemoveTopicCount(model.section_id, model.addtime < DateTime.Now.AddDays(-1));
-                    //板块最后主题
-                    Section.SetLastTopic(model.section_id, model.id, model.title, IUser.GetUserNickname(model.user_id), DateTime.Now);
+                    Section.RemoveTopicCount(model.section_id, model.addtime > DateTime.Now.AddDays(-1));
+                    //板块最后主题(取剩下的最新主题)
+                    string[] last = GetArray("id,title,user_id,addtime", " and section_id=" + model.section_id + " order by id desc");
+                    if (last != null)
+                        Section.SetLastTopic(model.section_id, int.Parse(last[0]), last[1], IUser.GetUserNickname(int.Parse(last[2])), DateTime.Parse(last[3]));
+                    else
+                        Section.SetLastTopic(model.section_id, 0, "", "", DateTime.Now);
                     
                     return true;
                 }

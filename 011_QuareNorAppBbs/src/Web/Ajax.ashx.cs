@@ -175,7 +175,7 @@ namespace QuareNor.App.Bbs.Web
                 Topic bbs = new Topic();
                 string DtSql = SiteConfig.IsAccess ? " and datediff('d',addtime,Now())=0" : " and datediff(day,addtime,getdate())=0";
                 int countRe = bbs.GetCount(" and user_id=" + userId + " " + DtSql);
-                if (countRe >= bbsModel.user_today_count)
+                if (bbsModel.user_today_count != -1 && countRe >= bbsModel.user_today_count)
                 {
                     return "{\"success\": false, \"error\": \"您今天发帖的数量已超过上限！\"}";
                 }
@@ -291,7 +291,7 @@ namespace QuareNor.App.Bbs.Web
                 Reply bbs = new Reply();
                 string DtSql = SiteConfig.IsAccess ? " and datediff('d',addtime,Now())=0" : " and datediff(day,addtime,getdate())=0";
                 int countRe = bbs.GetCount(" and user_id=" + userId + " " + DtSql);
-                if (countRe >= bbsModel.user_today_count)
+                if (bbsModel.user_today_count != -1 && countRe >= bbsModel.user_today_count)
                 {
                     return "{\"success\": false, \"error\": \"您今天发帖的数量已超过上限！\"}";
                 }

@@ -9,7 +9,7 @@ using QuareNor.App.Bbs.Model;
 
 namespace QuareNor.App.Bbs.Web
 {
-    public class Pre_Article : BasePager
+    public class Pre_Article : QuareNor.App.Bbs.Page.BasePager
     {
         //每页显示的文章数量
         protected int topicPageSize = 15;

@@ -17,7 +17,7 @@ using QuareNor.App.Bbs;
 
 namespace QuareNor.App.Bbs.Web
 {
-    public class Pre_Forum : BasePager
+    public class Pre_Forum : QuareNor.App.Bbs.Page.BasePager
     {
         protected int topicPageSize = 15;
         protected int replyPageSize = 15;
@@ -30,7 +30,7 @@ namespace QuareNor.App.Bbs.Web
 
         protected QuareNor.App.Bbs.BLL.Topic bllTopic = null;
         protected QuareNor.App.Bbs.BLL.Section bllSection = null;
-        protected SectionInfo sectionInfo = null;
+        protected QuareNor.App.Bbs.Model.SectionInfo sectionInfo = null;
 
         protected BbsInfo bbsModel = null;
 

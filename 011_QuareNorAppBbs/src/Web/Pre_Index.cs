@@ -23,7 +23,7 @@ using QuareNor.Cms.Utility;
 
 namespace QuareNor.App.Bbs.Web
 {
-    public class Pre_Index : BasePager
+    public class Pre_Index : QuareNor.App.Bbs.Page.BasePager
     {
         private DataView rptDataView = null;
         protected Section bllSection = null;
@@ -158,7 +158,9 @@ namespace QuareNor.App.Bbs.Web
             {
                 bllSection = new Section();
             }
-            return bllSection.GetTopicTodayCount(GetSectionId(sectionId)) + bllSection.GetReplyTodayCount(GetSectionId(sectionId));
+            //回复按所属主题的版块统计
+            string today = QuareNor.Cms.Custom.SiteConfig.IsAccess ? " and datediff('d',addtime,Now())=0" : " and datediff(day,addtime,getdate())=0";
+            return bllSection.GetTopicTodayCount(GetSectionId(sectionId)) + new Reply().GetCount(" and topic_id in (select id from bbs_topic where section_id=" + GetSectionId(sectionId) + ")" + today);
         }
 
 

@@ -18,7 +18,7 @@ namespace  QuareNor.App.Bbs.Web
     /// Code-behind for the thread page; the template reads these protected fields and calls the
     /// helper methods below while rendering.
     /// </summary>
-    public class Pre_Thread : BasePager
+    public class Pre_Thread : QuareNor.App.Bbs.Page.BasePager
     {
         #region WebForm
         protected int replyPageSize = 15;
@@ -107,9 +107,9 @@ namespace  QuareNor.App.Bbs.Web
             {
                 currPageIndex = 1;
             }
-            // Example: with 15 per page and page 2 this gives 31. The out parameter shadows the
+            // Example: with 15 per page and page 2 this gives 16. The out parameter shadows the
             // field of the same name, so only the caller receives this value.
-            currPageItemIndex = replyPageSize * currPageIndex + 1;
+            currPageItemIndex = replyPageSize * (currPageIndex - 1) + 1;
             StringBuilder andWhere = new StringBuilder();
             andWhere.Append("and topic_id=" + topicId);
             return bllReply.GetUDataList(replyPageSize, currPageIndex, andWhere.ToString(), orderby, out recordCount);

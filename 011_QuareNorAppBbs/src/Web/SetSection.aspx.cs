@@ -220,6 +220,7 @@ namespace QuareNor.App.Bbs.Web
                     }
                 }
             }
+            catch (System.Threading.ThreadAbortException) { throw; } //添加成功后的跳转
             catch (Exception ex)
             {
                 // Any exception, including a parse error or a failure inside the business layer,

@@ -1,7 +1,7 @@
 using System.Data;
 using System.Text;
 using System.Collections.Generic;
-using QuareNor.Database;
+using QuareNor.Cms.Custom;
 using QuareNor.Database.Common.Simple;
 
 namespace QuareNor.App.UCenter.DAL
@@ -67,22 +67,22 @@ namespace QuareNor.App.UCenter.DAL
 		/// </summary>
 		public bool Add(Model.UGradeInfo model)
 		{
-            // Grades outside 0 to 9 are refused without touching the database.
-            if (model.grade<0 || model.grade>9) return false;
+            // Grades outside 0 to 9, or one another row has (the cache would not load again), are refused.
+            if (model.grade<0 || model.grade>9 || grades.ContainsKey(model.grade.ToString())) return false;
 		    StringBuilder sqlStr=new StringBuilder();
 			sqlStr.Append("insert into "+currTableName);
 			// The insert lists no columns, so the value order must match the table's non-identity
 			// columns: grade, then grade_name.
 			sqlStr.Append(" values (");
 			sqlStr.Append(model.grade+",");
-			sqlStr.Append("'"+SqlHelper.Filter(model.grade_name)+"'" );
+			sqlStr.Append("'"+SqlHelper.StrFilter(model.grade_name)+"'" );
 			sqlStr.Append(")");
 			if (DbHelper.ExecuteSql(sqlStr.ToString())>0)
 			{
 				// If the grade is already cached, the old name is kept and the new row's name is
 				// not cached.
 				if (!grades.ContainsKey(model.grade.ToString()))
-					grades.Add(model.grade.ToString(), SqlHelper.Filter(model.grade_name));
+					grades.Add(model.grade.ToString(), SqlHelper.StrFilter(model.grade_name));
 				return true;
 			}
 			else
@@ -98,18 +98,18 @@ namespace QuareNor.App.UCenter.DAL
 		/// </summary>
 		public bool Update(Model.UGradeInfo model)
 		{
+			Model.UGradeInfo old = GetUGradeInfo(model.id);
+			if (model.grade<0 || model.grade>9 || (old != null && old.grade != model.grade && grades.ContainsKey(model.grade.ToString()))) return false;
 			StringBuilder sqlStr = new StringBuilder();
 			sqlStr.Append("update " + currTableName);
-			sqlStr.Append(" set grade_name='" + SqlHelper.Filter(model.grade_name) + "'");
-			// Only grade_name changes; the grade value in the database is never updated here.
+			sqlStr.Append(" set grade=" + model.grade + ",grade_name='" + SqlHelper.StrFilter(model.grade_name) + "'");
 			sqlStr.Append(" where id=" + model.id);
 			
 			if (DbHelper.ExecuteSql(sqlStr.ToString())>0)
 			{
-				// The cache is keyed by model.grade. If that value differs from the stored row's
-				// grade, the wrong entry, or none, is updated.
-				if (grades.ContainsKey(model.grade.ToString()))
-					grades[model.grade.ToString()] = SqlHelper.Filter(model.grade_name);
+				if (old != null) grades.Remove(old.grade.ToString());
+				// The cache entry moves with the grade: the old key goes, the new one gets the name.
+				grades[model.grade.ToString()] = SqlHelper.StrFilter(model.grade_name);
 				return true;
 			}
 			else

@@ -93,7 +93,7 @@ namespace QuareNor.Cms.Web.Install
                     NameValue myNameValue11 = new NameValue("/configs/filepathlist", "templets,js,images,css,html");
                     NameValue myNameValue12 = new NameValue("/configs/indexpath", "/html/a/index.html");
                     NameValue myNameValue13 = new NameValue("/configs/sessionadminer", "QuareNor.adminer");
-                    NameValue myNameValue14 = new NameValue("/configs/sessionuser", "QuareNor.user");
+                    NameValue myNameValue14 = new NameValue("/configs/sessionuser", "QuareNor_User");//会员页、论坛、商城读此会话名
                     NameValue myNameValue15 = new NameValue("/configs/sessioncode", "QuareNor.Code");
                     NameValue myNameValue16 = new NameValue("/configs/users/tablename", (_dbType == "System.Data.OleDb" ? "cms_" : this.txtDbPrefix.Text.Trim()) + "user");
                     _errMsg = WebSeting.Update(new NameValue[]
