@@ -51,9 +51,15 @@ namespace QuareNor.Tests
             return DbHelper.GetSingle("select [" + col + "] from [qn_article_1] where [title]='" + title + "'");
         }
 
+        /// <summary>The channel's value in the add page's channel list (its id and whether it has a content template).</summary>
+        string Menu(int cid)
+        {
+            return Regex.Match(b.Get("/admin/article/add.aspx?cid=" + cid), "value=\"(" + cid + "-[a-z]+)\"").Groups[1].Value;
+        }
+
         string Add(int cid, string title, params string[] more)
         {
-            string[] f = { "txttitle", title, "ddlMenu", cid + (cid == shown ? "-bindtag" : "-null"), "txtTempletPath", "", "fckBox", "<p>正文</p>", "btnSave.x", "1", "btnSave.y", "1" };
+            string[] f = { "txttitle", title, "ddlMenu", Menu(cid), "txtTempletPath", "", "fckBox", "<p>正文</p>", "btnSave.x", "1", "btnSave.y", "1" };
             return b.Submit("/admin/article/add.aspx?cid=" + cid, Concat(f, more));
         }
 
@@ -95,7 +101,7 @@ namespace QuareNor.Tests
             Add(news, "a5edit", "commend", "on");
             string path = "/admin/article/edit.aspx?id=" + Col("id", "a5edit") + "&cid=" + news;
             Assert.Contains("id=\"commend\" type=\"checkbox\" name=\"commend\" checked=\"checked\"", b.Get(path));
-            Assert.Contains("操作成功", b.Submit(path, "txttitle", "a5edited", "ddlMenu", news + "-null", "stick", "on",
+            Assert.Contains("操作成功", b.Submit(path, "txttitle", "a5edited", "ddlMenu", Menu(news), "stick", "on",
                 "txtTempletPath", "", "fckBox", "新正文", "ef_a5_author_string", "李四", "btnSave.x", "1", "btnSave.y", "1"));
             Assert.Equal("新正文", Col("contents", "a5edited"));
             Assert.Equal("李四", Col("a5_author", "a5edited"));

@@ -26,26 +26,13 @@ namespace QuareNor.Tests
         }
 
         /// <summary>
-        /// Enables every plug-in as /admin/app/ does (its insql, then setuped="true") and sets the forum's daily limit
+        /// Enables every plug-in (Apps.Enable) and sets the forum's daily limit
         /// to 2, before the site first reads plugin.config and bbs.config; grades 1 and 3; two boards made by the admin.
         /// </summary>
         void SetUp()
         {
-            string file = Path.Combine(site.Root, "Xml_Data", "plugin.config");
-            var doc = new XmlDocument();
-            doc.Load(file);
-            foreach (XmlNode item in doc.SelectNodes("/configs/plugitem"))
-            {
-                XmlAttribute setuped = item.SelectSingleNode("plug").Attributes["setuped"];
-                if (setuped.Value == "true") continue;
-                var sqls = new List<string>();
-                foreach (XmlNode sql in item.SelectNodes("insql/sql")) sqls.Add(sql.InnerText.Trim());
-                string error = "";
-                Assert.True(sqls.Count == 0 || DbHelper.ExecuteSqlTran(sqls, out error) > 0, error);
-                setuped.Value = "true";
-            }
-            doc.Save(file);
-            file = Path.Combine(site.Root, "Xml_Data", "plugin", "bbs.config");
+            Apps.Enable(site);
+            string file = Path.Combine(site.Root, "Xml_Data", "plugin", "bbs.config");
             File.WriteAllText(file, File.ReadAllText(file).Replace("<user_today_count>-1<", "<user_today_count>2<"));
             foreach (string grade in new[] { "1", "3" })
                 if (!DbHelper.Exists("select count(1) from [ucl_grade] where [grade]=" + grade))

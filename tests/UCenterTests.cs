@@ -12,7 +12,7 @@ using Xunit;
 namespace QuareNor.Tests
 {
     /// <summary>
-    /// Enables the member centre and payment apps on the test site once, as /admin/app/ does (their insql, then
+    /// Enables every plug-in on the test site once, as /admin/app/ does (their insql, then
     /// setuped="true"), and starts the SMTP server and the gateway stand-in at the addresses the site's settings name.
     /// The site reads plugin.config once: call this before the first request that touches an app.
     /// </summary>
@@ -31,15 +31,14 @@ namespace QuareNor.Tests
                 string file = Path.Combine(site.Root, "Xml_Data", "plugin.config");
                 var doc = new XmlDocument();
                 doc.Load(file);
-                foreach (string name in new[] { "QuareNor.App.UCenter", "QuareNor.App.Payment" })
+                foreach (XmlNode item in doc.SelectNodes("/configs/plugitem"))
                 {
-                    XmlNode item = doc.SelectSingleNode("/configs/plugitem[@name='" + name + "']");
                     XmlAttribute setuped = item.SelectSingleNode("plug").Attributes["setuped"];
                     if (setuped.Value == "true") continue;
                     var sqls = new List<string>();
                     foreach (XmlNode sql in item.SelectNodes("insql/sql")) sqls.Add(sql.InnerText.Trim());
-                    string error;
-                    Assert.True(DbHelper.ExecuteSqlTran(sqls, out error) > 0, error);
+                    string error = "";
+                    Assert.True(sqls.Count == 0 || DbHelper.ExecuteSqlTran(sqls, out error) > 0, error);
                     setuped.Value = "true";
                 }
                 doc.Save(file);
@@ -257,7 +256,8 @@ namespace QuareNor.Tests
                 + User(name, "id") + ",'20','积分购买" + name + "',getdate(),0,1)");
             var b = new Browser(site);
             b.LoginAdmin();
-            string html = b.Get("/admin/ucenter/integral.aspx");
+            int last = (Convert.ToInt32(DbHelper.GetSingle("select count(1) from [ucl_message] where [type]=1")) + 14) / 15;
+            string html = b.Get("/admin/ucenter/integral.aspx?page=" + last);
             Assert.Contains("积分购买" + name, html);
             Assert.Contains("<td>" + name + "</td>", html);
         }
