@@ -21,7 +21,31 @@ var menu = {
             "smi_add_data": { "text": "内容入口", "url": "./Article/Enter.aspx?msg=1" },
             "smi_article_list": { "text": "内容管理", "url": "./Article/List.aspx" },
             "smi_comment": { "text": "评论管理", "url": "./Comment/Admin.aspx" },
-            "smi_feedback": { "text": "留言管理", "url": "./Feedback/Admin.aspx" }
+            "smi_feedback": { "text": "留言管理", "url": "./Feedback/Admin.aspx" },
+            "smi_attachment": { "text": "附件管理", "url": "./Attachment/List.aspx" }
+        }
+    },
+    "structure": {
+        "text": "结构",
+        "default": "smi_channel",
+        "children": {
+            "smi_sysmodel": { "text": "内容模型", "url": "./SysModel/List.aspx" },
+            "smi_channel": { "text": "栏目管理", "url": "./Channel/List.aspx" },
+            "smi_channel_add": { "text": "添加栏目", "url": "./Channel/Add.aspx" },
+            "smi_category": { "text": "类别管理", "url": "./Category/List.aspx" },
+            "smi_field": { "text": "扩展字段", "url": "./Field/List.aspx?gid=1" },
+            "smi_fieldsearch": { "text": "搜索字段", "url": "./FieldSearch/List.aspx?gid=1" }
+        }
+    },
+    "templet": {
+        "text": "模板",
+        "default": "smi_templet",
+        "children": {
+            "smi_templet": { "text": "模板管理", "url": "./Templet/Manage.aspx" },
+            "smi_templet_replace": { "text": "替换模板路径", "url": "./Templet/Replace.aspx" },
+            "smi_settemplet": { "text": "模板风格", "url": "./Systems/SetTemplet.aspx" },
+            "smi_createfile": { "text": "生成静态页", "url": "./Create/CreateFile.aspx" },
+            "smi_createindex": { "text": "生成首页", "url": "./Create/CreateIndex.aspx" }
         }
     },
     "module": {
