@@ -6,7 +6,7 @@ using QuareNor.Cms.Core;
 
 namespace QuareNor.Cms.Web.Admin
 {
-    public class Pre_Adminer : QuareNor.Cms.Page.AdminHandler
+    public class PreAdminer : QuareNor.Cms.Page.AdminHandler
     {
         private int pageSize = 15;
         [AuthRole("查看")]
@@ -49,7 +49,7 @@ namespace QuareNor.Cms.Web.Admin
             {
                 sbWhere.Append(" and username=" + QuareNor.Cms.Custom.SqlHelper.FieldFilter(username));
             }
-            System.Data.DataTable usernameListTable = oAdminer.GetList("username");
+            System.Data.DataTable usernameListTable = oAdminer.GetList("username", "");
             //用户名列表
             List<Custom.Model_ListItem> usernameList = QuareNor.Cms.Utility.DataHelper.GetItemList(usernameListTable, "username", "username", username);
             usernameList.Insert(0, new Custom.Model_ListItem("所有用户", ""));
