@@ -154,7 +154,7 @@ namespace QuareNor.App.Shop.BLL
             }
             if (paymentId != -1)
             {
-                strTemp.Append(" and payment_id=" + paymentId);
+                strTemp.Append(" and payonline_id=" + paymentId);
             }
             if (deliveryId != -1)
             {
@@ -164,12 +164,12 @@ namespace QuareNor.App.Shop.BLL
             {
                 strTemp.Append(" and [online]=" + sOnline);
             }
-            // eDays counts orders created exactly that many days ago, not within that range.
+            // eDays counts orders created within that many days.
             if (eDays > 0)
             {
                 // The datediff syntax differs between an Access database and SQL Server, chosen by
                 // SiteConfig.IsAccess.
-                strTemp.Append(SiteConfig.IsAccess ? " and datediff('d',create_time,Now())=" : " and datediff(day,create_time,getdate())=");
+                strTemp.Append(SiteConfig.IsAccess ? " and datediff('d',create_time,Now())<=" : " and datediff(day,create_time,getdate())<=");
                 strTemp.Append(eDays);
             }
             return dal.GetCount(strTemp.ToString());
@@ -204,7 +204,7 @@ namespace QuareNor.App.Shop.BLL
             }
             if (paymentId != -1)
             {
-                strTemp.Append(" and payment_id=" + paymentId);
+                strTemp.Append(" and payonline_id=" + paymentId);
             }
             if (deliveryId != -1)
             {

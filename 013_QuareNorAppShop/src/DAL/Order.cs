@@ -33,7 +33,7 @@ namespace QuareNor.App.Shop.DAL
                 {
                     strSql.Append("(select count(1) from " + currTableName + " where 1=1 " + andWhere[i] + ") as count" + i.ToString() + ",");
                 }
-                string allSql = "select top 1 " + strSql.ToString().Trim(',') + " from " + currTableName;
+                string allSql = "select " + strSql.ToString().Trim(',');
                 IDataReader sqldr = DbHelper.ExecuteReader(allSql);
                 if (sqldr != null)
                 {
@@ -220,11 +220,6 @@ namespace QuareNor.App.Shop.DAL
         public bool Create(Model.OrderInfo model)
         {
             bool bo = false;
-            string orderNo = Cms.Custom.SysManager.GetNoString();
-
-            //为支付时用，因为无法获取表自动生序的ID
-            model.coupon_no = orderNo;
-            model.money = model.money_real;
             //最后处理：订单状态
             model.state = (int)Type_OStatus.NotPay;
 
@@ -389,10 +384,12 @@ namespace QuareNor.App.Shop.DAL
                     else if (model.payonline_id != 1 && model.state < (int)Type_OStatus.YetPay)
                     {
                         error = "发货错误：客户还未付款！";  //线下付款
+                        return false;
                     }
                     else if (model.state > (int)Type_OStatus.YetPay)
                     {
                         error = "发货错误：已发货给客户或交易已完成！";
+                        return false;
                     }
                     if (deliveryName == "" || deliveryNo == "")
                     {
@@ -618,7 +615,7 @@ namespace QuareNor.App.Shop.DAL
             strSql.Append("left join " + Cms.Custom.UserConfig.UsersTableName + " as b on a.user_id=b.id where 1=1 " + andWhere.Replace(" and ", " and a."));
             if (eDays > 0)
             {
-                strSql.Append(Cms.Custom.SiteConfig.IsAccess ? " and datediff('d',a.create_time,Now())=" : " and datediff(day,a.create_time,getdate())=");
+                strSql.Append(Cms.Custom.SiteConfig.IsAccess ? " and datediff('d',a.create_time,Now())<=" : " and datediff(day,a.create_time,getdate())<=");
                 strSql.Append(eDays.ToString());
             }
             return DbHelper.GetDataTable(strSql.ToString());

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data.Common;
 using QuareNor.Common;
 using QuareNor.Cms.Model;
-using QuareNor.Database.Common.Factory;
 using QuareNor.Database.Common.Simple;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Utility;

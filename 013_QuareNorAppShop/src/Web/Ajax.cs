@@ -6,7 +6,6 @@ using System.Web.SessionState;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.BLL;
 using QuareNor.Cms.Model;
-using QuareNor.Cms.Web.UI;
 using QuareNor.Cms.Utility;
 using QuareNor.Common;
 using QuareNor.App.Shop.BLL;
@@ -129,7 +128,7 @@ namespace QuareNor.App.Shop.Web {
                 cartInfo.state = 1;
                 cartInfo.money = (cartInfo.price + cartInfo.price_attr) * cartInfo.quantity;
                 cartInfo.money_saveon = cartInfo.price_market * cartInfo.quantity - cartInfo.money;
-                cartInfo.integral = shopInfo.integral_type == 0 ? int.Parse(cartInfo.money.ToString()) : int.Parse(goodsArray[1]) * cartInfo.quantity;   //购买商品的积分
+                cartInfo.integral = shopInfo.integral_type == 0 ? (int)(cartInfo.price + cartInfo.price_attr) : int.Parse(goodsArray[1]);   //单件商品的积分
                 cartInfo.create_time = DateTime.Now;
 
                 if (bllCart.Update(cartInfo)) return "{\"success\": true, \"error\": \"null\"}";
@@ -297,8 +296,8 @@ namespace QuareNor.App.Shop.Web {
 
                 int recordCount = 0;
 
-                string strWhere = state_pay >= 0 ? (state_pay == 12 ? "and (state_pay=1 or state_pay=2)" : "and state_pay=" + state_pay) : "";
-                strWhere += state_goods >= 0 ? (state_goods == 13 ? " and (state_goods=1 or state_goods=3)" : " and state_goods=" + state_goods) : "";
+                string strWhere = state_pay >= 0 ? (state_pay == 12 ? "and ([state]=1 or [state]=2)" : "and [state]=" + state_pay) : "";
+                strWhere += state_goods >= 0 ? (state_goods == 13 ? " and ([state]=2 or [state]=3)" : " and [state]=" + state_goods) : "";
                 strWhere += state_order >= 0 ? " and [state]=" +state_order : "";
                 strWhere = strWhere + " and user_id=" +userId;
 
@@ -473,9 +472,9 @@ namespace QuareNor.App.Shop.Web {
                 if (shopInfo != null && shopInfo.state == 0) return "{\"success\": false, \"error\": \"商品关闭！\"}";
 
                 Order bll = new Order();
-                string[] countArray = bll.GetOrderStateCount("and user_id=" + userId + " and state_pay=0"
-                                                           , "and user_id=" + userId + " and (state_pay=1 or state_pay=2) and [state]=0"
-                                                           , "and user_id=" + userId + " and [state]=1");
+                string[] countArray = bll.GetOrderStateCount("and user_id=" + userId + " and [state]=0"
+                                                           , "and user_id=" + userId + " and ([state]=1 or [state]=2)"
+                                                           , "and user_id=" + userId + " and [state]=3");
                 if (countArray == null) return "{\"success\": false, \"error\": \"显示订单状态异常！\"}";
 
                 return "{\"success\": true, \"count1\":\"" + countArray[0]

@@ -26,7 +26,7 @@ namespace QuareNor.App.Shop.Web
             CheckPower();
             if (!IsPostBack)
             {
-                if (ShopConfig.sysModelId == adminer.sys_model_id)//是本系统，方可继续
+                if (ShopConfig.GetShopInfo().sys_model_id == adminer.sys_model_id)//是本系统，方可继续
                 {
                     if (ShopConfig.assSetuped)//安装了商城系统关联系统方可显示和添加栏目
                     {
@@ -44,13 +44,13 @@ namespace QuareNor.App.Shop.Web
         {
             Order bllOrd = new Order();
             //未付款数量
-            notPayCount = bllOrd.GetCount(ShopConfig.sysModelId, (int)OrderPayType.拍下订单, -1, -1, -1, -1, -1, -1, -1);
+            notPayCount = bllOrd.GetCount((int)Type_OStatus.NotPay, -1, -1, -1, -1);
             //已付款数量
-            yetPayCount = bllOrd.GetCount(ShopConfig.sysModelId, (int)OrderPayType.成功付款, (int)OrderDeliverType.未发货, -1, -1, -1, -1, -1, -1);
+            yetPayCount = bllOrd.GetCount("and [state]=" + (int)Type_OStatus.YetPay + " and delivery_id>0");
             //退款申请数量
-            refundApplyforCount = bllOrd.GetCount(ShopConfig.sysModelId, -1, -1, (int)OrderRefundType.申请退款, -1, -1, -1, -1, -1);
+            refundApplyforCount = bllOrd.GetCount("and [state]=" + (int)Type_OStatus.ApplyforRefund + " and delivery_id=0");
             //退货申请数量
-            returnedApplyforCount = bllOrd.GetCount(ShopConfig.sysModelId, -1, -1, (int)OrderRefundType.申请退货, -1, -1, -1, -1, -1);
+            returnedApplyforCount = bllOrd.GetCount("and [state]=" + (int)Type_OStatus.ApplyforRefund + " and delivery_id>0");
         }
     }
 }

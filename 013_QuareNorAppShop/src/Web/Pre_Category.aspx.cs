@@ -26,7 +26,7 @@ namespace QuareNor.App.Shop.Web
         /// Compared with a channel's no_list_len: equal means the top-level shop channel, larger
         /// means a child that gets a parent link in the nav.
         /// </summary>
-        protected int lenChannel = 0;//栏目定长
+        protected int lenChannel = 1;//栏目定长(顶级栏目的no_list_len)
         protected int pageSize = 20;//页面大小
         protected int channelId = 0;//栏目编号
         protected int currPageIndex = 1;//当前页数

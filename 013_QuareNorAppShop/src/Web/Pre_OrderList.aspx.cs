@@ -102,9 +102,8 @@ namespace QuareNor.App.Shop.Web
             if (orderNo != "")
             {
                 txtOrderNo.Text = orderNo;
-                // The order number is filtered and its quotes doubled because it goes into a
-                // quoted SQL literal.
-                sb.Append(" and [no]='" + SqlHelper.FieldFilter(orderNo).Replace("'", "''") + "'");
+                // FieldFilter quotes the order number as an SQL literal.
+                sb.Append(" and [no]=" + SqlHelper.FieldFilter(orderNo));
             }
 
             int currentPage = 0;

@@ -66,13 +66,12 @@ namespace QuareNor.App.Shop.Web
             // A missing or invalid "page" value parses to 0 and is then clamped to 1.
             int.TryParse(Request.QueryString["page"], out currPageIndex);
             int totalCount = 0;//总记录数
-            string hrefPatern = ShopConfig.indexPath + "/category-{0}.aspx";
+            string hrefPatern = ShopConfig.indexPath + "/search.aspx?q=" + HttpUtility.UrlEncode(Request.QueryString["q"]) + "&p=" + HttpUtility.UrlEncode(Request.QueryString["p"]) + "&page={0}";
             if (currPageIndex < 1) currPageIndex = 1;
             DataTable dtDataList=bll.GetList(sysModelId, pageSize, currPageIndex, GetAndWhere(),"id desc", out totalCount);
             
             #region Page Num
-            // Paging links are built only when the current page has rows. The link pattern points
-            // to the category URL, not back to this search page.
+            // Paging links are built only when the current page has rows.
             string pageStr = (dtDataList.Rows.Count == 0 ? "" : Common.Pager.Pagination(totalCount, pageSize, currPageIndex, hrefPatern,
                                                                   "<a class=\"page-start\" href=\"{0}\">首页</a>",
                                                                   "<a class=\"page-prev\" href=\"{0}\">上一页</a>",
