@@ -12,7 +12,7 @@ using Xunit;
 namespace QuareNor.Tests
 {
     /// <summary>
-    /// Enables the member centre and payment apps on the test site once, as /admin/app/ does (their insql, then
+    /// Enables the member centre, payment and shop apps on the test site once, as /admin/app/ does (their insql, then
     /// setuped="true"), and starts the SMTP server and the gateway stand-in at the addresses the site's settings name.
     /// The site reads plugin.config once: call this before the first request that touches an app.
     /// </summary>
@@ -31,7 +31,7 @@ namespace QuareNor.Tests
                 string file = Path.Combine(site.Root, "Xml_Data", "plugin.config");
                 var doc = new XmlDocument();
                 doc.Load(file);
-                foreach (string name in new[] { "QuareNor.App.UCenter", "QuareNor.App.Payment" })
+                foreach (string name in new[] { "QuareNor.App.UCenter", "QuareNor.App.Payment", "QuareNor.App.Shop" })
                 {
                     XmlNode item = doc.SelectSingleNode("/configs/plugitem[@name='" + name + "']");
                     XmlAttribute setuped = item.SelectSingleNode("plug").Attributes["setuped"];

@@ -487,6 +487,11 @@ namespace QuareNor.App.Shop.DAL
                 error = "删除订单错误，订单不存在！";
                 return false;
             }
+            else if (GetCount(" and [id]=" + id + " and ([state]=0 or [state]=5)") == 0)
+            {
+                error = "不能删除没确定或已完成的订单" + id;
+                return false;
+            }
             else
             {
                 //先删除订单然后再删除订单商品

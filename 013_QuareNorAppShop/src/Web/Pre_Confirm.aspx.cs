@@ -84,10 +84,10 @@ namespace QuareNor.App.Shop.Web
                     {
                         foreach (DataRow dr in dtCart.Rows)
                         {
-                            // Each cart row must hold numeric quantity, ext_goods_integral and
+                            // Each cart row must hold numeric quantity, integral and
                             // money; a non-numeric value throws here.
                             int _quantity = int.Parse(dr["quantity"].ToString());
-                            int _goods_integral = int.Parse(dr["ext_goods_integral"].ToString());//积分
+                            int _goods_integral = int.Parse(dr["integral"].ToString());//单件积分
                             double _money = double.Parse(dr["money"].ToString());
                             goodsQuantity += _quantity;
                             // Points are per unit, so 3 items at 5 points add 15, while money is

@@ -102,6 +102,7 @@ namespace QuareNor.App.Shop.Web
         {
             DataTable Rs = new Order().GetDownList(int.Parse(hidTopCount.Value), int.Parse(ddlOState.SelectedValue), int.Parse(ddlPayonlie.SelectedValue),
                 int.Parse(ddlDelivery.SelectedValue), int.Parse(ddlOnline.SelectedValue), int.Parse(txtDays.Text.Trim()));
+            new DataSet().Tables.Add(Rs);   //XmlExport输出表所在的DataSet
             HttpDocument.XmlExport(Rs, "order.xml");
         }
     }
