@@ -299,11 +299,11 @@ public class WebConfig : IConfig
     }
 
     /// <summary>
-    /// 用户表名
+    /// 用户表名（会员设置及字段以user.config为准，见UserConfig）
     /// </summary>
     public static string UsersTableName
     {
-        get { return _userstablename; }
+        get { return UserConfig.UsersTableName; }
     }
 
     /// <summary>
@@ -311,7 +311,7 @@ public class WebConfig : IConfig
     /// </summary>
     public static string UsersEncryptWay
     {
-        get { return _usersencryptway; }
+        get { return UserConfig.UsersEncryptWay; }
     }
 
     /// <summary>
@@ -319,7 +319,7 @@ public class WebConfig : IConfig
     /// </summary>
     public static string UsersEncryptInterface
     {
-        get { return _usersencryptinterface; }
+        get { return UserConfig.UsersEncryptInterface; }
     }
 
     /// <summary>
@@ -335,7 +335,7 @@ public class WebConfig : IConfig
     /// </summary>
     public static string UsersLockeds
     {
-        get { return _userslockeds; }
+        get { return UserConfig.UsersLockeds; }
     }
 
     /// <summary>
@@ -351,7 +351,7 @@ public class WebConfig : IConfig
     /// </summary>
     public static string UsersFakeCount
     {
-        get { return _usersfakecount; }
+        get { return UserConfig.UsersFakeCount; }
     }
 
     /// <summary>
@@ -359,7 +359,7 @@ public class WebConfig : IConfig
     /// </summary>
     public static int UsersRegister
     {
-        get { return _usersregister; }
+        get { return UserConfig.UsersRegister; }
     }
     /// <summary>
     /// 服务器端口
@@ -632,14 +632,11 @@ public class WebConfig : IConfig
     }
 
     /// <summary>
-    /// An unknown field returns null rather than "", because TryGetValue resets the out value to
-    /// its default.
+    /// Read from user.config (UserConfig.GetFieldName); an unknown field returns "".
     /// </summary>
     public static string GetUserField(string fieldName)
     {
-        string fieldValue = "";
-        UserFields.TryGetValue(fieldName, out fieldValue);
-        return fieldValue;
+        return UserConfig.GetFieldName(fieldName);
     }
 
     /// <summary>

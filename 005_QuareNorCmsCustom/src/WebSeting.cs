@@ -190,9 +190,7 @@ namespace QuareNor.Cms.Custom
                     XmlNode node = document.SelectSingleNode("/configs/db/sql");
                     foreach (NameValue nv in args)
                     {
-                        // The match here is exact, but the loader lower-cases keys. Adding a name
-                        // that differs only in case writes a second item, and then reloading fails
-                        // on the duplicate key.
+                        // Names match without regard to case, as the loader lower-cases keys.
                         XmlNode xmln = FindItem(document, "/configs/db/sql", nv.Name);
                         if (xmln == null)
                         {
@@ -300,10 +298,10 @@ namespace QuareNor.Cms.Custom
             foreach (XmlNode item in parent.ChildNodes)
             {
                 // Only element children named exactly "item" are considered, and the first one
-                // whose name attribute matches is returned.
+                // whose name attribute matches (ignoring case) is returned.
                 if (item.NodeType != XmlNodeType.Element || item.Name != "item") { continue; }
                 XmlAttribute attr = item.Attributes["name"];
-                if (attr != null && attr.Value == name)
+                if (attr != null && string.Equals(attr.Value, name, StringComparison.OrdinalIgnoreCase))
                 {
                     return item;
                 }

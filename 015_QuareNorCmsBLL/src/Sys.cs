@@ -18,7 +18,14 @@ namespace QuareNor.Cms.BLL
         static Sys()
         {
             sysinfo = dal.GetSysInfo();
+            InitStrFilters();
+        }
 
+        /// <summary>
+        /// 由str_filter生成过滤字典
+        /// </summary>
+        private static void InitStrFilters()
+        {
             //处理字符串过滤
             sysinfo.str_filters = new Dictionary<string, bool>();
             if (sysinfo.str_filter != "")
@@ -86,6 +93,7 @@ namespace QuareNor.Cms.BLL
         {
             if (sysinfo != null)
             {
+                InitStrFilters();
                 return dal.UpdateStrfilter(sysinfo.id, sysinfo.str_filter);
             }
             return false;

@@ -680,7 +680,8 @@ namespace QuareNor.Cms.DAL
         /// </summary>
         public static void ReSetOnline()
         {
-            HttpContext.Current.Application[user_visit_count] = 0;
+            //应用程序结束(Application_End)时没有当前请求
+            if (HttpContext.Current != null) HttpContext.Current.Application[user_visit_count] = 0;
             dicUserOnlines.Clear();
         }
 

@@ -48,6 +48,10 @@ namespace QuareNor.Cms.Utility
             return DbHelper.ExecuteSqlTran(sqlList) > 0;
         }
 
+        //后台会员表单(SetUser.aspx)，输入框名为nam_加字段名
+        private const string UsersAdminHtml = "<p>用户名：<input type=\"text\" name=\"nam_username\" /></p><p>密码：<input type=\"text\" name=\"nam_password\" /></p>"
+            + "<p>昵称：<input type=\"text\" name=\"nam_nickname\" /></p><p>邮箱：<input type=\"text\" name=\"nam_email\" /></p>"
+            + "<p>等级：<input type=\"text\" name=\"nam_grade\" value=\"3\" /></p><p>启用：<input type=\"text\" name=\"nam_enable\" value=\"1\" /></p>";
         private const string IdColumn = "[id] [int] IDENTITY (1, 1) NOT NULL , ";
         private const string NoColumn = "[no] [nvarchar] (50) NULL , ";
 
@@ -75,7 +79,7 @@ namespace QuareNor.Cms.Utility
                     break;
                 case TableType.Sys:
                     sqlList.Add(GetCreateParamInfo(p + "sys", IdColumn + "[str_filter] [ntext] NULL , [new_users] [ntext] NULL , [max_online_count] [int] NULL , [max_online_time] [datetime] NULL , [updated_count] [int] NULL , [updated_time] [datetime] NULL , [users_admin_html] [ntext] NULL"));
-                    sqlList.Add(GetInsertParamInfo(p + "sys", "str_filter", "", "new_users", "", "max_online_count", 0, "max_online_time", DateTime.Now, "updated_count", 0, "updated_time", DateTime.Now, "users_admin_html", ""));
+                    sqlList.Add(GetInsertParamInfo(p + "sys", "str_filter", "", "new_users", "", "max_online_count", 0, "max_online_time", DateTime.Now, "updated_count", 0, "updated_time", DateTime.Now, "users_admin_html", UsersAdminHtml));
                     break;
                 case TableType.Article:
                     //模型编号由添加时指定,非自增

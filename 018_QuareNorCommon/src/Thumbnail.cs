@@ -48,7 +48,8 @@ namespace QuareNor.Common
                         g.Clear(Color.White);
                         g.DrawImage(image, new Rectangle(0, 0, width, height), src, GraphicsUnit.Pixel);
                     }
-                    bitmap.Save(thumbnailPath, image.RawFormat);
+                    // libgdiplus writes the path as given (MONO_IOMAP does not reach it)
+                    bitmap.Save(thumbnailPath.Replace('\\', Path.DirectorySeparatorChar), image.RawFormat);
                 }
                 return true;
             }

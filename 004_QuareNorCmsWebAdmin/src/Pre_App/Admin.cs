@@ -100,7 +100,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_App
                                 }
                                 if (sqlList.Count > 0)
                                 {
-                                    TableHelper.ExecutePluginSqlList(sqlList);
+                                    TableHelper.SqlClient_ExecuteSqlList(sqlList);
                                 }
                             }
                         }
@@ -146,7 +146,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_App
                                 }
                                 if (sqlList.Count > 0)
                                 {
-                                    TableHelper.ExecutePluginSqlList(sqlList);
+                                    TableHelper.SqlClient_ExecuteSqlList(sqlList);
                                 }
                             }
                         }

@@ -41,6 +41,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             }
 
             string cache = Utils.GetMapPath(@"~/Logs/Cache");
+            Directory.CreateDirectory(cache);
             string[] files = Directory.GetFiles(cache);
             count += files.Length;
 

@@ -57,16 +57,16 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
         {
             CheckReadOnly();
             System.Collections.Generic.List<NameValue> nvl = new System.Collections.Generic.List<NameValue>();
-            nvl.Add(new NameValue("/users/users/tablename", txtUserstablename.Text.Trim()));
-            nvl.Add(new NameValue("/users/users/encryptway", ddlUsersencryptway.SelectedValue.Trim()));
-            nvl.Add(new NameValue("/users/users/encryptinterface", txtUsersencryptinterface.Text.Trim()));
-            nvl.Add(new NameValue("/users/users/lockeds", txtUserslockeds.Text.Trim()));
-            nvl.Add(new NameValue("/users/users/fakecount", txtFakeCount.Text.Trim()));
-            nvl.Add(new NameValue("/users/users/register", rblRegister.SelectedValue));
-            nvl.Add(new NameValue("/users/users/verifyemailid", int.Parse(txtEmailId.Text.Trim()).ToString()));
-            nvl.Add(new NameValue("/users/users/logintype", rblLoginType.SelectedValue));
+            nvl.Add(new NameValue("/users/tablename", txtUserstablename.Text.Trim()));
+            nvl.Add(new NameValue("/users/encryptway", ddlUsersencryptway.SelectedValue.Trim()));
+            nvl.Add(new NameValue("/users/encryptinterface", txtUsersencryptinterface.Text.Trim()));
+            nvl.Add(new NameValue("/users/lockeds", txtUserslockeds.Text.Trim()));
+            nvl.Add(new NameValue("/users/fakecount", txtFakeCount.Text.Trim()));
+            nvl.Add(new NameValue("/users/register", rblRegister.SelectedValue));
+            nvl.Add(new NameValue("/users/verifyemailid", int.Parse(txtEmailId.Text.Trim()).ToString()));
+            nvl.Add(new NameValue("/users/logintype", rblLoginType.SelectedValue));
 
-            if (!XmlWriter_UserConfig.Update(nvl))
+            if (XmlWriter_UserConfig.Update(nvl))
             {
                 ShowMessager("用户配置修改成功！", Type_Message.Ok);
             }

@@ -41,7 +41,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             sb.AppendLine("<td  bgcolor='#F4FBFF' title='{1}'> {1} </td>          ");
             sb.AppendLine("<td align='center' nowrap bgcolor='#F4FBFF'>");
             sb.AppendLine("<a href='EditSqls.aspx?t=edit&name={0}'>修改</a> | ");
-            sb.AppendLine("<a href='EditSqls.aspx?t=delete&name={0}' onclick='return CheckSubmit('删除');'>删除</a>");
+            sb.AppendLine("<a href='EditSqls.aspx?t=delete&name={0}' onclick=\"return CheckSubmit('删除');\">删除</a>");
             sb.AppendLine("</td>");
             sb.AppendLine("</tr>");
             litSqlstr.Text = WebConfig.GetSqlFormat(sb.ToString());

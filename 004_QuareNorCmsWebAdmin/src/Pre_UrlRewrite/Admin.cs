@@ -46,8 +46,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
             dt.Columns.Add("querystring");
             dt.Columns.Add("requestargs");
 
-            List<SiteUrls.URLRewrite> urlList = SiteUrls.GetSiteUrls().Urls;
-            foreach (SiteUrls.URLRewrite urlItem in urlList)
+            List<QuareNor.Cms.Custom.Model_URLRewrite> urlList = SiteUrls.GetSiteUrls().Urls;
+            foreach (QuareNor.Cms.Custom.Model_URLRewrite urlItem in urlList)
             {
                 DataRow dr = dt.NewRow();
                 dr["name"] = urlItem.Name;
@@ -65,8 +65,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_UrlRewrite
         {
             CheckReadOnly();
             SiteUrls sitrurls = SiteUrls.GetSiteUrls();
-            List<SiteUrls.URLRewrite> urlList = sitrurls.Urls;
-            foreach (SiteUrls.URLRewrite urlItem in urlList)
+            List<QuareNor.Cms.Custom.Model_URLRewrite> urlList = sitrurls.Urls;
+            foreach (QuareNor.Cms.Custom.Model_URLRewrite urlItem in urlList)
             {
                 if (urlItem.Name == this.uName)
                 {

@@ -86,7 +86,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
             }
 
             //显示操作
-            ShowMessager("批量删除<b>" + del_count + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Error);
+            ShowMessager("批量删除<b>" + del_count + "</b>条信息成功！", QuareNor.Cms.Custom.MessageType.Ok);
         }
 
         void rptAdmin_bind()

@@ -112,12 +112,23 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
                         if (QuareNor.Cms.BLL.User.ExistsField(KeyHtml))
                         {
                             object fieldvalue = QuareNor.Cms.BLL.User.ConvertToObject(KeyHtml, Request.Form["nam_" + KeyHtml]);
+                            //新填的密码按会员登录的方式加密，未改动的密码原样保留
+                            if (KeyHtml == WebConfig.GetUserField("password") && (dt == null || dt[KeyHtml].ToString() != Request.Form["nam_" + KeyHtml]))
+                            {
+                                fieldvalue = QuareNor.Cms.BLL.User.Hasher(Request.Form["nam_" + KeyHtml]);
+                            }
                             li.AddField(KeyHtml, fieldvalue);
                         }
                     }
                 }
 
-                if (type == "add")
+                string newName = li.GetFieldToString(WebConfig.GetUserField("username"));
+                if (newName != usernam && QuareNor.Cms.BLL.User.Exists(newName))
+                {
+                    strmess = string.Format(strmess, type == "add" ? "添加" : "修改", "失败，该用户名已被使用");
+                    mestatus = MessageType.Error;
+                }
+                else if (type == "add")
                 {
                     //添加
 

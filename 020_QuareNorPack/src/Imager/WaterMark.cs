@@ -154,7 +154,8 @@ namespace QuareNor.Pack.Imager
             }
             int quality = this.Quality;
             int waterstatus = this.Waterstatus;
-            string savePath = this.SavePath;
+            // libgdiplus writes the path as given (MONO_IOMAP does not reach it)
+            string savePath = this.SavePath.Replace('\\', Path.DirectorySeparatorChar);
             string watertext = this.WaterText;
             string waterFontName = this.WaterFontName;
             int waterFontSize = this.WaterFontSize;
@@ -344,7 +345,8 @@ namespace QuareNor.Pack.Imager
             int transparency = this.Transparency;
             int quality = this.Quality;
             int waterstatus = this.Waterstatus;
-            string savePath = this.SavePath;
+            // libgdiplus writes the path as given (MONO_IOMAP does not reach it)
+            string savePath = this.SavePath.Replace('\\', Path.DirectorySeparatorChar);
             string waterImagePath = this.WaterImagePath;
             Image image = Image.FromStream(this.ImgStream);
             Image waterImage = new Bitmap(waterImagePath);

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="QuareNor.Cms.Web.Tools.Pre_Return" %>
