@@ -80,7 +80,26 @@ var menu = {
             "group_admin": { "text": "管理组", "url": "./GroupAdmin/List.aspx" },
             "group_pages": { "text": "授权页", "url": "./GroupPages/List.aspx" },
             "smi_emailtemplet": { "text": "邮件模板", "url": "./EmailTemplet/List.aspx" },
-            "smi_smstemplet": { "text": "短信模板", "url": "./SmsTemplet/List.aspx" }
+            "smi_smstemplet": { "text": "短信模板", "url": "./SmsTemplet/List.aspx" },
+            "site_config": { "text": "网站设置", "url": "./Systems/Config.aspx" },
+            "site_manager": { "text": "缓存与内存", "url": "./Systems/Manager.aspx" },
+            "site_clearcache": { "text": "清除缓存", "url": "./Systems/ClearCache.aspx" },
+            "site_sqllist": { "text": "SQL绑定", "url": "./Systems/SqlList.aspx" },
+            "site_fcktemplets": { "text": "编辑器模板", "url": "./Systems/FckTemplets.aspx" },
+            "site_strfilter": { "text": "过滤字符", "url": "./Systems/SetStrfilter.aspx" },
+            "site_uploadimage": { "text": "图片管理", "url": "./Systems/UploadImage.aspx" },
+            "site_urlrewrite": { "text": "URL重写", "url": "./UrlRewrite/List.aspx" },
+            "site_app": { "text": "插件管理", "url": "./App/List.aspx" }
+        }
+    },
+    "user": {
+        "text": "会员",
+        "default": "user_admin",
+        "children": {
+            "user_admin": { "text": "会员管理", "url": "./User/Admin.aspx" },
+            "user_add": { "text": "添加会员", "url": "./User/SetUser.aspx?t=add" },
+            "user_log": { "text": "会员日志", "url": "./User/LogList.aspx" },
+            "user_set": { "text": "会员设置", "url": "./Systems/SetUsers.aspx" }
         }
     },
     "plugin": {
