@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using QuareNor.Database.Common.Simple;
 using QuareNor.Safe;
 using Xunit;
@@ -31,7 +32,13 @@ namespace QuareNor.Tests
             string html = b.LoginAdmin();
             Assert.EndsWith("/admin/default.aspx", b.LastUri.AbsolutePath.ToLower());
             Assert.Contains("src=\"mainmenu.aspx\"", html);
-            Assert.Contains("var menu", b.Get("/admin/mainmenu.aspx"));
+            string menu = b.Get("/admin/mainmenu.aspx");
+            Assert.Contains("var menu", menu);
+            foreach (Match m in Regex.Matches(menu, "\"url\": \"\\./([^\"]+)\""))
+            {
+                b.Get("/admin/" + m.Groups[1].Value);
+                if (m.Groups[1].Value != "Info.aspx") Assert.True(b.Status == 200, m.Value + " answered " + b.Status);
+            }
             b.Get("/admin/logout.aspx");
             b.Get("/admin/default.aspx");
             Assert.EndsWith("/admin/login.aspx", b.LastUri.AbsolutePath.ToLower());
