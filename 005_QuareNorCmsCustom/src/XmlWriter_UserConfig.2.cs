@@ -126,8 +126,6 @@ namespace QuareNor.Cms.Custom
                         doc.Load(IConfig.ConfigPath + "user.config");
                         foreach (Model_UserField keyValue in keyValueList)
                         {
-                            // These paths start at /users, whereas AppendFields uses
-                            // /configs/users. Only a document whose root is users will match here.
                             XmlNode node = doc.SelectSingleNode("/users/fields/item[@name='" + keyValue.fieldName + "']");
                             if (node != null)
                             {

@@ -67,7 +67,7 @@ namespace QuareNor.App.UCenter.DAL
 		/// </summary>
 		public bool Add(Model.UGradeInfo model)
 		{
-            // Grades outside 0 to 9, or one another row has (the cache would not load again), are refused.
+            // Grades outside 0 to 9, or already taken, are refused.
             if (model.grade<0 || model.grade>9 || grades.ContainsKey(model.grade.ToString())) return false;
 		    StringBuilder sqlStr=new StringBuilder();
 			sqlStr.Append("insert into "+currTableName);
@@ -79,8 +79,6 @@ namespace QuareNor.App.UCenter.DAL
 			sqlStr.Append(")");
 			if (DbHelper.ExecuteSql(sqlStr.ToString())>0)
 			{
-				// If the grade is already cached, the old name is kept and the new row's name is
-				// not cached.
 				if (!grades.ContainsKey(model.grade.ToString()))
 					grades.Add(model.grade.ToString(), SqlHelper.StrFilter(model.grade_name));
 				return true;

@@ -34,15 +34,6 @@ namespace QuareNor.Common.Templet
             }
             return "";
         }
-        /// <summary>
-        /// 取 name=mark值mark 中两个 mark 之间的原文（不改大小写），如 ("UserID=#abc#;", "#", "UserID") 得 "abc"；没有则返回 ""
-        /// </summary>
-        public static string GetAttribute(string text, string mark, string name)
-        {
-            string m = Regex.Escape(mark);
-            Match match = Regex.Match(text, "\\b" + Regex.Escape(name) + "\\s*=\\s*" + m + "(?<Value>.*?)" + m, RegexOptions.IgnoreCase);
-            return match.Success ? match.Groups["Value"].Value : "";
-        }
         public static List<RegTag> GetRegTags(string template, string tagName)
         {
             // tagName goes into the pattern unescaped. At least one whitespace must follow the
