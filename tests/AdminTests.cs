@@ -37,11 +37,31 @@ namespace QuareNor.Tests
             foreach (Match m in Regex.Matches(menu, "\"url\": \"\\./([^\"]+)\""))
             {
                 b.Get("/admin/" + m.Groups[1].Value);
-                if (m.Groups[1].Value != "Info.aspx") Assert.True(b.Status == 200, m.Value + " answered " + b.Status);
+                Assert.True(b.Status == 200, m.Value + " answered " + b.Status);
             }
             b.Get("/admin/logout.aspx");
             b.Get("/admin/default.aspx");
             Assert.EndsWith("/admin/login.aspx", b.LastUri.AbsolutePath.ToLower());
+        }
+
+        [Fact]
+        public void InfoPageShowsMemoryAndTheTablesWithTheirColumns()
+        {
+            var b = new Browser(site);
+            b.LoginAdmin();
+            string html = b.Get("/admin/info.aspx");
+            Assert.Matches("内存使用率</td><td>\\d+ %</td><td>物理内存\\(总/可用\\)</td><td>[\\d.]+ [KM]?B /", html);
+            Assert.Contains(">qn_adminer</td><td style=\"word-break:break-all;\">　id　,　no　,　username　,　password　,", html);
+            Assert.DoesNotContain("sqlite_", html);
+        }
+
+        [Fact]
+        public void MessagePageLinksBackToThePageThatShowedIt()
+        {
+            var b = new Browser(site);
+            b.LoginAdmin();
+            string page = "/admin/urlrewrite/list.aspx?t=delete&name=none";
+            Assert.Contains("href=\"" + site.Url(page).Replace("&", "&amp;") + "\"", b.Get(page));
         }
 
         [Fact]

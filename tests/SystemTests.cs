@@ -101,10 +101,12 @@ namespace QuareNor.Tests
             try
             {
                 Save(b, Config, "btnFunction", "rblState", "SiteClose", "TextBox_siteclosecause", "停机维护");
-                string html = new Browser(site).Get("/tools/return.ashx");
+                string html = new Browser(site).Get("/list.aspx");
                 Assert.Contains("网站已关闭", html);
                 Assert.Contains("停机维护", html);
                 Assert.Contains("TextBox_web_name", b.Get(Config));
+                Save(Admin(site), Config, "btnFunction", "rblState", "SiteOpen");
+                Assert.DoesNotContain("网站已关闭", new Browser(site).Get("/list.aspx"));
             }
             finally
             {

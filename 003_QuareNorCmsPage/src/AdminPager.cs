@@ -118,7 +118,7 @@ namespace QuareNor.Cms.Page
             if(url=="")
             {
                 string requestUrl = Request.Url!=null?Request.Url.ToString():Request.RawUrl;
-                url = SiteConfig.AdminPath.Trim() + "/Message.aspx?message={0}&z={1}&url=" + requestUrl.Replace("&", "%_%");
+                url = SiteConfig.AdminPath.Trim() + "/Message.aspx?message={0}&z={1}&url=" + System.Web.HttpUtility.UrlEncode(requestUrl.Replace("&", "%_%"));
                 _baseMessagerUrl = url;
             }
 

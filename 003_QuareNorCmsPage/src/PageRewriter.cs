@@ -24,7 +24,7 @@ namespace QuareNor.Cms.Page
             string url = context.Request.Path.ToLower();        //取得页面中所有文字与标识做比较
             if (SiteConfig.State == "SiteClose")
             {
-                if (!url.StartsWith(SiteConfig.AdminPath.ToLower())) //如果不是管理页面则跳转
+                if (!url.StartsWith(SiteConfig.AdminPath.ToLower()) && !url.StartsWith("/tools/")) //如果不是管理页面或其工具(验证码、编辑器)则跳转
                 {
                     context.Response.Write("<div style='width:100%; height:300px; line-height:60px; padding-top:200px; text-align:center;'><label style=' font-size:50px; font-weight:bold;'>网站已关闭:)</label><br /><span style=' font-size:30px;'>" + SiteConfig.SiteCloseCause + "</span></div>");                  
                     context.Response.End();

@@ -338,8 +338,8 @@ namespace QuareNor.Cms.Utility
                     conn = null;
                     break;
                 case "System.Data.SqlClient":
-                    System.Data.SqlClient.SqlConnection sqlConn =
-                        new System.Data.SqlClient.SqlConnection();
+                    DbConnection sqlConn =
+                        DbProviderFactories.GetFactory("System.Data.SqlClient").CreateConnection();
                     sqlConn.ConnectionString = IConfig.ConnectionString;
                     sqlConn.Open();
                     dtTable = sqlConn.GetSchema("Tables");

@@ -1,5 +1,6 @@
 // Stand-in for SQL Server: a connection taking the SQL Server connection string the install wizard writes
-// ("Data Source=<server>;...;Initial Catalog=<db>;...") and opening the SQLite file <server folder>/<db>.db.
+// ("Data Source=<server>;...;Initial Catalog=<db>;...") and opening the SQLite file <server folder>/<db>.db;
+// GetSchema answers the "Tables" and "Columns" collections from the SQLite catalogue.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -48,6 +49,29 @@ namespace QuareNor.Stubs.SqlServer
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
         {
             return Inner.BeginTransaction();
+        }
+
+        /// <summary>
+        /// 架构集合"Tables"(TABLE_NAME)与"Columns"(TABLE_NAME, COLUMN_NAME),只含用户表(TableHelper.GetShemaTables读取)
+        /// </summary>
+        public override DataTable GetSchema(string collectionName)
+        {
+            DataTable schema = new DataTable(collectionName);
+            schema.Columns.Add("TABLE_NAME");
+            if (collectionName == "Columns") schema.Columns.Add("COLUMN_NAME");
+            else if (collectionName != "Tables") throw new NotSupportedException(collectionName);
+            string sql = collectionName == "Columns"
+                ? "select m.name, c.name from sqlite_master m join pragma_table_info(m.name) c where m.type='table' and substr(m.name,1,7)<>'sqlite_' order by m.name, c.cid"
+                : "select name from sqlite_master where type='table' and substr(name,1,7)<>'sqlite_' order by name";
+            using (SqliteCommand cmd = new SqliteCommand(sql, Inner))
+            using (SqliteDataReader reader = cmd.ExecuteReader())
+                while (reader.Read())
+                {
+                    object[] row = new object[reader.FieldCount];
+                    reader.GetValues(row);
+                    schema.Rows.Add(row);
+                }
+            return schema;
         }
 
         protected override DbCommand CreateDbCommand()
