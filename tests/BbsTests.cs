@@ -229,8 +229,10 @@ namespace QuareNor.Tests
             var visitor = new Browser(site);
             visitor.Get("/bbs/attach.ashx?id=" + id);
             Assert.Contains("gotourl=/ucenter/login.aspx", visitor.LastUri.Query);
-            Assert.Equal("附件内容", LogIn(NewMember(3)).Get("/bbs/attach.ashx?id=" + id));
-            Assert.Equal("1", Value("select [down_count] from [qn_attachment] where [id]=" + id));
+            var member = LogIn(NewMember(3));
+            Assert.Equal("附件内容", member.Get("/bbs/attach.ashx?id=" + id));
+            Assert.Equal("附件内容", member.Get("/Tools/Attach.ashx?id=" + id)); // the link the admin's upload answers
+            Assert.Equal("2", Value("select [down_count] from [qn_attachment] where [id]=" + id));
         }
 
         [Fact]

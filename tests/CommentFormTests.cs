@@ -54,13 +54,28 @@ namespace QuareNor.Tests
         }
 
         [Fact]
-        public void AdminSearchesAndRepliesToAGuestbookMessage()
+        public void VisitorPostsACommentThatWaitsForApproval()
         {
-            string id = Seed("qn_feedback", "(sys_model_id,username,ip,locked,title,content,reply,addtime,contacts) values(1,'访客','127.0.0.1',0,'留言回复测试','多少钱','',getdate(),'')");
+            var v = new Browser(site);
+            var data = new Dictionary<string, string> { { "gid", "1" }, { "aid", "73" }, { "content", "" } };
+            Assert.Equal("{\"success\": false, \"error\": \"内容为空，评论失败！\"}", v.Post("/tools/ajax.ashx?a=add_comment", data));
+            data["content"] = "访客评论";
+            Assert.Equal("{\"success\": true, \"error\": \"null\"}", v.Post("/tools/ajax.ashx?a=add_comment", data));
             var b = new Browser(site);
             b.LoginAdmin();
-            Assert.DoesNotContain(">" + id + "<", b.Get("/admin/feedback/admin.aspx?keyword=" + System.Uri.EscapeDataString("留言回复") + "&isexact=1"));
-            Assert.Contains(">" + id + "<", b.Get("/admin/feedback/admin.aspx?keyword=" + System.Uri.EscapeDataString("留言回复测试") + "&isexact=1"));
+            Assert.Matches("访客评论</p></td>\\s*<td>未审核</td>", b.Get("/admin/comment/admin.aspx?keyword=73&islocked=1"));
+        }
+
+        [Fact]
+        public void AdminSearchesAndRepliesToAGuestbookMessage()
+        {
+            var b = new Browser(site);
+            b.LoginAdmin();
+            string fid = AddForm(b, "留言本测试", "txtOperateFields", "sys_model_id:int, username:string, title:string, content:string");
+            new Browser(site).Post("/tools/ajax.ashx?a=add_dataform&formid=" + fid, new Dictionary<string, string> { { "dat_sys_model_id", "1" }, { "dat_username", "访客" }, { "dat_title", "留言回复测试" }, { "dat_content", "多少钱" } });
+            string id = Value("select max(id) from qn_feedback where title='留言回复测试'");
+            Assert.DoesNotContain("reply.aspx?id=" + id + "\"", b.Get("/admin/feedback/admin.aspx?keyword=" + System.Uri.EscapeDataString("留言回复") + "&isexact=1"));
+            Assert.Contains("reply.aspx?id=" + id + "\"", b.Get("/admin/feedback/admin.aspx?keyword=" + System.Uri.EscapeDataString("留言回复测试") + "&isexact=1"));
             b.Submit("/admin/feedback/reply.aspx?id=" + id, "txtContent", "多少钱?", "txtReply", "一百元", "btnUpdate", "回复");
             Assert.Equal("回复用户--<b>[访客]</b>--成功！", Message(b));
             Assert.Equal("一百元", Value("select reply from qn_feedback where id=" + id));

@@ -13,5 +13,11 @@
         </asp:Repeater>
     </ul>
     <p><%= ViewData["pagestr"] %></p>
+    <form method="post" action="/tools/ajax.ashx?a=add_comment">
+        <input type="hidden" name="gid" value="<%= ViewData["gid"] %>" />
+        <input type="hidden" name="aid" value="<%= ViewData["aid"] %>" />
+        <p><textarea name="content" rows="6" cols="60"></textarea></p>
+        <p><input type="submit" value="发表评论" /></p>
+    </form>
 </body>
 </html>

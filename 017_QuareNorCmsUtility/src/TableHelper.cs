@@ -113,7 +113,7 @@ namespace QuareNor.Cms.Utility
                     sqlList.Add(GetCreateParamInfo(p + "comment", IdColumn + "[sys_model_id] [int] NULL , [channel_id] [int] NULL , [article_id] [int] NULL , [username] [nvarchar] (50) NULL , [ip] [nvarchar] (50) NULL , [address] [nvarchar] (100) NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL , [locked] [int] NULL , [addtime] [datetime] NULL , [tip] [int] NULL , [layer] [int] NULL"));
                     break;
                 case TableType.Feedback:
-                    sqlList.Add(GetCreateParamInfo(p + "feedback", IdColumn + "[sys_model_id] [int] NULL , [username] [nvarchar] (50) NULL , [ip] [nvarchar] (50) NULL , [locked] [int] NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL , [reply] [ntext] NULL , [addtime] [datetime] NULL , [contacts] [nvarchar] (255) NULL"));
+                    sqlList.Add(GetCreateParamInfo(p + "feedback", IdColumn + "[sys_model_id] [int] NULL , [username] [nvarchar] (50) NULL , [ip] [nvarchar] (50) NULL , [locked] [int] NULL , [title] [nvarchar] (255) NULL , [content] [ntext] NULL , [reply] [ntext] NULL , [addtime] [datetime] NULL DEFAULT (getdate()) , [contacts] [nvarchar] (255) NULL"));
                     break;
                 case TableType.Ad:
                     sqlList.Add(GetCreateParamInfo(p + "ad", IdColumn + NoColumn + "[class_id] [int] NULL , [type] [int] NULL , [target_url] [nvarchar] (255) NULL , [description] [nvarchar] (500) NULL , [file_path] [nvarchar] (255) NULL , [width] [int] NULL , [height] [int] NULL , [target_html_id] [nvarchar] (100) NULL , [start_time] [datetime] NULL , [end_time] [datetime] NULL , [disabled] [int] NULL , [code] [ntext] NULL , [order] [int] NULL"));

@@ -23,7 +23,8 @@ namespace QuareNor.Stubs.SqlServer
         public override ConnectionState State { get { return Inner.State; } }
 
         /// <summary>
-        /// 服务器为本机文件夹,数据库为其中的"数据库名.db"文件(没有时建立)
+        /// 服务器为本机文件夹,数据库为其中的"数据库名.db"文件(没有时建立);以WAL日志模式打开,
+        /// 未关闭的DataReader不锁住其后的写入(SQL Server上也不锁)
         /// </summary>
         public override void Open()
         {
@@ -31,7 +32,7 @@ namespace QuareNor.Stubs.SqlServer
             builder.ConnectionString = ConnectionString;
             string folder = (string)builder["Data Source"];
             Directory.CreateDirectory(folder);
-            Inner.ConnectionString = new SqliteConnectionStringBuilder { DataSource = Path.Combine(folder, builder["Initial Catalog"] + ".db") }.ToString();
+            Inner.ConnectionString = new SqliteConnectionStringBuilder { DataSource = Path.Combine(folder, builder["Initial Catalog"] + ".db") }.ToString() + ";Journal Mode=WAL";
             Inner.Open();
         }
 

@@ -32,6 +32,7 @@ namespace QuareNor.Cms.Web.Tools
                     switch (action)
                     {
                         case "add_dataform": result = AddDataForm(context); break;
+                        case "add_comment": result = AddComment(context); break;
                     }
                     context.Response.Write(result);
                 }
@@ -52,6 +53,16 @@ namespace QuareNor.Cms.Web.Tools
             {
                 return false;
             }
+        }
+
+        private string AddComment(HttpContext context)
+        {
+            int gid = 0, aid = 0;
+            int.TryParse(context.Request["gid"], out gid);
+            int.TryParse(context.Request["aid"], out aid);
+            string content = context.Request.Form["content"] == null ? "" : context.Request.Form["content"].Trim();
+            string strErr = new Comment().AddCommentContent(gid, aid, userName, content, true);
+            return strErr == "" ? "{\"success\": true, \"error\": \"null\"}" : "{\"success\": false, \"error\": \"" + strErr + "\"}";
         }
 
         private string AddDataForm(HttpContext context)
