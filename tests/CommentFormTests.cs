@@ -103,6 +103,9 @@ namespace QuareNor.Tests
             Assert.Equal("title:string,content:string", Value("select operate_fields from qn_data_form where id=" + fid));
             Assert.Contains("\"success\": true", b.Post("/admin/dataform/dataajax.aspx?t=add&fid=" + fid, new Dictionary<string, string> { { "dat_title", "表单后台记录" }, { "dat_content", "x" } }));
             Assert.Contains("表单后台记录", b.Get("/admin/dataform/manage.aspx?fid=" + fid + "&sqllike=title&dat_title=" + System.Uri.EscapeDataString("表单后台")));
+            string rid = Value("select id from qn_feedback where title='表单后台记录'");
+            Assert.Contains("src=\"/tools/editer/fck/fckeditor.js\"", b.Get("/admin/dataform/adddata.aspx?fid=" + fid));
+            Assert.Contains("src=\"/tools/editer/fck/fckeditor.js\"", b.Get("/admin/dataform/editdata.aspx?fid=" + fid + "&id=" + rid));
             string answer = new Browser(site).Post("/tools/ajax.ashx?a=add_dataform&formid=" + fid, new Dictionary<string, string> { { "dat_title", "表单访客记录" }, { "dat_content", "你好" } });
             Assert.Equal("{\"success\": true, \"error\": \"null\"}", answer);
             Assert.Equal("你好", Value("select content from qn_feedback where title='表单访客记录'"));

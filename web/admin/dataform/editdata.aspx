@@ -4,6 +4,7 @@
 <head id="Head1" runat="server">
     <meta charset="utf-8" />
     <title>修改表单数据</title>
+    <script type="text/javascript" src="/tools/editer/fck/fckeditor.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
