@@ -172,6 +172,18 @@ namespace QuareNor.Tests
         }
 
         [Fact]
+        public void LogoutEndsTheSessionAndTheRememberMeCookie()
+        {
+            string name;
+            NewMember(site, out name);
+            var b = new Browser(site);
+            LoginMember(b, name, remember: true);
+            b.Get("/ucenter/logout.aspx");
+            b.Get("/ucenter/index.aspx");
+            Assert.EndsWith("/ucenter/login.aspx", b.LastUri.AbsolutePath);
+        }
+
+        [Fact]
         public void MemberPagesSendAVisitorToTheLogin()
         {
             foreach (string page in new[] { "index.aspx", "avatar.aspx", "password.aspx", "info.aspx?uid=1" })

@@ -6,7 +6,7 @@
     <title>设置头像</title>
 </head>
 <body>
-    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a></p>
+    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a> | <a href="logout.aspx">退出</a></p>
     <form id="form1" runat="server">
         <h1>设置头像</h1>
         <p><img src="<%= ViewData.TryGetValueString("pic") %>" alt="头像" /></p>

@@ -6,7 +6,7 @@
     <title>会员中心</title>
 </head>
 <body>
-    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a></p>
+    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a> | <a href="logout.aspx">退出</a></p>
     <form id="form1" runat="server">
         <h1>个性签名</h1>
         <p><asp:TextBox ID="txtMark" runat="server" TextMode="MultiLine" /></p>

@@ -6,7 +6,7 @@
     <title>修改密码</title>
 </head>
 <body>
-    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a></p>
+    <p><a href="index.aspx">签名</a> | <a href="avatar.aspx">头像</a> | <a href="password.aspx">密码</a> | <a href="logout.aspx">退出</a></p>
     <form id="form1" runat="server">
         <h1>修改密码</h1>
         <p>原密码：<asp:TextBox ID="txtCurrentPassword" runat="server" TextMode="Password" /></p>
