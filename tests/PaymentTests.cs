@@ -72,6 +72,9 @@ namespace QuareNor.Tests
             string id = AddPayment(b, "bank", "网银", "k", "");
             Assert.EndsWith("/admin/payment/manage.aspx", b.LastUri.AbsolutePath.ToLower());
             Assert.Equal("网银", DbHelper.GetSingle("select [name] from [pay_payonline] where [id]=" + id));
+            string list = b.Get("/admin/payment/manage.aspx");
+            Assert.Contains("<a href=\"setpayment.aspx?t=edit&amp;id=" + id + "\">", list);
+            Assert.Contains("<a href=\"setpayment.aspx?t=delete&amp;id=" + id + "\"", list);
 
             string html = b.Get("/admin/payment/setpayment.aspx?t=edit&id=" + id);
             Assert.Contains("value=\"网银\"", html);

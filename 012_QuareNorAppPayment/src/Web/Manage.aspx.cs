@@ -25,6 +25,8 @@ namespace QuareNor.App.Payment.Web
                 if (PayConfig.assSetuped)
                 {
                     Repeater_admin_bind();
+                    Repeater_payment.DataSource = new Payonline().GetList("");
+                    Repeater_payment.DataBind();
                 }
                 else
                 {

@@ -12,5 +12,10 @@ namespace QuareNor.App.Payment.Web {
         /// litPager 控件
         /// </summary>
         protected global::System.Web.UI.WebControls.Literal litPager;
+        
+        /// <summary>
+        /// Repeater_payment 控件
+        /// </summary>
+        protected global::System.Web.UI.WebControls.Repeater Repeater_payment;
     }
 }
