@@ -54,6 +54,7 @@ namespace QuareNor.Tests
             string id = AddAd(b, cls, "2", "列表广告");
             Assert.Equal("添加成功!", CommentFormTests.Message(b));
             Assert.Contains("列表广告", b.Get("/admin/ad/list.aspx?class_id=" + cls));
+            cls = AddClass(b, "/admin/adclass/list.aspx", "qn_ad_class", "广告改类测试");
             b.Submit("/admin/ad/edit.aspx?id=" + id, "ddlMenu", cls, "rblAdType", "2", "txtDescription", "列表广告", "txtFilepath", "/upload/b.gif", "txtTargetUrl", "",
                 "txtStarttime", "", "txtEndtime", "", "txtTargetid", "ad_top", "txtWidth", "200", "txtHeight", "50", "txtCodestr", "", "txtOrder", "3", "btnModify", "保存");
             Assert.Equal("修改成功!", CommentFormTests.Message(b));

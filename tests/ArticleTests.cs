@@ -26,8 +26,9 @@ namespace QuareNor.Tests
                 news = Channel("a5news", 0, 0);
                 shown = Channel("a5shown", 1, 0);
                 about = Channel("a5about", 0, 1);
-                // 扩展字段 a5_author(录入与搜索)，内容模板
+                // 扩展字段 a5_author(录入与搜索)、a5_price(decimal)，内容模板
                 DbHelper.ExecuteSql("ALTER TABLE [qn_article_1] ADD [a5_author] [nvarchar] (50) NULL");
+                DbHelper.ExecuteSql("ALTER TABLE [qn_article_1] ADD [a5_price] [decimal] NULL");
                 DbHelper.ExecuteSql("insert into [qn_field]([sys_model_id],[title],[column],[column_type],[html_type],[html_depth],[default_value],[category_no_list],[is_sub_category],[order],[length],[message],[list_value]) values(1,'作者','a5_author','string','text','','','',0,1,50,'','')");
                 DbHelper.ExecuteSql("insert into [qn_field_search]([sys_model_id],[column],[title],[type],[type_text],[symbol],[symbol_text],[default_value],[category_no_list],[is_sub_category]) values(1,'a5_author','作者','string','文本','=','等于','','',0)");
                 DbHelper.ExecuteSql("insert into [qn_templet]([no],[channel_id],[type],[enable],[description],[file_path],[file_create_path],[file_name],[file_ext_name],[has_site_map],[order]) values('3-" + shown + "'," + shown + ",3,1,'','/templets/a5/show.aspx','/html/a5/','art-{0}','.html',0,1)");
@@ -74,8 +75,9 @@ namespace QuareNor.Tests
         [Fact]
         public void AddStoresTitleFlagsBodyAndExtensionField()
         {
-            Assert.Contains("操作成功", Add(news, "a5added", "stick", "on", "publish", "on", "ef_a5_author_string", "张三"));
+            Assert.Contains("操作成功", Add(news, "a5added", "stick", "on", "publish", "on", "ef_a5_author_string", "张三", "ef_a5_price_integer", "99.5"));
             Assert.Equal("<p>正文</p>", Col("contents", "a5added"));
+            Assert.Equal(99.5, Convert.ToDouble(Col("a5_price", "a5added")));
             Assert.Equal("张三", Col("a5_author", "a5added"));
             Assert.True(Convert.ToBoolean(Col("stick", "a5added")) && Convert.ToBoolean(Col("publish", "a5added")));
             Assert.False(Convert.ToBoolean(Col("commend", "a5added")));
@@ -93,6 +95,11 @@ namespace QuareNor.Tests
             Assert.False(File.Exists(page));
             b.Get("/admin/article/list.aspx?cid=" + shown + "&t=publish&publish=1&id=" + id);
             Assert.True(File.Exists(page));
+
+            Add(shown, "a5later");
+            int later = Convert.ToInt32(Col("id", "a5later"));
+            b.Get("/admin/article/list.aspx?cid=" + shown + "&t=publish&publish=1&id=" + later);
+            Assert.Contains("<h1>a5later</h1>", File.ReadAllText(Path.Combine(site.Root, "html", "a5", "art-" + later + ".html")));
         }
 
         [Fact]
@@ -194,6 +201,9 @@ namespace QuareNor.Tests
             Assert.Null(Col("id", "a5remote"));
             Assert.StartsWith("add-ok", remote.Submit("/admin/article/interfaceadd.aspx?x=1", Concat(f, "h_adminpassword", Key)));
             Assert.Equal("王五", Col("a5_author", "a5remote"));
+            f[1] = "a5remote2"; f[3] = shown.ToString();
+            remote.Submit("/admin/article/interfaceadd.aspx?x=1", Concat(f, "h_adminpassword", Key));
+            Assert.Equal("art-" + Col("id", "a5remote2"), Col("pagename", "a5remote2"));
         }
 
         [Fact]

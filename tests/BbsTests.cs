@@ -178,6 +178,7 @@ namespace QuareNor.Tests
         {
             string name = NewMember(3);
             LogIn(name, true);
+            Assert.Equal("论坛中心记住密码登陆", Value("select top 1 [action] from [qn_user_log] where [username]='" + name + "'"));
             var b = new Browser(site);
             Assert.DoesNotContain("value=\"发表主题\"", b.Get("/bbs/forum-" + board + "-1.aspx"));
             string cookie = "QuareNor_UserCode=" + Uri.EscapeDataString(name + "|" + Value("select [pass_code] from [qn_user] where [username]='" + name + "'"));

@@ -55,6 +55,10 @@ namespace QuareNor.Tests
                 "rblEnable", "1", "txtExtNavHtml", "", "txtSearchHtml", "", "txtSearchFields", "", "btnUpdate", "添加" };
             b.Submit("/admin/sysmodel/add.aspx", add);
             Assert.True(DbHelper.Exists("select * from sysobjects where name='qn_article_44'"));
+            Assert.Equal("/m-{0}.aspx", Val("select dyn_article_path from qn_sys_model where id=44"));
+            b.Submit("/admin/sysmodel/edit.aspx?id=44", "txtName", "t4模型", "txtDynArticlePath", "/n-{0}.aspx", "rblDynArticleIseditHtml", "0",
+                "rblEnable", "1", "txtExtNavHtml", "", "txtSearchHtml", "", "txtSearchFields", "", "btnUpdate", "修改");
+            Assert.Equal("/n-{0}.aspx", Val("select dyn_article_path from qn_sys_model where id=44"));
             b.Submit("/admin/sysmodel/add.aspx", add);
             Assert.Contains("模型添加失败！", Message(b));
 

@@ -104,7 +104,7 @@ namespace QuareNor.Tests
             Assert.Equal(0, DbHelper.GetDataTable("select [id] from [qn_user_log] where [username]='log_user'").Rows.Count);
         }
 
-        static string SaveSettings(Browser b, string lockeds, string register)
+        internal static string SaveSettings(Browser b, string lockeds, string register)
         {
             return b.Submit("/admin/systems/setusers.aspx", "txtUserstablename", "qn_user", "ddlUsersencryptway", "0", "txtUsersencryptinterface", "",
                 "rblRegister", register, "txtEmailId", "0", "txtFakeCount", "0", "txtUserslockeds", lockeds, "rblLoginType", "1", "btnOnlineUpdate", "x");

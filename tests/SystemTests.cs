@@ -143,8 +143,9 @@ namespace QuareNor.Tests
             var b = Admin(site);
             b.Submit("/admin/systems/editsqls.aspx?t=add", "txtSqlKey", "Top_Users", "txtSqlValue", "select top 5 * from [qn_user]", "btnUpdate", "x");
             Assert.Contains("select top 5 * from [qn_user]", b.Get("/admin/systems/sqllist.aspx"));
-            b.Submit("/admin/systems/editsqls.aspx?t=edit&name=top_users", "txtSqlValue", "select top 3 * from [qn_user]", "btnUpdate", "x");
+            b.Submit("/admin/systems/editsqls.aspx?t=edit&name=top_users", "txtSqlValue", "select top 3 * from [qn_user] where id < 10", "btnUpdate", "x");
             Assert.Contains("select top 3 * from [qn_user]", b.Get("/admin/systems/sqllist.aspx"));
+            Assert.Contains("where id &lt; 10</textarea>", b.Get("/admin/systems/editsqls.aspx?t=edit&name=top_users"));
             Assert.Contains("系统异常", b.Submit("/admin/systems/editsqls.aspx?t=add", "txtSqlKey", "", "txtSqlValue", "", "btnUpdate", "x"));
             b.Get("/admin/systems/editsqls.aspx?t=delete&name=top_users");
             Assert.DoesNotContain("top_users", b.Get("/admin/systems/sqllist.aspx"));

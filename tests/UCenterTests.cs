@@ -149,6 +149,11 @@ namespace QuareNor.Tests
             Assert.Contains("登录失败，验证码错误！", b.Submit("/ucenter/login.aspx", "txtUserName", name, "txtPassword", "pass123",
                 "txtVerifyCode", "nope", "ibtnSubmit", "登录"));
             Assert.Contains("登录失败，用户名或密码错误！", LoginMember(b, name, "wrong"));
+            var admin = new Browser(site);
+            admin.LoginAdmin();
+            MemberAdminTests.SaveSettings(admin, "locked_a," + name, "1");
+            Assert.Contains("登录失败，用户名或密码错误！", LoginMember(b, name));
+            MemberAdminTests.SaveSettings(admin, "", "1");
         }
 
         [Fact]

@@ -68,6 +68,7 @@ namespace QuareNor.Cms.Web.Admin
             info.width = int.Parse(txtWidth.Text.Trim());
             info.height = int.Parse(txtHeight.Text.Trim());
             info.target_html_id = txtTargetid.Text.Trim();
+            info.class_id = int.Parse(ddlMenu.SelectedValue);
             if (info.type == 0)
             {
                 info.code = txtCodestr.Text.Trim();

@@ -625,7 +625,7 @@ public class WebConfig : IConfig
                     // SQL keys are lower-cased when stored, so lookups must pass lower-case keys.
                     // Items without a name are skipped. Two names differing only in case collide
                     // and throw.
-                    SqlKeyValues.Add(attr.Value.ToLower(), item.InnerXml);
+                    SqlKeyValues.Add(attr.Value.ToLower(), item.InnerText);
                 }
             }
         }

@@ -232,9 +232,7 @@ namespace QuareNor.Cms.Custom
                         XmlNode xmln = FindItem(document, "/configs/db/sql", nv.Name);
                         if (xmln != null)
                         {
-                            // Unlike the add path, this sets InnerXml, so the text must be valid
-                            // markup.
-                            xmln.InnerXml = nv.Value;
+                            xmln.InnerText = nv.Value;
                         }
                     }
 

@@ -169,7 +169,7 @@ namespace QuareNor.Cms.DAL
         {
             if (field.fieldType == "integer")
             {
-                return DalHelper.ToInt(field.fieldValue);
+                return field.fieldValue != null && field.fieldValue.Contains(".") ? (object)double.Parse(field.fieldValue) : DalHelper.ToInt(field.fieldValue);
             }
             if (field.fieldType == "datetime")
             {

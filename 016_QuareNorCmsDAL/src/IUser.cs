@@ -842,7 +842,7 @@ namespace QuareNor.Cms.DAL
             List<string> sqlList = new List<string>();
 
             //记录日志
-            string sqlText = "insert into " + logTableName + "([username],[action],ipcode,logintime) values ('" + tId + "'," + SqlHelper.FieldFilter(ipcode) + "," + SqlHelper.FieldFilter(action) + ",'" + DateTime.Now.ToString() + "')";
+            string sqlText = "insert into " + logTableName + "([username],[action],ipcode,logintime) values ('" + tId + "'," + SqlHelper.FieldFilter(action) + "," + SqlHelper.FieldFilter(ipcode) + ",'" + DateTime.Now.ToString() + "')";
             sqlList.Add(sqlText);
             sqlText = "update " + UserConfig.UsersTableName + " set  [" + UserConfig.GetFieldName("last_ip") + "]=" + SqlHelper.FieldFilter(ipcode) + ",[" + UserConfig.GetFieldName("login_time") + "]='" + DateTime.Now.ToString() + "' where " + andWhere;
             sqlList.Add(sqlText);

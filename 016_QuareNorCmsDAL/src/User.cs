@@ -260,7 +260,7 @@ namespace QuareNor.Cms.DAL {
             }
             string idOrMameText = StringHelper.SqlFilter(idOrMame);
             string passText = Hasher(StringHelper.SqlFilter(pass));
-            if (WebConfig.UsersLockeds.StartsWith("," + idOrMameText) || WebConfig.UsersLockeds.EndsWith(idOrMameText + ",") || WebConfig.UsersLockeds.Contains("," + idOrMameText + ",")) {
+            if (("," + WebConfig.UsersLockeds + ",").Contains("," + idOrMameText + ",")) {
                 err = "对不起，因为某种原因,您的帐号已被锁定！";
                 return false;
             }
@@ -357,7 +357,7 @@ namespace QuareNor.Cms.DAL {
             }
             string idOrMameText = StringHelper.SqlFilter(idOrMame);
             string passText = Hasher(StringHelper.SqlFilter(pass));
-            if (WebConfig.UsersLockeds.StartsWith("," + idOrMameText) || WebConfig.UsersLockeds.EndsWith(idOrMameText + ",") || WebConfig.UsersLockeds.Contains("," + idOrMameText + ",")) {
+            if (("," + WebConfig.UsersLockeds + ",").Contains("," + idOrMameText + ",")) {
                 err = "对不起，因为某种原因,您的帐号已被锁定！";
                 return null;
             }

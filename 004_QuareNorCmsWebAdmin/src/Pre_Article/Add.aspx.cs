@@ -313,21 +313,22 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
             if (bllArticle.Add(slInfo.id, model))
             {
+                model.id = bllArticle.GetId(slInfo.id, model.no);
+                if (conInfo != null && !hasStatic)
+                {
+                    var f2 = model.GetExtField("pagename");
+                    if (strConPage.Contains("{0}"))
+                    {
+                        f2.fieldValue = string.Format(strConPage, model.id);
+                    }
+                    else
+                    {
+                        f2.fieldValue = strConPage + "-" + model.id;
+                    }
+                    bllArticle.UpdateData(slInfo.id, model);
+                }
                 if (clInfo.is_create_static && publish.Checked)
                 {
-                    model.id = bllArticle.GetId(slInfo.id, model.no);
-                    if (!hasStatic)
-                    {
-                        var f2 = model.GetExtField("pagename");
-                        if (strConPage.Contains("{0}"))
-                        {
-                            f2.fieldValue = string.Format(strConPage, model.id);
-                        }
-                        else
-                        {
-                            f2.fieldValue = strConPage + "-" + model.id;
-                        }
-                    }
                     var ext = model.GetExtField("extname").fieldValue;
                     string prevLink = bllArticle.GetPrevFormat(slInfo.id, model.channel_id, model.id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}" + ext + "\">{3}</a>");
                     model.GetExtField("prevpage").fieldValue = (prevLink != "" ? prevLink : "没有了");

@@ -102,7 +102,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                                     if (!pagenameEmpty)
                                     {
                                         Model_Field fieldModel = model.GetExtField("pagename");
-                                        fieldModel.fieldValue = fieldModel.fieldValue == "" ? model.id.ToString() : fieldModel.fieldValue + "-" + model.id;
+                                        fieldModel.fieldValue = fieldModel.fieldValue == "" ? model.id.ToString() : fieldModel.fieldValue.Contains("{0}") ? string.Format(fieldModel.fieldValue, model.id) : fieldModel.fieldValue + "-" + model.id;
                                     }
 
                                     string prevInfo = bllArticle.GetPrevFormat(sysModelInfo.id, model.channel_id, model.id, "id,create_path,pagename,title", "<a id=\"pntPrevious{0}\" href=\"{1}{2}.html\">{3}</a>");

@@ -52,7 +52,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             txtSysModelId.Text = sInfo.id.ToString();
             txtSysModelId.Enabled = false;
             txtName.Text = sInfo.name;
-            txtDynArticlePath.Text = sInfo.article_path;
+            txtDynArticlePath.Text = sInfo.dyn_article_path;
             rblDynArticleIseditHtml.SelectedValue = sInfo.article_isedithtml.ToString();
             rblEnable.SelectedValue = sInfo.enable.ToString();
             txtExtNavHtml.Text = sInfo.article_ext_nav;
@@ -80,7 +80,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             CheckReadOnly();
             sInfo.name = txtName.Text.Trim();
             sInfo.enable = int.Parse(rblEnable.SelectedValue);
-            sInfo.article_path = txtDynArticlePath.Text.Trim();
+            sInfo.article_path = sInfo.dyn_article_path = txtDynArticlePath.Text.Trim();
             sInfo.article_isedithtml = int.Parse(rblDynArticleIseditHtml.SelectedValue);
             sInfo.article_ext_nav = txtExtNavHtml.Text.Trim();
             sInfo.article_search_fields = txtSearchFields.Text.Trim();

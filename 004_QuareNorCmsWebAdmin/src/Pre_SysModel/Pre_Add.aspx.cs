@@ -38,7 +38,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             info.id = int.Parse(txtSysModelId.Text.Trim());
             info.name = txtName.Text.Trim();
             info.enable = int.Parse(rblEnable.SelectedValue);
-            info.article_path = txtDynArticlePath.Text.Trim();
+            info.article_path = info.dyn_article_path = txtDynArticlePath.Text.Trim();
             info.article_isedithtml = int.Parse(rblDynArticleIseditHtml.SelectedValue);
             info.article_ext_nav = txtExtNavHtml.Text.Trim();
             info.article_search_fields = txtSearchFields.Text.Trim();
