@@ -66,6 +66,18 @@ namespace QuareNor.Tests
             Assert.Equal("<script>var t4;</script>", Val("select article_headcode from qn_sys_model where id=44"));
             Assert.Equal("ok-t4模型", b.Get("/admin/sysmodel/setcurrentajax.aspx?id=44").Trim());
 
+            // 模型表带静态页字段：静态栏目可建，文章按内容模板得页名并写出静态页
+            AddChannel(b, "t4m", "94200", "0", "ddlSysModel", "44", "cbxCreateStatic", "on");
+            string cid = Val("select id from qn_channel where no='t4m'");
+            DbHelper.ExecuteSql("delete from [qn_templet] where [no]='3-" + cid + "'");
+            DbHelper.ExecuteSql("insert into [qn_templet]([no],[channel_id],[type],[enable],[file_path],[file_create_path],[file_name],[file_ext_name]) values('3-" + cid + "'," + cid + ",3,1,'/templets/default/show.aspx','/html/t4/','m-{0}','.html')");
+            string menu = Regex.Match(b.Get("/admin/article/add.aspx?cid=" + cid), "value=\"(" + cid + "-[a-z]+)\"").Groups[1].Value;
+            b.Submit("/admin/article/add.aspx?cid=" + cid, "txttitle", "t4文章", "ddlMenu", menu, "txtTempletPath", "", "fckBox", "正文", "publish", "on", "btnSave.x", "1", "btnSave.y", "1");
+            string id = Val("select id from qn_article_44 where title='t4文章'");
+            Assert.Equal("m-" + id, Val("select pagename from qn_article_44 where id=" + id));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(site.Root, "html", "t4", "m-" + id + ".html")));
+            DeleteRow(b, "/admin/channel/list.aspx", cid);
+
             Assert.DoesNotContain("t4模型", b.Get("/admin/sysmodel/list.aspx?t=delete&id=44"));
             Assert.False(DbHelper.Exists("select * from sysobjects where name='qn_article_44'"));
         }

@@ -25,6 +25,8 @@ namespace QuareNor.Cms.Utility
         {
             List<string> sqlList = new List<string>();
             sqlList.Add(SqlClient_GetCreateArticleTableSql(sysModelId));
+            foreach (string col in ArticlePageColumns)
+                sqlList.Add("ALTER TABLE [" + SiteConfig.TablePrefix + "article_" + sysModelId + "] ADD " + col + " NULL");
             string errorInfo="";
             // This counts as success only when the batch reports a positive count and no error
             // text came back.
@@ -54,6 +56,8 @@ namespace QuareNor.Cms.Utility
             + "<p>等级：<input type=\"text\" name=\"nam_grade\" value=\"3\" /></p><p>启用：<input type=\"text\" name=\"nam_enable\" value=\"1\" /></p>";
         private const string IdColumn = "[id] [int] IDENTITY (1, 1) NOT NULL , ";
         private const string NoColumn = "[no] [nvarchar] (50) NULL , ";
+        //内容页静态文件及上下篇字段(文章编辑、发布时写入)
+        private static readonly string[] ArticlePageColumns = { "[create_path] [nvarchar] (255)", "[pagename] [nvarchar] (255)", "[extname] [nvarchar] (20)", "[prevpage] [ntext]", "[nextpage] [ntext]" };
 
         /// <summary>
         /// 按表类型生成建表SQL及初始数据
@@ -85,8 +89,7 @@ namespace QuareNor.Cms.Utility
                     //模型编号由添加时指定,非自增
                     sqlList.Add(GetCreateParamInfo(p + "sys_model", "[id] [int] NOT NULL , [name] [nvarchar] (50) NULL , [enable] [int] NULL , [article_path] [nvarchar] (255) NULL , [dyn_article_path] [nvarchar] (255) NULL , [article_isedithtml] [int] NULL , [article_ext_nav] [ntext] NULL , [article_search_fields] [nvarchar] (1000) NULL , [article_search_html] [ntext] NULL , [channel_no_list] [nvarchar] (1000) NULL , [is_create_static] [int] NULL , [is_ziphtml] [int] NULL , [arr_str] [ntext] NULL , [article_headcode] [ntext] NULL"));
                     sqlList.Add(new DbParamInfo(SqlClient_GetCreateArticleTableSql(1), null));
-                    //内容页静态文件及上下篇字段(文章编辑、发布时写入)
-                    foreach (string col in new string[] { "[create_path] [nvarchar] (255)", "[pagename] [nvarchar] (255)", "[extname] [nvarchar] (20)", "[prevpage] [ntext]", "[nextpage] [ntext]" })
+                    foreach (string col in ArticlePageColumns)
                         sqlList.Add(new DbParamInfo("ALTER TABLE [" + p + "article_1] ADD " + col + " NULL", null));
                     sqlList.Add(GetInsertParamInfo(p + "sys_model", "id", 1, "name", "文章", "enable", 1, "article_path", "/detail-{0}.aspx", "dyn_article_path", "/detail-{0}.aspx",
                         "article_isedithtml", 0, "article_ext_nav", "", "article_search_fields", "", "article_search_html", "", "channel_no_list", "", "is_create_static", 1, "is_ziphtml", 0, "arr_str", "", "article_headcode", ""));
