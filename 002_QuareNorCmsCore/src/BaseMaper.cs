@@ -553,7 +553,7 @@ namespace QuareNor.Cms.Core
                     hasRead = true;
                     for (int i = 0; i < colLength; i++)
                     {
-                        attrs[i] = dr[cols[i]].ToString();
+                        attrs[i] = dr[cols[i].Trim()].ToString();
                     }
                 }
                 dr.Close();
