@@ -38,7 +38,8 @@ namespace QuareNor.Cms.Core
         }
         else
         {
-          return DbHelper.ExecuteSql(string.Format("dbcc checkident({0},reseed,1)", tableName)) > 0;
+          DbHelper.ExecuteSql(string.Format("dbcc checkident({0},reseed,0)", tableName));
+          return true;
         }
       }
       return false;
