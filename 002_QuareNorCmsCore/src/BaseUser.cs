@@ -290,11 +290,12 @@ namespace QuareNor.Cms.Core
         public DataTable GetList(int topCount, string andWhereOrderBy)
         {
             StringBuilder strSql = new StringBuilder();
-            strSql.Append("select " + SqlHelper.GetTopStartCondition(topCount) + " * from " + UserConfig.UsersTableName + "" + SqlHelper.GetTopEndCondition(topCount));
+            strSql.Append("select " + SqlHelper.GetTopStartCondition(topCount) + " * from " + UserConfig.UsersTableName);
             if (andWhereOrderBy != "")
             {
                 strSql.Append(" where 1=1 " + andWhereOrderBy);
             }
+            strSql.Append(SqlHelper.GetTopEndCondition(topCount));
             return DbHelper.GetDataTable(strSql.ToString());
         }
 
@@ -494,8 +495,11 @@ namespace QuareNor.Cms.Core
         public static string GetOnlineFormat(string htmlFormat)
         {
             StringBuilder strHtml = new StringBuilder();
-            foreach (var q in dicUserOnlines)
-                strHtml.Append(string.Format(htmlFormat, q.Value.Substring(0, 1), q.Key));
+            lock (lockHelper)
+            {
+                foreach (var q in dicUserOnlines)
+                    strHtml.Append(string.Format(htmlFormat, q.Value.Substring(0, 1), q.Key));
+            }
             return strHtml.ToString();
         }
 
@@ -525,7 +529,10 @@ namespace QuareNor.Cms.Core
         public static void ReSetOnline()
         {
             HttpContext.Current.Application[user_visit_count] = 0;
-            dicUserOnlines.Clear();
+            lock (lockHelper)
+            {
+                dicUserOnlines.Clear();
+            }
         }
 
         /// <summary>
@@ -534,11 +541,14 @@ namespace QuareNor.Cms.Core
         public static void DelOnlineUser(string tUsername, string SessionID)
         {
             string tempVal;
-            if (dicUserOnlines.TryGetValue(tUsername, out tempVal))
+            lock (lockHelper)
             {
-                if (tempVal.Substring(1) == SessionID)
+                if (dicUserOnlines.TryGetValue(tUsername, out tempVal))
                 {
-                    dicUserOnlines.Remove(tUsername);
+                    if (tempVal.Substring(1) == SessionID)
+                    {
+                        dicUserOnlines.Remove(tUsername);
+                    }
                 }
             }
         }
