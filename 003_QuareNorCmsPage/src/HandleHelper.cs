@@ -165,7 +165,7 @@ namespace QuareNor.Cms.Page
                     {
                         if (val != null)
                         {
-                            object newVal = Convert.ChangeType(val, ltp);
+                            object newVal = Convert.ChangeType(val, Nullable.GetUnderlyingType(ltp) ?? ltp);
                             p.SetValue(ct, newVal, null);
                         }
                     }
@@ -304,7 +304,7 @@ namespace QuareNor.Cms.Page
             string filePath = context.Server.MapPath(fileUrl);
             if (File.Exists(filePath))
             {
-                FileStream fs = new FileStream(filePath, FileMode.Open);
+                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 byte[] bufferHtml = new byte[fs.Length];
                 fs.Read(bufferHtml, 0, (int)fs.Length);
                 fs.Close();
