@@ -28,6 +28,7 @@ namespace QuareNor.Cms.Web.Admin
                 string id = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
                 if (action == "delete" && Utils.IsNumeric(id))
                 {
+                    CheckReadOnly();
                     bllAd.Delete(int.Parse(id));
                 }
 
