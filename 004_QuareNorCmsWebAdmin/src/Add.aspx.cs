@@ -66,14 +66,14 @@ namespace QuareNor.Cms.Web.Admin
             fModel.start_time = (this.txtStarttime.Text.Trim() == "") ? DateTime.MinValue : DateTime.Parse(this.txtStarttime.Text.Trim());
             fModel.end_time = (this.txtEndtime.Text.Trim() == "") ? DateTime.MaxValue : DateTime.Parse(this.txtEndtime.Text.Trim());
             fModel.type = int.Parse(this.rblAdType.SelectedValue);
-            // Width, height and order are parsed strictly, so blank or non-numeric input throws.
+            // Width and height are parsed strictly, so blank or non-numeric input throws; a blank order is 0.
             fModel.width = int.Parse(this.txtWidth.Text.Trim());
             fModel.height = int.Parse(this.txtHeight.Text.Trim());
             fModel.target_html_id = this.txtTargetid.Text.Trim();
             // Type 0 keeps the markup typed by staff; every other type builds it from the model,
             // so the fields it may read are set before this line.
             fModel.code = fModel.type == 0 ? this.txtCodestr.Text.Trim() : bllAd.GetAdCoder(fModel);
-            fModel.order = int.Parse(this.txtOrder.Text.Trim());
+            fModel.order = (this.txtOrder.Text.Trim() == "") ? 0 : int.Parse(this.txtOrder.Text.Trim());
             fModel.disabled = this.cbxDisabled.Checked;
             if (bllAd.Add(fModel))
             {
