@@ -205,8 +205,9 @@ namespace QuareNor.Cms.Web.Admin
                 return new Custom.Model_ActionResult(false, "请输入正确密码，密码不正确！");
             }
 
-            string newPassWord = GetRequest("repassword");
-            if (String.IsNullOrEmpty(newPassWord) || newPassWord.Trim() != newPassWord.Trim())
+            string newPassWord = GetRequest("newpassword");
+            string rePassWord = GetRequest("repassword");
+            if (String.IsNullOrEmpty(newPassWord) || String.IsNullOrEmpty(rePassWord) || rePassWord.Trim() != newPassWord.Trim())
             {
                 return new Custom.Model_ActionResult(false, "重复确认密码错误！");
             }
