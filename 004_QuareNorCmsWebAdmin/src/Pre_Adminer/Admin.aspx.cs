@@ -72,7 +72,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
 
             int totalrecord = 0;
             DataTable rList = bllAdminer.GetList(pageSize, intPage - 1, power, "id", out totalrecord);
-            litPager.Text = Pager.Pagination(totalrecord, pageSize, intPage, "?power=" + this.power + "&page={0}", "", true, true);
+            litPager.Text = Pager.Pagination(totalrecord, pageSize, intPage, "?power=" + HttpUtility.UrlEncode(this.power) + "&page={0}", "", true, true);
             rptAdmin.DataSource = rList;
             rptAdmin.DataBind();
         }
