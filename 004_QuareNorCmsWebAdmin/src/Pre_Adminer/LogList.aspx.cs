@@ -32,6 +32,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
                 string id = (Request.QueryString["id"] == null ? "" : Request.QueryString["id"].Trim());
                 if (t == "delete")
                 {
+                    CheckReadOnly();
                     if (Utils.IsNumeric(id))
                     {
                         bllAdminer.DeleteLog(int.Parse(id));
