@@ -105,6 +105,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                 foreach (string item in extFieldArr)
                 {
                     string[] extField_arr = item.Split('|');
+                    if (extField_arr.Length < 4)
+                    {
+                        continue;
+                    }
 
                     where.Append(GetExtFieldWhere(extField_arr[0], extField_arr[1], extField_arr[2], extField_arr[3]));
                 }
@@ -253,8 +257,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
                 if (bllArticle.UpdateData(adminer.sys_model_id, model))
                 {
-                    bool isToDay = DateTime.Now.ToString("yyyyMMdd") == model.addtime.ToString("yyyyMMdd");
-                    return bllArticle.Delete(adminer.sys_model_id, model.channel_id, model.id, isToDay);
+                    bool isToDay = DateTime.Now.ToString("yyyyMMdd") == Convert.ToDateTime(dr["addtime"]).ToString("yyyyMMdd");
+                    return bllArticle.Delete(adminer.sys_model_id, int.Parse(dr["channel_id"].ToString()), model.id, isToDay);
                 }
                 else
                 {
@@ -372,7 +376,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             //HTML输出模板
             if (creStatic)
             {
-                titleLiter.Text = "<a href=\"" + dr["create_path"].ToString() + dr["pagename"].ToString() + ".html\" target=\"_blank\">" + dr["title"].ToString() + "</a>";
+                titleLiter.Text = "<a href=\"" + dr["create_path"].ToString() + dr["pagename"].ToString() + ".html\" target=\"_blank\">" + HttpUtility.HtmlEncode(dr["title"].ToString()) + "</a>";
 
                 string fileName = dr["create_path"].ToString() + dr["pagename"].ToString() + ".html";
                 if (System.IO.File.Exists(rootpath + fileName))
@@ -387,7 +391,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             //动态输出模板
             else
             {
-                titleLiter.Text = "<a href=\"" + string.Format(dynArticlePath, dr["id"].ToString()) + "\" target=\"_blank\">" + dr["title"].ToString() + "</a>";
+                titleLiter.Text = "<a href=\"" + string.Format(dynArticlePath, dr["id"].ToString()) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(dr["title"].ToString()) + "</a>";
                 fileLiter.Text = "<img src=\"../images/page_white_go.png\" align=\"absmiddle\" title=\"动态输出\" />";
             }
         }
