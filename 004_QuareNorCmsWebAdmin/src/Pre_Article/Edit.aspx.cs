@@ -156,6 +156,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                     //取得字段的值
                     string ctlValue = rowValue[dr["column"].ToString()].ToString();
                     ctlValue = ctlValue == "" ? dr["default_value"].ToString() : ctlValue;
+                    string ctlHtml = HttpUtility.HtmlEncode(ctlValue);
                     //设置控件的长度
                     if (htmlDepth != "")
                     {
@@ -167,17 +168,17 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                     switch (dr["html_type"].ToString())
                     {
                         case "hidden":
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"hidden\"  value='" + ctlValue + "' />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"hidden\"  value='" + ctlHtml + "' />"
                                 + " <span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
                             sbuilder.Append(string.Format(trHtml, " id=\"tr" + ctlId + "\" style=\"display:none;\"", dr["title"].ToString(), trContent));
                             break;
                         case "text":
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\" type=\"text\"  style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlValue + "\" />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\" type=\"text\"  style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlHtml + "\" />"
                                 + " <span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
                             sbuilder.Append(string.Format(trHtml, " id=\"tr" + ctlId + "\"", dr["title"].ToString(), trContent));
                             break;
                         case "textarea":
-                            trContent = "<textarea id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\" style=\"" + styleWidth + styleHeight + "\" >" + ctlValue + "</textarea>"
+                            trContent = "<textarea id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\" style=\"" + styleWidth + styleHeight + "\" >" + ctlHtml + "</textarea>"
                                 + " <span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
                             sbuilder.Append(string.Format(trHtml, " id=\"tr" + ctlId + "\"", dr["title"].ToString(), trContent));
                             break;
@@ -206,7 +207,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         case "editer":
                             //编辑器
                             StringBuilder otherScript = new StringBuilder();
-                            otherScript.AppendLine("<textarea id=\"" + ctlId + "\" class=\"input\" name=\"" + ctlId + "\">" + ctlValue + "</textarea>");
+                            otherScript.AppendLine("<textarea id=\"" + ctlId + "\" class=\"input\" name=\"" + ctlId + "\">" + ctlHtml + "</textarea>");
                             otherScript.AppendLine("<script type=\"text/javascript\">");
                             otherScript.AppendLine("var oFCK" + ctlId + " = new FCKeditor(\"" + ctlId + "\"); ");
                             otherScript.AppendLine("oFCK" + ctlId + ".BasePath = \"/Tools/Editer/fck/\"; ");
@@ -230,12 +231,12 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                             break;
                         case "datetime":
                             //需要时间控件
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\"  type=\"text\"  onclick=\"return Calendar('" + "ef_" + dr["column"].ToString() + "_" + dr["column_type"].ToString() + "');\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlValue + "\" />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input\"  type=\"text\"  onclick=\"return Calendar('" + "ef_" + dr["column"].ToString() + "_" + dr["column_type"].ToString() + "');\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlHtml + "\" />"
                                 + " <span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
                             sbuilder.Append(string.Format(trHtml, " id=\"tr" + ctlId + "\"", dr["title"].ToString(), trContent));
                             break;
                         case "file":
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"text\" class=\"input left\"  style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlValue + "\" />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"text\" class=\"input left\"  style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlHtml + "\" />"
                                 + "<span class=\"left\">&nbsp;&nbsp;</span><span class=\"file left\" id=\"out" + ctlId + "\"><input id=\"file" + ctlId + "\" name=\"file" + ctlId + "\" type=\"file\" onchange=\"FileUpload('" + ctlId + "','" + dr["title"].ToString() + "')\" /></span>"
                                 + "<span class=\"left\">&nbsp;&nbsp;</span><span class=\"left\" id=\"bar" + ctlId + "\"></span>"
                                 + (dr["message"].ToString() == "" ? "" : "<br /><span class=\"tipmsg left\">" + dr["message"].ToString() + "</span>");
@@ -244,7 +245,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
 
                         case "image":
                             //需要编辑器
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input left\" type=\"text\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlValue + "\" onmouseover=\"TipImage('" + ctlId + "',true);\" onmouseout=\"TipImage('" + ctlId + "',false);\" />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input left\" type=\"text\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlHtml + "\" onmouseover=\"TipImage('" + ctlId + "',true);\" onmouseout=\"TipImage('" + ctlId + "',false);\" />"
                                 + "<span class=\"left\">&nbsp;&nbsp;</span><span class=\"fimage left\" onclick=\"PopitImage('" + ctlId + "','" + dr["title"].ToString() + "');\">添加图片</span>"
                                 + "<div style=\"position:relative;\"><div id=\"tip" + ctlId + "\" class=\"m_tooltip\" ></div></div>"
                                 + (dr["message"].ToString() == "" ? "" : "<span class=\"itipmsg left\">" + dr["message"].ToString() + "</span><br />");
@@ -252,7 +253,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                             break;
                         case "map":
                             //需要编辑器
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input left\" type=\"text\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlValue + "\" />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" class=\"input left\" type=\"text\" style=\"" + styleWidth + styleHeight + "\" value=\"" + ctlHtml + "\" />"
                                 + "<span class=\"left\">&nbsp;&nbsp;</span><span class=\"fmap\" onclick=\"PopitMap('" + ctlId + "','" + dr["title"].ToString() + "');\">标记地图</span>"
                                 + "<div id=\"tip" + ctlId + "\" class=\"m_tooltip\" ></div>"
                                 + (dr["message"].ToString() == "" ? "" : "<span class=\"itipmsg left\">" + dr["message"].ToString() + "</span><br />");
@@ -268,16 +269,16 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                                 var cvtmp = item.Trim();
                                 if (cvtmp != "")
                                 {
-                                    ctlStr.Append("<li><img src='" + cvtmp + @"' width='100' height='100' border='1px' />"
+                                    ctlStr.Append("<li><img src='" + HttpUtility.HtmlEncode(cvtmp) + @"' width='100' height='100' border='1px' />"
                                         + @"<a href='javascript:void();' onclick=""DelImage('" + ctlId + @"',this);"" imgsrc='"
-                                        + cvtmp + "'>删除图片</a></li>");
+                                        + HttpUtility.HtmlEncode(cvtmp) + "'>删除图片</a></li>");
                                 }
                             }
 
                             trContent = "<div class=\"pic-list\"><input id=\""
                                 + ctlId + "\" name=\"" + ctlId +
                                 "\" class=\"input left\" type=\"hidden\" style=\""
-                                + styleWidth + styleHeight + "\" value=\"" + ctlValue +
+                                + styleWidth + styleHeight + "\" value=\"" + ctlHtml +
                                 "\" />" +
                                 "<span><img src=\"../images/piclist.png\" onclick=\"SetImage('" + ctlId + "')\" /></span><ul id=\"ul"
                                 + ctlId + "\">" + ctlStr.ToString() + "</ul></div> <br /><span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
@@ -337,7 +338,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                                                     + (itemIndex < 0 ? tmpli : tmpli.Substring(0, itemIndex)) + " </label>");
                                 checkIndex++;
                             }
-                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"hidden\"  value='" + ctlValue + "' />"
+                            trContent = "<input id=\"" + ctlId + "\" name=\"" + ctlId + "\" type=\"hidden\"  value='" + ctlHtml + "' />"
                                 + "<div id=\"div" + ctlId + "\">" + HtmlCheckbox.ToString() + "</div> <span class=\"tipmsg\">" + dr["message"].ToString() + "</span>";
                             sbuilder.Append(string.Format(trHtml, " id=\"tr" + ctlId + "\"", dr["title"].ToString(), trContent));
                             break;
