@@ -158,7 +158,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             catch (Exception ex)
             {
-                Response.Write("add-error-errorstring:" + ex.Message + ex.StackTrace);
+                Response.Write("add-error-errorstring:" + ex.Message);
             }
         }
     }
