@@ -161,11 +161,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         {
                             //回避参数 YEAR,MONTH,DAY
                             //cStr 是 >、>=、=、<=、< 中的一个来判断大小
-                            v = " and datediff(day," + kStr + ",'" + vStr + "')" + cStr + "0";
+                            v = " and datediff(day,'" + vStr + "'," + kStr + ")" + cStr + "0";
                         }
                         else
                         {
-                            v=" and datediff('d'," + kStr + ",#" + vStr + "#)" + cStr + "0";
+                            v=" and datediff('d',#" + vStr + "#," + kStr + ")" + cStr + "0";
                         }
                         return v;
                     }
@@ -368,6 +368,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                             }
                         }
                     }
+                }
+                else
+                {
+                    result = false;
                 }
             }
             else
