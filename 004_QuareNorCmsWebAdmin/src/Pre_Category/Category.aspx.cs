@@ -98,7 +98,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Category
             
             if (bindNoList == "")
             {
-                stb.Append("<a href=\"Admin.aspx?no_list=" + objNoList.ToString() + "&orderby=" + orderby + "\">管理</a> | ");
+                stb.Append("<a href=\"Admin.aspx?no_list=" + objNoList.ToString() + "&orderby=" + HttpUtility.UrlEncode(orderby) + "\">管理</a> | ");
             }
             else
             {
