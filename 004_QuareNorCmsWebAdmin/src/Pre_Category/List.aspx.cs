@@ -115,7 +115,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Category
             StringBuilder sb = new StringBuilder();
             if (bindNoList == "")
             {
-                sb.Append("<a href=\"List.aspx?no_list=" + objNoList.ToString() + "&orderby=" + orderby + GetBaseParams("&") + "\">管理</a> | ");
+                sb.Append("<a href=\"List.aspx?no_list=" + objNoList.ToString() + "&orderby=" + Server.UrlEncode(orderby) + GetBaseParams("&") + "\">管理</a> | ");
             }
             else
             {
