@@ -28,9 +28,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Comment
                 switch (actions)
                 {
                     case "delete":
+                        CheckReadOnly();
                         bllComment.Delete(int.Parse(Request["id"]));
                         break;
                     case "updatetip":
+                        CheckReadOnly();
                         bllComment.UpdateTip(int.Parse(Request["id"]), int.Parse(Request["value"]));
                         break;
                 }
