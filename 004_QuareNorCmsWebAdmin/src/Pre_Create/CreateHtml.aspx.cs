@@ -70,7 +70,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     litFirst.Text = string.Format(cssStyle, noLen * 20, lineImgUrl, folderImgUrl);
                 }
 
-                string title = drv["title"].ToString().Trim();
+                string title = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(drv["title"].ToString().Trim()));
                 string childCountStr = drv["tcount"].ToString().Trim();
                 int childCount = childCountStr == "" ? 0 : int.Parse(childCountStr);
 
