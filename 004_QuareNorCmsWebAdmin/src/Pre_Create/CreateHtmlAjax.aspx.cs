@@ -581,7 +581,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                 sb.AppendLine("<urlset xmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\">");
                 sb.AppendLine("  <url>");
                 sb.AppendLine("    <loc>" + httpUrl + "</loc>");
-                sb.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+                sb.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
                 sb.AppendLine("    <changefreq>daily</changefreq>");
                 sb.AppendLine("    <priority>1.0</priority>");
                 sb.AppendLine("  </url>");
@@ -599,7 +599,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
 						{
 							sb.AppendLine("  <url>");
 							sb.AppendLine("    <loc>" + httpUrl + dr["file_create_path"].ToString() + fileName + ".html</loc>");
-							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
 							sb.AppendLine("    <changefreq>weekly</changefreq>");
 							sb.AppendLine("    <priority>0.8</priority>");
 							sb.AppendLine("  </url>");
@@ -615,7 +615,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
 						{
 							sb.AppendLine("  <url>");
 							sb.AppendLine("    <loc>" + httpUrl + dr["file_create_path"].ToString() + fileName + "-1.html</loc>");
-							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
 							sb.AppendLine("    <changefreq>weekly</changefreq>");
 							sb.AppendLine("    <priority>0.8</priority>");
 							sb.AppendLine("  </url>");
@@ -631,7 +631,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
 						{
 							sb.AppendLine("  <url>");
 							sb.AppendLine("    <loc>" + httpUrl + dr["file_create_path"].ToString() + fileName + ".aspx</loc>");
-							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+							sb.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
 							sb.AppendLine("    <changefreq>weekly</changefreq>");
 							sb.AppendLine("    <priority>0.8</priority>");
 							sb.AppendLine("  </url>");
