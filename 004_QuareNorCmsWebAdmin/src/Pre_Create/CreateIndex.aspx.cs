@@ -131,7 +131,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
             tstr.AppendLine("<urlset xmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\">");
             tstr.AppendLine("  <url>");
             tstr.AppendLine("    <loc>" + weburi + "</loc>");
-            tstr.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+            tstr.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
             tstr.AppendLine("    <changefreq>daily</changefreq>");
             tstr.AppendLine("    <priority>1.0</priority>");
             tstr.AppendLine("  </url>");
@@ -153,7 +153,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                     if (extname == ".js" || extname == ".css" || extname == ".config") continue;
                     tstr.AppendLine("  <url>");
                     tstr.AppendLine("    <loc>" + weburi + dr["file_create_path"].ToString() + ftitle + dr["file_ext_name"].ToString() + "</loc>");
-                    tstr.AppendLine("    <lastmod>" + DateTime.Now.ToString() + "</lastmod>");
+                    tstr.AppendLine("    <lastmod>" + DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "</lastmod>");
                     tstr.AppendLine("    <changefreq>weekly</changefreq>");
                     tstr.AppendLine("    <priority>0.8</priority>");
                     tstr.AppendLine("  </url>");
