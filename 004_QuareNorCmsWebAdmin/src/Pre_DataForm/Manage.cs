@@ -201,11 +201,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
                     string fieldName = dt.Columns[k].ColumnName;
                     if (dictionary.ContainsKey(fieldName))
                     {
-                        sbString.AppendLine(string.Format(itemFormat, string.Format(dictionary[fieldName], dr[k].ToString())));
+                        sbString.AppendLine(string.Format(itemFormat, string.Format(dictionary[fieldName], HttpUtility.HtmlEncode(dr[k].ToString()))));
                     }
                     else
                     {
-                        sbString.AppendLine(string.Format(itemFormat, dr[k].ToString()));
+                        sbString.AppendLine(string.Format(itemFormat, HttpUtility.HtmlEncode(dr[k].ToString())));
                     }
                 }
 
