@@ -85,12 +85,12 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
                     string value = dt.Columns.Contains(key) ? dt.Rows[0][key].ToString() : "";
                     if (isFirst)
                     {
-                        sb.Append("\"dat_" + key + "\": \"" + value.Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
+                        sb.Append("\"dat_" + key + "\": \"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
                         isFirst = false;
                     }
                     else
                     {
-                        sb.Append(",\"dat_" + key + "\": \"" + value.Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
+                        sb.Append(",\"dat_" + key + "\": \"" + value.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"");
                     }
                 }
             }
