@@ -58,6 +58,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Feedback
                 string id = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
                 if (type == "delete" && Utils.IsNumeric(id))
                 {
+                    CheckReadOnly();
                     bllFeedback.Delete(int.Parse(id));
                 }
                 rptAdmin_bind(keyword);
