@@ -140,6 +140,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                         if (!result)
                         {
                             ShowMessager("添加字段失败，请手动添加[" + modelInfo.column + "]字段！", Type_Message.Error);
+                            return;
                         }
                     }
                 }
