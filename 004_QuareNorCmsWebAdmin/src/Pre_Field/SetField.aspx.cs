@@ -174,6 +174,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Field
                                 if (!TableHelper.SqlClient_ModifyTable(Type_FieldAction.add, model))
                                 {
                                     ShowMessager("添加字段失败，请手动添加[" + model.column + "]字段！", MessageType.Error);
+                                    return;
                                 }
                             }
                             if (bllField.Add(model))
