@@ -38,8 +38,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
         {
             DataTable dt = bllFriendLinkClass.GetList();
             ddlMenu.Items.Clear();
-            // The placeholder value is empty, so submitting without choosing a category makes
-            // int.Parse throw.
+            // The placeholder value is empty, so submitting without choosing a category is
+            // rejected when the link is added.
             ddlMenu.Items.Add(new ListItem("请选择所属分类", ""));
             foreach (DataRow dr in dt.Rows)
             {
@@ -63,7 +63,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             // A blank or non-numeric order falls back to 0 instead of failing.
             int.TryParse(this.txtOrder.Text.Trim(), out order);
             // Unlike the order, the category is parsed strictly.
-            fModel.class_id = int.Parse(this.ddlMenu.SelectedValue);
+            int classId;
+            if (!int.TryParse(this.ddlMenu.SelectedValue, out classId))
+            {
+                ShowMessager("请选择所属分类!", Type_Message.Error);
+                return;
+            }
+            fModel.class_id = classId;
             fModel.target_url = this.txtTargetUrl.Text.Trim();
             fModel.description = this.txtDescription.Text.Trim();
             fModel.text = this.txtContent.Text.Trim();
