@@ -59,6 +59,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
                 string id = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
                 if (type == "delete" && Utils.IsNumeric(id))
                 {
+                    CheckReadOnly();
                     bllFriendLink.Delete(int.Parse(id));
                 }
 
