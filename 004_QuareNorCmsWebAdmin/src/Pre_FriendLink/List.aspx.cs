@@ -41,6 +41,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
                 string theid = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
                 if (thetype == "delete" && Utils.IsNumeric(theid))
                 {
+                    CheckReadOnly();
                     bllFriendLink.Delete(int.Parse(theid));
                 }
                 BindData();
