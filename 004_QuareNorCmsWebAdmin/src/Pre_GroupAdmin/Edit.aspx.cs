@@ -130,7 +130,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupAdmin
                 this.groupName = gname;
                 Code_list.Text = myDRV["page_name"].ToString();
                 string codeNo = myDRV["code_no"].ToString();
-                if (this.codeNoList.Contains(codeNo + ","))
+                if (this.codeNoList.Contains("," + codeNo + ","))
                 {
                     Code_list.Checked = true;
                 }
