@@ -355,7 +355,7 @@ namespace QuareNor.Cms.Web.Admin
                 int ordernum = int.Parse(dr["ordernum"].ToString());
                 int id = int.Parse(dr["id"].ToString());
                 int newDepth = depth + 1;
-                bool is_page = dr["is_page"].ToString() == "0";
+                bool is_page = dr["is_page"].ToString() == "1";
 
                 string newOrderlist2 = newOrderlist + ordernum.ToString("00000") + "_";
                 // Only id, depth and orderlist are set on these entries.
