@@ -37,6 +37,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_GroupPages
             string id = (Request.QueryString["id"] == null) ? "0" : Request.QueryString["id"].Trim();
             if (action == "delete")
             {
+                CheckReadOnly();
                 bllGroupPages.Delete(int.Parse(id));
             }
 
