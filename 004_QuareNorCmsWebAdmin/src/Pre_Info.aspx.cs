@@ -32,6 +32,22 @@ namespace QuareNor.Cms.Web.Admin
             public uint dwTotalVirtual;
             public uint dwAvailVirtual;
         };
+        [DllImport("kernel32")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        private static extern bool GlobalMemoryStatusEx(ref MEMORY_INFO_EX meminfo);
+        [StructLayout(LayoutKind.Sequential)]
+        private struct MEMORY_INFO_EX
+        {
+            public uint dwLength;
+            public uint dwMemoryLoad;
+            public ulong ullTotalPhys;
+            public ulong ullAvailPhys;
+            public ulong ullTotalPageFile;
+            public ulong ullAvailPageFile;
+            public ulong ullTotalVirtual;
+            public ulong ullAvailVirtual;
+            public ulong ullAvailExtendedVirtual;
+        };
         #endregion
 
         #region 页面变量定义
@@ -108,14 +124,15 @@ namespace QuareNor.Cms.Web.Admin
             SessionTime = HttpContext.Current.Session.Timeout.ToString();
 
             //内存查询
-            MEMORY_INFO Memory = new MEMORY_INFO();
-            GlobalMemoryStatus(ref Memory);
+            MEMORY_INFO_EX Memory = new MEMORY_INFO_EX();
+            Memory.dwLength = (uint)Marshal.SizeOf(typeof(MEMORY_INFO_EX));
+            GlobalMemoryStatusEx(ref Memory);
             MemoryLoad = Memory.dwMemoryLoad + " %";
-            TotalPhys = dFileSize(Memory.dwTotalPhys);
-            AvailPhys = dFileSize(Memory.dwAvailPhys);
-            TotalPageFile = dFileSize(Memory.dwTotalPageFile);
-            AvailPageFile = dFileSize(Memory.dwAvailPageFile);
-            TotalVirtual = dFileSize(Memory.dwTotalVirtual);
+            TotalPhys = dFileSize(Memory.ullTotalPhys);
+            AvailPhys = dFileSize(Memory.ullAvailPhys);
+            TotalPageFile = dFileSize(Memory.ullTotalPageFile);
+            AvailPageFile = dFileSize(Memory.ullAvailPageFile);
+            TotalVirtual = dFileSize(Memory.ullTotalVirtual);
             VersionTxt = "4.6";
             this.UsersTxt = "共" + (IUser.onlineCount + IUser.fakeCount) + "人&nbsp;&nbsp;虚拟" + IUser.fakeCount + "人&nbsp;&nbsp;实际" + IUser.onlineCount + "人(有" + IUser.onlineUserCount + "人会员)";
             this.EnableViewState = false;
