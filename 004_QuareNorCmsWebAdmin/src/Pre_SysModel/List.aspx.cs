@@ -41,9 +41,15 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             CheckReadOnly();
             if (!SiteConfig.IsAccess)
             {
-                bllSysModel.Delete(infoId);
-                QuareNor.Cms.Utility.TableHelper.SqlClient_DropTable(QuareNor.Cms.BLL.Article.GetTableName(infoId));
-                Response.Redirect("./List.aspx");
+                if (infoId > 0 && bllSysModel.Delete(infoId))
+                {
+                    QuareNor.Cms.Utility.TableHelper.SqlClient_DropTable(QuareNor.Cms.BLL.Article.GetTableName(infoId));
+                    Response.Redirect("./List.aspx");
+                }
+                else
+                {
+                    ShowMessager("模型删除失败", Custom.Type_Message.Error);
+                }
             }
             else
             {
