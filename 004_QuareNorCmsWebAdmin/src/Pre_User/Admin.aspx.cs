@@ -125,7 +125,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
                 sb.AppendLine(String.Format(tdStr2, "<input name=\"iptbox\" type=\"checkbox\" value=\"" + dr[keyFieldName] + "\" />"));
                 for (int i = 0; i < fieldCount; i++)
                 {
-                    sb.AppendLine(String.Format(tdStr2, dr[i].ToString()));
+                    sb.AppendLine(String.Format(tdStr2, HttpUtility.HtmlEncode(dr[i].ToString())));
                 }
                 sb.AppendLine(String.Format(tdStr2, "<a href=\"SetUser.aspx?t=edit&id=" + dr[keyFieldName] + "\">编辑</a> | <a href=\"?t=delete&id=" + dr[keyFieldName] + "\" onClick=\"return window.confirm('确定删除 [" + dr[keyFieldName] + "] 吗?');\">删除</a>"));
                 sb.AppendLine("</tr>");
