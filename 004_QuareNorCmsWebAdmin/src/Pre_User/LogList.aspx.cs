@@ -29,6 +29,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
                 string delete_id = Request.QueryString["id"] == null ? "" : Request.QueryString["id"].Trim();
                 if (actionType == "delete" && QuareNor.Common.Utils.IsNumeric(delete_id))
                 {
+                    CheckReadOnly();
                     new QuareNor.Cms.BLL.IUser().DeleteLog(int.Parse(delete_id));
 
                 }
