@@ -162,20 +162,23 @@ namespace QuareNor.Cms.Custom
                 Directory.CreateDirectory(LogErrorPath);
             }
 
-            StreamWriter sw = null;
-            if (File.Exists(path))
+            lock (lockHelper)
             {
-                sw = File.AppendText(path);
-            }
-            else
-            {
-                sw = File.CreateText(path);
-            }
+                StreamWriter sw = null;
+                if (File.Exists(path))
+                {
+                    sw = File.AppendText(path);
+                }
+                else
+                {
+                    sw = File.CreateText(path);
+                }
 
-            // Each entry starts with the type name, then the local time followed by a colon.
-            sw.WriteLine(type.ToString() + "\r\n" + DateTime.Now.ToString() + ":\r\n");
-            sw.WriteLine(text);
-            sw.Close();
+                // Each entry starts with the type name, then the local time followed by a colon.
+                sw.WriteLine(type.ToString() + "\r\n" + DateTime.Now.ToString() + ":\r\n");
+                sw.WriteLine(text);
+                sw.Close();
+            }
         }
 
         public static void LogDebugWriteln(Type type, string text)
