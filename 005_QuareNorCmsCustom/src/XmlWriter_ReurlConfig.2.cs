@@ -72,10 +72,16 @@ namespace QuareNor.Cms.Custom
 
                         foreach (Model_URLRewrite url in urlList)
                         {
-                            // Only rules whose name already exists are touched. AppendChild on an
+                            // Rules whose name is not yet present are created. AppendChild on an
                             // existing child moves it to the end of urls, which changes its match
                             // order.
                             XmlNode node = doc.SelectSingleNode("/reurl/urls/rewrite[@name='" + url.Name + "']");
+                            if (node == null)
+                            {
+                                node = doc.CreateElement("rewrite");
+                                foreach (string attrName in new string[] { "name", "pattern", "page", "querystring", "requestargs" })
+                                    node.Attributes.Append(doc.CreateAttribute(attrName));
+                            }
                             if (node != null)
                             {
                                 // Every attribute must already be present on the node, or the
