@@ -19,7 +19,8 @@ namespace Pelnolia.Common
             Stream istream=null;
             try
             {
-                istream = curAssembly.GetManifestResourceStream(curAssembly.GetName().Name + "." + lpFileName);
+                if (curAssembly != null)
+                    istream = curAssembly.GetManifestResourceStream(curAssembly.GetName().Name + "." + lpFileName);
             }
             finally
             {
