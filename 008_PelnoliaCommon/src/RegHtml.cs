@@ -146,11 +146,16 @@ namespace Pelnolia.Common
         public static string MatcheInners(string str, string flag)
         {
             if ((str == null) || (str.Trim() == "")) return "(4)字符串为空，没有找到匹配的字符串！";
-            string tempStr = Regex.Match(str, @"<" + flag + @"[\s\S]*?>",
-                    RegexOptions.Compiled | RegexOptions.IgnoreCase).ToString();
+            Match tagMatch = Regex.Match(str, @"<" + flag + @"[\s\S]*?>",
+                    RegexOptions.Compiled | RegexOptions.IgnoreCase);
+            string tempStr = tagMatch.ToString();
             string lastStr = @"</" + flag + @">";
-            // This assumes the string starts with the opening tag. Its length is cut off the
-            // front, and the closing tag's length is cut off the end.
+            // The text between the end of the first opening tag and the last closing tag is returned.
+            int start = tagMatch.Index + tempStr.Length;
+            int end = str.LastIndexOf(lastStr, StringComparison.OrdinalIgnoreCase);
+            if (tagMatch.Success && end >= start) return str.Substring(start, end - start);
+            // Otherwise the opening tag's length is cut off the front, and the closing tag's
+            // length is cut off the end.
             string result = str.Substring(tempStr.Length);
             // Example: for "<div>x</div>", removing "<div>" (5 chars) leaves "x</div>" (7). That
             // is longer than "</div>" (6), so "x" is returned. A remainder no longer than the
