@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using Pelnolia.Common;
 using System.Xml;
+using System.Security;
 namespace Pelnolia.Custom
 {
     /// <summary>
@@ -37,9 +38,9 @@ namespace Pelnolia.Custom
                 string text = GetConfigString();
                 foreach (NameValue nv in args)
                 {
-                    // Values are inserted as raw text with no XML escaping, so a value that
-                    // contains < or & produces a file that will not parse.
-                    text = text.Replace("$" + nv.Name + "$", nv.Value);
+                    // Values are XML-escaped before insertion, so markup characters are stored
+                    // as text.
+                    text = text.Replace("$" + nv.Name + "$", SecurityElement.Escape(nv.Value));
                 }
                 // Passing false overwrites any existing file. WebConfig is not reloaded here, so
                 // the static values keep their old contents until a later reload.
@@ -74,42 +75,42 @@ namespace Pelnolia.Custom
                     {
                         case "sitename":
                             XmlNode xmlnodesitename = xml.SelectSingleNode("/configs/sitename");
-                            // Assigning InnerXml parses the value as markup, so an unescaped & or
-                            // < throws and nothing is saved.
-                            xmlnodesitename.InnerXml = nv.Value;
+                            // Assigning InnerText escapes the value, so markup characters are
+                            // stored as text.
+                            xmlnodesitename.InnerText = nv.Value;
                             break;
                         case "siteurl":
                             XmlNode xmlnodesiteurl = xml.SelectSingleNode("/configs/siteurl");
-                            xmlnodesiteurl.InnerXml = nv.Value;
+                            xmlnodesiteurl.InnerText = nv.Value;
                             break;
                         case "waterimagepath":
                             XmlNode xmlnodewaterimagepath = xml.SelectSingleNode("/configs/waterimagepath");
-                            xmlnodewaterimagepath.InnerXml = nv.Value;
+                            xmlnodewaterimagepath.InnerText = nv.Value;
                             break;
                         case "logoimagepath":
                             XmlNode xmlnodelogoimagepath = xml.SelectSingleNode("/configs/logoimagepath");
-                            xmlnodelogoimagepath.InnerXml = nv.Value;
+                            xmlnodelogoimagepath.InnerText = nv.Value;
                             break;
                         case "adminversion":
                             XmlNode xmlnodeadminversion = xml.SelectSingleNode("/configs/adminversion");
-                            xmlnodeadminversion.InnerXml = nv.Value;
+                            xmlnodeadminversion.InnerText = nv.Value;
                             break;
                         case "cmspath":
                             XmlNode xmlnodecmspath = xml.SelectSingleNode("/configs/cmspath");
-                            xmlnodecmspath.InnerXml = nv.Value;
+                            xmlnodecmspath.InnerText = nv.Value;
                             break;
                         case "uploadpath":
                             XmlNode xmlnodeuploadpath = xml.SelectSingleNode("/configs/uploadpath");
-                            xmlnodeuploadpath.InnerXml = nv.Value;
+                            xmlnodeuploadpath.InnerText = nv.Value;
                             break;
                         case "indexpath":
                             XmlNode xmlnodeindexpath = xml.SelectSingleNode("/configs/indexpath");
-                            xmlnodeindexpath.InnerXml = nv.Value;
+                            xmlnodeindexpath.InnerText = nv.Value;
                             break;
                         case "commentlocked":
                             XmlNode xmlnodecommentlocked = xml.SelectSingleNode("/configs/commentlocked");
                             // WebConfig treats any value other than "false" as moderation on.
-                            xmlnodecommentlocked.InnerXml = nv.Value;
+                            xmlnodecommentlocked.InnerText = nv.Value;
                             break;
                     }
                 }
