@@ -26,8 +26,9 @@ namespace Pelnolia.Pack.Imager
 
         public static void Create(string reStr, string color, float rotate, string fontstr, int x, int y, string img)
         {
-            string path = HttpContext.Current.Server.MapPath("/") + img;
-            if (File.Exists(path))
+            string root = Path.GetFullPath(HttpContext.Current.Server.MapPath("/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string path = Path.GetFullPath(root + img);
+            if (path.StartsWith(root, StringComparison.OrdinalIgnoreCase) && File.Exists(path))
             {
                 Image image = Image.FromFile(path);
                 Graphics graphics = Graphics.FromImage(image);
