@@ -77,18 +77,22 @@ namespace Pelnolia.Pack.Imager
             try
             {
                 Image image = Image.FromStream(this.ImgStream);
-                Image waterImage = Image.FromFile(this.WaterImagePath);
-                if ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width))
+                Image waterImage = string.IsNullOrEmpty(this.WaterImagePath) ? null : Image.FromFile(this.WaterImagePath);
+                if ((waterImage != null) && ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width)))
                 {
                     return "水印图片宽度和高度不能大于上传图片的值！";
                 }
                 Graphics graphics = Graphics.FromImage(image);
                 Font font = new Font("宋体", 20f);
-                graphics.DrawString(this.WaterText, font, new SolidBrush(Color.White), (float) (image.Width - waterImage.Width), (float) (image.Height - waterImage.Height));
+                SizeF textSize = graphics.MeasureString(this.WaterText, font);
+                graphics.DrawString(this.WaterText, font, new SolidBrush(Color.White), (float) (image.Width - ((waterImage != null) ? waterImage.Width : textSize.Width)), (float) (image.Height - ((waterImage != null) ? waterImage.Height : textSize.Height)));
                 image.Save(this.SavePath, ImageFormat.Jpeg);
                 image.Dispose();
                 graphics.Dispose();
-                waterImage.Dispose();
+                if (waterImage != null)
+                {
+                    waterImage.Dispose();
+                }
                 return "";
             }
             catch (Exception exception)
