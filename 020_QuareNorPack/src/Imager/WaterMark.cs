@@ -413,6 +413,9 @@ namespace QuareNor.Pack.Imager
             Graphics graphics = Graphics.FromImage(image);
             if ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width))
             {
+                graphics.Dispose();
+                image.Dispose();
+                waterImage.Dispose();
                 return "水印图片宽度和高度不能大于上传图片的值！";
             }
             ImageAttributes imageAttr = new ImageAttributes();
