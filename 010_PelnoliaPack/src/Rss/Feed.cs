@@ -57,24 +57,31 @@ namespace Pelnolia.Pack.Rss
             Stream st;
 
            HttpWebResponse Response = (HttpWebResponse)Request.GetResponse();
-            // HttpWebResponse.LastModified gives the current time when the header is missing, so
-            // such a feed always counts as updated.
-            _lastModiFied = Response.LastModified;
-            st = Response.GetResponseStream();
-
-            //对于用grb2312编码的字符流做编码转换
-
-            if (Get_CH(Response.Headers["Content-Type"].ToString()) == "GBK")
+            try
             {
-                // Only an exact, case-sensitive "GBK" after "charset=" takes this branch. Any
-                // other charset is left for XmlDocument to detect from the byte order mark or the
-                // XML declaration.
-                StreamReader Reader = new StreamReader(st, Encoding.GetEncoding("GB2312"));
-                doc.Load(Reader);
+                // HttpWebResponse.LastModified gives the current time when the header is missing, so
+                // such a feed always counts as updated.
+                _lastModiFied = Response.LastModified;
+                st = Response.GetResponseStream();
+
+                //对于用grb2312编码的字符流做编码转换
+
+                if (Get_CH(Response.Headers["Content-Type"].ToString()) == "GBK")
+                {
+                    // Only an exact, case-sensitive "GBK" after "charset=" takes this branch. Any
+                    // other charset is left for XmlDocument to detect from the byte order mark or the
+                    // XML declaration.
+                    StreamReader Reader = new StreamReader(st, Encoding.GetEncoding("GB2312"));
+                    doc.Load(Reader);
+                }
+                else
+                {
+                    doc.Load(st);
+                }
             }
-            else
+            finally
             {
-                doc.Load(st);
+                Response.Close();
             }
             // The feed is always downloaded and loaded, but items are read only when its
             // Last-Modified is later than the date given to the constructor.
