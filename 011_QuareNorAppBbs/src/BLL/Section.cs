@@ -149,8 +149,8 @@ namespace QuareNor.App.Bbs.BLL
         /// <returns></returns>
         public bool SetLastTopic(string userColName, TopicInfo tInfo)
         {
-            // Calls UserReply, not UserTopic, so a new topic moves the author's reply counter.
-            QuareNor.App.Bbs.DAL.Section.UserReply(tInfo.user_id, true);
+            // Calls UserTopic, so a new topic moves the author's topic counter.
+            QuareNor.App.Bbs.DAL.Section.UserTopic(tInfo.user_id, true);
             string userNameString = IUser.GetObjectString(userColName, "and "+UserConfig.GetFieldName("id") + "=" + tInfo.user_id);
 
             //版块=主题统计
