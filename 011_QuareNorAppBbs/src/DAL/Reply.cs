@@ -403,8 +403,16 @@ namespace QuareNor.App.Bbs.DAL
                     Section.UserReply(model.user_id, false);
                     // Passes true only for replies older than one day.
                     Section.RemoveReplyCount(model.topic_id, (model.addtime < DateTime.Now.AddDays(-1) ? true : false));
-                    // Last-reply data is set from the deleted reply itself, with the current time.
-                    Section.SetLastReply(model.topic_id, model.id, model.title, IUser.GetUserNickname(model.user_id), DateTime.Now);
+                    // Last-reply data is set from the newest remaining reply of the topic, or cleared when none is left.
+                    string[] last = GetArray("[id],[title],user_id,addtime", " and topic_id=" + model.topic_id + " order by [id] desc");
+                    if (last != null)
+                    {
+                        Section.SetLastReply(model.topic_id, int.Parse(last[0]), last[1], IUser.GetUserNickname(int.Parse(last[2])), last[3] != "" ? DateTime.Parse(last[3]) : DateTime.Now);
+                    }
+                    else
+                    {
+                        Section.SetLastReply(model.topic_id, 0, "", "", DateTime.Now);
+                    }
 
                     return true;
                 }
