@@ -29,7 +29,7 @@ namespace QuareNor.App.Bbs.Web
             if (url != null)
             {
                 string domain = url.Host.ToLower();
-                if (domain.StartsWith("localhost") || domain.EndsWith(SiteConfig.DoMain))
+                if (domain == "localhost" || domain == SiteConfig.DoMain.TrimStart('.') || domain.EndsWith("." + SiteConfig.DoMain.TrimStart('.')))
                 {
                     string action = context.Request["a"];
                     string result = "{\"success\": false, \"error\": \"操作失败，参数错误！\"}";
@@ -288,6 +288,11 @@ namespace QuareNor.App.Bbs.Web
 
                 int userId = QuareNor.Cms.BLL.IUser.GetOnlineUserId(userName);
 
+                if (new Topic().GetCount(" and [id]=" + topicId + " and section_id=" + sectionId) == 0)
+                {
+                    return "{\"success\": false, \"error\": \"请从正确的地址操作帖子！\"}";
+                }
+
                 Reply bbs = new Reply();
                 string DtSql = SiteConfig.IsAccess ? " and datediff('d',addtime,Now())=0" : " and datediff(day,addtime,getdate())=0";
                 int countRe = bbs.GetCount(" and user_id=" + userId + " " + DtSql);
@@ -362,7 +367,7 @@ namespace QuareNor.App.Bbs.Web
                         {
                             var fields = new System.Collections.Generic.List<QuareNor.Cms.Custom.Model_Field>();
                             fields.Add(new QuareNor.Cms.Custom.Model_Field("integer", "stick", value == "true" ? "1" : "0"));
-                            bll.Update(fields, "and [id]=" + id);
+                            bll.Update(fields, "and [id]=" + id + " and section_id=" + int.Parse(context.Request["cid"]));
                         }
                     }
                 }
@@ -405,7 +410,7 @@ namespace QuareNor.App.Bbs.Web
                         {
                             var fields = new System.Collections.Generic.List<QuareNor.Cms.Custom.Model_Field>();
                             fields.Add(new QuareNor.Cms.Custom.Model_Field("integer", "commend", value == "true" ? "1" : "0"));
-                            bll.Update(fields, "and [id]=" + id);
+                            bll.Update(fields, "and [id]=" + id + " and section_id=" + int.Parse(context.Request["cid"]));
                         }
                     }
                 }
@@ -443,7 +448,7 @@ namespace QuareNor.App.Bbs.Web
                     Topic bll = new Topic();
                     foreach (string id in idarr.Split(','))
                     {
-                        if (Utils.IsNumeric(id))
+                        if (Utils.IsNumeric(id) && bll.GetCount(" and [id]=" + id + " and section_id=" + int.Parse(context.Request["cid"])) > 0)
                         {
                             bll.Delete(int.Parse(id));
                         }
