@@ -53,10 +53,9 @@ namespace QuareNor.App.Payment.Web
                     if (Request.Form[requestItem[i]] == "" || requestItem[i] == "sign" || requestItem[i] == "sign_type")
                         continue;
 
-                    if (i == requestItem.Length - 1)
-                        signStr += requestItem[i] + "=" + Request.Form[requestItem[i]];
-                    else
-                        signStr += requestItem[i] + "=" + Request.Form[requestItem[i]] + "&";
+                    if (signStr != "")
+                        signStr += "&";
+                    signStr += requestItem[i] + "=" + Request.Form[requestItem[i]];
                 }
                 //上述代码具有通用性
                 signStr += key;
