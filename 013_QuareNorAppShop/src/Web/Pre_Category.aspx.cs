@@ -74,9 +74,11 @@ namespace QuareNor.App.Shop.Web
 
                     //绑定商品列表
                     Article bllArticle = new Article();
-                    // TryParse leaves currPageIndex at 0 when page is missing or not a number,
-                    // replacing the field's default of 1.
-                    Int32.TryParse(Request.QueryString["page"], out currPageIndex);
+                    // A missing or non-numeric page falls back to the first page.
+                    if (!Int32.TryParse(Request.QueryString["page"], out currPageIndex))
+                    {
+                        currPageIndex = 1;
+                    }
                     int allRecord = 0;
                     // {0} is replaced by the page number when the pager builds each link.
                     string sLink = channelId > 0 ? ShopConfig.indexPath + "/category-" + channelId + ".aspx?page={0}" : ShopConfig.indexPath + "/category.aspx?page={0}";
