@@ -80,9 +80,14 @@ namespace QuareNor.App.Shop.Web
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
             #region 验证
-            // The coupon threshold must be a whole number here, though it is saved as a double
-            // below; "10.5" throws.
-            int _opt = int.Parse(txtCouponMastMoney.Text.Trim());
+            // The coupon threshold is read as a double, the type it is saved as below; a value
+            // that is not a number is rejected with a message.
+            double _opt;
+            if (!double.TryParse(txtCouponMastMoney.Text.Trim(), out _opt))
+            {
+                ShowMessager("商城设置失败，优惠券需要金额格式不对！", Type_Message.Error);
+                return;
+            }
             // With a positive threshold, the coupon value may not exceed it: threshold 100 allows
             // value 100 but not 101. A zero threshold skips this check.
             if (_opt > 0)
