@@ -200,9 +200,11 @@ namespace QuareNor.App.Shop.Web
         /// </summary>
         private string GetBindUrl()
         {
-            // The delivery_id and delivery_type filters are not carried into paging links, so
-            // later pages drop them.
-            return "?ostate=" + orderState + "&sonline=" + sOnline + "&orderno=" + orderNo + "&page={0}";
+            // The delivery_id and delivery_type filters are carried into paging links as
+            // received, so later pages keep them.
+            return "?ostate=" + orderState + "&sonline=" + sOnline + "&orderno=" + orderNo
+                + "&delivery_id=" + HttpUtility.UrlEncode(Request.QueryString["delivery_id"])
+                + "&delivery_type=" + HttpUtility.UrlEncode(Request.QueryString["delivery_type"]) + "&page={0}";
         }
         #endregion
     }
