@@ -131,10 +131,11 @@ namespace QuareNor.App.Shop.Web
             //检查（系统/用户）写权限
             CheckReadOnly();
 
-            // Only a message is shown here; execution continues into the save below.
+            // A message is shown here and the save below is skipped.
             if (txtId.Text.Trim() == "0")
             {
                 ShowMessager("支付ID不能为0！", Type_Message.Error);
+                return;
             }
 
             DeliveryInfo model = new DeliveryInfo();
