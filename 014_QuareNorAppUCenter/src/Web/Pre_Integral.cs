@@ -35,9 +35,9 @@ namespace QuareNor.App.UCenter.Web
 		#region Repeater
 		private void Repeater_admin_bind()
 		{
-			// A missing page parameter becomes 0, so the data layer is asked for page index -1. A
+			// A missing page parameter becomes 1, the first page. A
 			// non-numeric value makes int.Parse throw.
-			string page = Request.QueryString["page"] == null ? "0" : Request.QueryString["page"].Trim();
+			string page = Request.QueryString["page"] == null ? "1" : Request.QueryString["page"].Trim();
 			int currPage = int.Parse(page);
 
 			int totalCount = 0;
