@@ -111,7 +111,7 @@ namespace QuareNor.Cms.BLL
         }
         public static IDataReader GetReader(string tableName, int topCount, string colNames, string andWhereOrderBy)
         {
-            return DAL.ITable.GetReader(tableName, colNames, andWhereOrderBy);
+            return DAL.ITable.GetReader(tableName, topCount, colNames, andWhereOrderBy);
         }
         public static string[] GetArray(string tableName, string colNames, string andWhereOrderBy)
         {
