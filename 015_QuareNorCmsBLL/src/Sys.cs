@@ -36,7 +36,7 @@ namespace QuareNor.Cms.BLL
                 string[] strarr = sysinfo.str_filter.Split(',');
                 foreach (string arr in strarr)
                 {
-                    if (!sysinfo.str_filters.ContainsKey(arr))
+                    if (!sysinfo.str_filters.ContainsKey(arr.Contains("{") ? arr.Replace("{", "(.{0,").Replace("}", "})") : arr))
                     {
                         if (arr.Contains("{"))
                         {
