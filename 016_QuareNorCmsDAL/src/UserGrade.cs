@@ -57,6 +57,7 @@ namespace QuareNor.Cms.DAL
 			strSql.Append(")");
 			if (DbHelper.ExecuteSql(strSql.ToString()) > 0)
 			{
+				lock (grades)
 				if (!grades.ContainsKey(model.grade.ToString()))
 				{
 					grades.Add(model.grade.ToString(), StringHelper.SqlFilter(model.grade_name));
@@ -77,6 +78,7 @@ namespace QuareNor.Cms.DAL
 			strSql.Append(" where id=" + model.id);
 			if (DbHelper.ExecuteSql(strSql.ToString()) > 0)
 			{
+				lock (grades)
 				if (grades.ContainsKey(model.grade.ToString()))
 				{
 					grades[model.grade.ToString()] = StringHelper.SqlFilter(model.grade_name);
@@ -98,6 +100,7 @@ namespace QuareNor.Cms.DAL
 			string key = model != null ? model.grade.ToString() : "";
 			if (DbHelper.ExecuteSql(strSql.ToString()) > 0)
 			{
+				lock (grades)
 				if (grades.ContainsKey(key))
 				{
 					grades.Remove(key);
@@ -112,6 +115,7 @@ namespace QuareNor.Cms.DAL
 		public string GetGradeName(string dicGrade)
 		{
 			string name = "";
+			lock (grades)
 			grades.TryGetValue(dicGrade, out name);
 			return name;
 		}
