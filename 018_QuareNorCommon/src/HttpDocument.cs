@@ -67,9 +67,11 @@ namespace QuareNor.Common
 			HttpResponse httpResponse = HttpContext.Current.Response;
 			httpResponse.ContentEncoding = System.Text.Encoding.GetEncoding("GB2312");
 			httpResponse.AppendHeader("Content-Disposition","attachment;filename="+fileName);
-			// DataSet is null for a table in no DataSet, and this line then throws; otherwise it
-			// writes every table of the set, not only this one.
-			httpResponse.Write(dataTable.DataSet.GetXml());
+			// Writes only this table, whether or not it belongs to a DataSet (one in no DataSet
+			// needs a TableName).
+			System.IO.StringWriter stringWriter = new System.IO.StringWriter();
+			dataTable.WriteXml(stringWriter);
+			httpResponse.Write(stringWriter.ToString());
 			httpResponse.End();
 		}
 
