@@ -23,7 +23,7 @@ namespace QuareNor.Database.Common
             {
                 sbSql.Append(" where " + idName + " >(");
                 sbSql.Append("select max(" + idName + ") from (");
-                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + andWhere);
+                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + andWhere + orderid);
                 sbSql.Append(") ast) " + andWhere + orderid);
             }
             return (sbSql.ToString());
@@ -43,7 +43,7 @@ namespace QuareNor.Database.Common
             {
                 sbSql.Append(" where a." + idName + " >(");
                 sbSql.Append("select max(" + idName + ") from (");
-                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + joinValue.AndWhereToString());
+                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + joinValue.AndWhereToString() + " order by " + idName + " asc");
                 sbSql.Append(") ast) " + joinValue.AndWhereToJoinString() + orderid);
             }
             return (sbSql.ToString());
@@ -119,7 +119,7 @@ namespace QuareNor.Database.Common
             {
                 sbSql.Append("select top " + topCount + "  " + colNames + "  from " + tableName);
                 sbSql.Append(" where " + idName + " not in (");
-                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + andWhere);
+                sbSql.Append("select top " + (topCount * currPageCount) + " " + idName + " from " + tableName + " where 1=1 " + andWhere + orderid);
                 sbSql.Append(") " + andWhere + orderid);
             }
             else
