@@ -50,7 +50,7 @@ namespace QuareNor.Database
 
             str.Append("select max(" + idName + ") from (");
 
-            str.Append("select top " + (topCount * currPageCount).ToString() + " " + idName + " from " + tableName + " where 1=1 " + andWhere);
+            str.Append("select top " + (topCount * currPageCount).ToString() + " " + idName + " from " + tableName + " where 1=1 " + andWhere + str1);
             str.Append(") ast) " + andWhere + str1);
 
             return str.ToString();
@@ -85,7 +85,7 @@ namespace QuareNor.Database
 
             str.Append("select max(" + idName + ") from (");
 
-            str.Append("select top " + (topCount * currPageCount).ToString() + " " + idName + " from " + tableName + " where 1=1 " + andWhere);
+            str.Append("select top " + (topCount * currPageCount).ToString() + " " + idName + " from " + tableName + " where 1=1 " + andWhere + " order by " + idName + " asc");
             str.Append(") ast) " + andwhere + joinsql + str1);
 
             return str.ToString();
