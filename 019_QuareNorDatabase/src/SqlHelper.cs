@@ -82,7 +82,7 @@ namespace QuareNor.Database
 				}
 			}
 
-			pageSize = pageSize == 0 ? recordCount : pageSize;
+			pageSize = pageSize == 0 ? Math.Max(recordCount, 1) : pageSize;
 			int pageCount = ((recordCount + pageSize) - 1) / pageSize;
 			if (currPageCount < 1)
 				currPageCount = 1;
@@ -128,7 +128,7 @@ namespace QuareNor.Database
 			{
 				pageString.AppendFormat(" select top {0} * from ", pageSize);
 				pageString.Append(" ( ");
-				pageString.AppendFormat(" select top {0} * ", (recordCount % pageSize) + pageSize * (pageCount - currPageCount) + 1);
+				pageString.AppendFormat(" select top {0} * ", recordCount - pageSize * (currPageCount - 1));
 				pageString.AppendFormat(" from ({0}) as t ", strSql);
 				pageString.AppendFormat(" order by {0} ", sbStepOrderFields.ToString());
 				pageString.Append(" ) as t ");
