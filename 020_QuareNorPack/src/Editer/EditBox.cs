@@ -135,8 +135,13 @@ namespace QuareNor.Pack.Editer
 
         private string GetText()
         {
-            // Reads the posted hidden field named "h" plus the control ID. It returns null on a
-            // request that did not post that field, such as the first GET.
+            // Reads the posted hidden field named "h" plus the control ID, or in Discuz mode the
+            // textarea named by the ID. It returns null on a request that did not post that
+            // field, such as the first GET.
+            if(EType == EditType.Discuz)
+            {
+                return(HttpContext.Current.Request.Form[this.ID]);
+            }
             return(HttpContext.Current.Request.Form["h" + this.ID]);
         }
 
@@ -197,8 +202,8 @@ namespace QuareNor.Pack.Editer
                     break;
                 case EditType.Discuz:
                     Purl+="discuz/";
-                    // This field is named by the ID alone, not "h" plus the ID. GetText does not
-                    // read it, so in this mode Text comes from ViewState or is empty.
+                    // This field is named by the ID alone, not "h" plus the ID. GetText reads
+                    // this key in this mode.
                     str.Append("<textarea name=\"" + base.ID + "\" id=\"" + base.ID + "\" style='display:none'>" + HttpUtility.HtmlEncode(this.Text) + "</textarea>");
                     if(this.Enable)
                     {
