@@ -38,11 +38,10 @@ namespace QuareNor.Pack.Imager
             for (int i = 0; i < strLength; i++)
             {
                 iNum = NextSecure();
-                // A single random value picks both the branch and the character, so digits come
-                // only from even values and letters only from odd ones; each group still comes up
-                // about half the time.
-                if (iNum % 2 == 0) ch = (char)('0' + (char)(iNum % 10));
-                else ch = (char)('A' + (char)(iNum % 26));
+                // One random value picks the branch and a fresh one picks the character; each
+                // group still comes up about half the time.
+                if (iNum % 2 == 0) ch = (char)('0' + (char)(NextSecure() % 10));
+                else ch = (char)('A' + (char)(NextSecure() % 26));
 
                 str += ch.ToString();
             }
