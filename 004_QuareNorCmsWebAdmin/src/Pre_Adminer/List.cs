@@ -20,6 +20,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Adminer
                 string id = Request.QueryString["id"] == null ? "" : Request.QueryString["id"].Trim();
                 if (action == "delete" && QuareNor.Common.Utils.IsNumeric(id))
                 {
+                    CheckReadOnly();
                     bllAdminer.Delete(int.Parse(id));
                 }
                 BindData();
