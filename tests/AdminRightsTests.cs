@@ -128,6 +128,11 @@ namespace QuareNor.Tests
             b.Submit("/admin/groupadmin/edit.aspx?power=" + power, "txtName", "rights9", "rblBasePower", "1", item, "on", "btnEdit", "修改");
             Assert.Equal("1", Single("select [page_readonly] from [qn_group_admin] where [power]='" + power + "'"));
             Assert.Contains("只读权限", Post(g, "/admin/adminer/loglist.aspx", "ImageButton_all_del.x", "1", "ImageButton_all_del.y", "1"));
+            DbHelper.ExecuteSql("insert into [qn_adminer_log]([username],[action]) values('log9','keep9')");
+            string log = Single("select [id] from [qn_adminer_log] where [action]='keep9'");
+            g.Get("/admin/adminer/loglist.aspx?t=delete&id=" + log);
+            Assert.Contains("只读权限", AdminTests.Message(g));
+            Assert.Equal("1", Single("select count(1) from [qn_adminer_log] where [id]=" + log));
         }
     }
 }
