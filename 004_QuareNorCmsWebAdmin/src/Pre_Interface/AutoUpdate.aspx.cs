@@ -54,8 +54,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Interface
             }
             catch (Exception err)
             {
-                // Failures are reported as the stack trace without the exception message.
-                Response.Write("autoupdate-error-errorstring:" + err.StackTrace);
+                // Failures are reported as the exception message without the stack trace.
+                Response.Write("autoupdate-error-errorstring:" + err.Message);
             }
         }
     }
