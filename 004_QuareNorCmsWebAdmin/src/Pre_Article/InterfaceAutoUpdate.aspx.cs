@@ -49,7 +49,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             catch (Exception ex)
             {
-                Response.Write("autoupdate-error-errorstring:" + ex.StackTrace);
+                Response.Write("autoupdate-error-errorstring:" + ex.Message);
                 return;
             }
         }
