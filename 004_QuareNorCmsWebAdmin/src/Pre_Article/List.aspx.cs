@@ -415,7 +415,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             DataRowView rowv = (DataRowView)e.Item.DataItem;
             if (clInfo.is_create_static)
             {
-                litText.Text = "<a href=\"" + rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html\" target=\"_blank\">" + rowv["title"].ToString() + "</a>";
+                litText.Text = "<a href=\"" + rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html\" target=\"_blank\">" + HttpUtility.HtmlEncode(rowv["title"].ToString()) + "</a>";
                 string filepath = rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html";
                 if (File.Exists(rootpath + filepath))
                 {
@@ -428,7 +428,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                litText.Text = "<a href=\"" + string.Format(slInfo.article_path, rowv["id"].ToString()) + "\" target=\"_blank\">" + rowv["title"].ToString() + "</a>";
+                litText.Text = "<a href=\"" + string.Format(slInfo.article_path, rowv["id"].ToString()) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(rowv["title"].ToString()) + "</a>";
                 litHasFile.Text = "<img src=\"../images/page_white_go.png\" align=\"absmiddle\" title=\"动态输出\" />";
             }
         }
