@@ -116,7 +116,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                         litFirst.Text = string.Format(cssStyle, no_list_len * 20, fileT, folderCol);
                     }
                 }
-                string str = drv["title"].ToString();
+                string str = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(drv["title"].ToString()));
                 int articleCount = 0;
                 ctList.TryGetValue(drv["id"].ToString(), out articleCount);
                 string templetCateList = "empty";
