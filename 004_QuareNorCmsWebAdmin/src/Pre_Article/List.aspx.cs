@@ -129,6 +129,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                 foreach (string s in arrList)
                 {
                     string[] arrM = s.Split('|');
+                    if (arrM.Length < 4) { continue; }
                     strWhere.Append(GetExtFieldWhere(arrM[0], arrM[1], arrM[2], arrM[3]));
                 }
             }
