@@ -115,6 +115,9 @@ namespace QuareNor.Tests
             Assert.True(Convert.ToBoolean(Col("stick", "a5edited")));
             Assert.False(Convert.ToBoolean(Col("commend", "a5edited")));
 
+            Add(news, "a5quote", "ef_a5_author_string", "张\"三\"");
+            Assert.Contains("value=\"张&quot;三&quot;\"", b.Get("/admin/article/edit.aspx?id=" + Col("id", "a5quote") + "&cid=" + news));
+
             b.Get("/admin/article/edit.aspx?id=1&cid=" + about);
             Assert.EndsWith("/admin/channel/update.aspx", b.LastUri.AbsolutePath.ToLower());
         }
