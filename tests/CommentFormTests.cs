@@ -121,6 +121,8 @@ namespace QuareNor.Tests
             string rid = Value("select id from qn_feedback where title='表单后台记录'");
             Assert.Contains("src=\"/tools/editer/fck/fckeditor.js\"", b.Get("/admin/dataform/adddata.aspx?fid=" + fid));
             Assert.Contains("src=\"/tools/editer/fck/fckeditor.js\"", b.Get("/admin/dataform/editdata.aspx?fid=" + fid + "&id=" + rid));
+            string path = Seed("qn_feedback", "(sys_model_id,username,ip,locked,title,content,reply,addtime,contacts) values(1,'a','127.0.0.1',0,'表单路径记录','C:\\temp','',getdate(),'')");
+            Assert.Contains("\"dat_content\": \"C:\\\\temp\"", b.Get("/admin/dataform/editdata.aspx?fid=" + fid + "&id=" + path));
             string answer = new Browser(site).Post("/tools/ajax.ashx?a=add_dataform&formid=" + fid, new Dictionary<string, string> { { "dat_title", "表单访客记录" }, { "dat_content", "你好" } });
             Assert.Equal("{\"success\": true, \"error\": \"null\"}", answer);
             Assert.Equal("你好", Value("select content from qn_feedback where title='表单访客记录'"));
