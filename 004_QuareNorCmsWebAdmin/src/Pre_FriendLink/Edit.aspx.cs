@@ -60,8 +60,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
         {
             DataTable dtm = bllFriendLinkClass.GetList();
             this.ddlMenu.Items.Clear();
-            // The empty first item has value "", so int.Parse in btnModify_Click throws if it is
-            // left selected.
+            // The empty first item has value "", so btnModify_Click refuses it if it is left selected.
             this.ddlMenu.Items.Add(new ListItem("请选择所属分类", ""));
             foreach (DataRow dr in dtm.Rows)
             {
@@ -101,7 +100,13 @@ namespace QuareNor.Cms.Web.Admin.Pre_FriendLink
             int.TryParse(this.txtOrder.Text.Trim(), out order);
 
             fli.target_url = this.txtTargetUrl.Text.Trim();
-            fli.class_id = int.Parse(this.ddlMenu.SelectedValue);
+            int classId;
+            if (!int.TryParse(this.ddlMenu.SelectedValue, out classId))
+            {
+                ShowMessager("请选择所属分类!", Type_Message.Error);
+                return;
+            }
+            fli.class_id = classId;
             fli.description = this.txtDescription.Text.Trim();
             fli.text = this.txtContent.Text.Trim();
             fli.order = order;
