@@ -198,19 +198,22 @@ namespace QuareNor.Cms.Custom
                         Directory.CreateDirectory(LogDebugPath);
                     }
 
-                    StreamWriter sw = null;
-                    if (File.Exists(fullFileName))
+                    lock (lockHelper)
                     {
-                        sw = File.AppendText(fullFileName);
-                    }
-                    else
-                    {
-                        sw = File.CreateText(fullFileName);
-                    }
+                        StreamWriter sw = null;
+                        if (File.Exists(fullFileName))
+                        {
+                            sw = File.AppendText(fullFileName);
+                        }
+                        else
+                        {
+                            sw = File.CreateText(fullFileName);
+                        }
 
-                    sw.WriteLine(typeFullName + "\r\n" + DateTime.Now.ToString() + ":\r\n");
-                    sw.WriteLine(text);
-                    sw.Close();
+                        sw.WriteLine(typeFullName + "\r\n" + DateTime.Now.ToString() + ":\r\n");
+                        sw.WriteLine(text);
+                        sw.Close();
+                    }
                 }
             }
         }
