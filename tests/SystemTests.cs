@@ -181,6 +181,8 @@ namespace QuareNor.Tests
                 SiteProcess.Use(site);
                 Assert.False(QuareNor.Cms.BLL.Sys.CheckFilters("一个坏小蛋"));
                 Assert.True(QuareNor.Cms.BLL.Sys.CheckFilters("好人"));
+                b.Submit("/admin/systems/setstrfilter.aspx", "txtStrfilter", "坏人, 坏{2}蛋, 坏{2}蛋", "imgBtnUpdate.x", "1", "imgBtnUpdate.y", "1");
+                Assert.Contains("坏人,坏{2}蛋</textarea>", b.Get("/admin/systems/setstrfilter.aspx"));
             }
             finally
             {
