@@ -53,6 +53,8 @@ namespace QuareNor.Tests
             string cls = AddClass(b, "/admin/adclass/list.aspx", "qn_ad_class", "广告列表测试");
             string id = AddAd(b, cls, "2", "列表广告");
             Assert.Equal("添加成功!", CommentFormTests.Message(b));
+            AddAd(b, cls, "2", "空排序广告", "txtOrder", "");
+            Assert.Equal("0", Value("select [order] from qn_ad where description='空排序广告'"));
             Assert.Contains("列表广告", b.Get("/admin/ad/list.aspx?class_id=" + cls));
             cls = AddClass(b, "/admin/adclass/list.aspx", "qn_ad_class", "广告改类测试");
             b.Submit("/admin/ad/edit.aspx?id=" + id, "ddlMenu", cls, "rblAdType", "2", "txtDescription", "列表广告", "txtFilepath", "/upload/b.gif", "txtTargetUrl", "",
