@@ -67,10 +67,10 @@ namespace QuareNor.Tests
         Browser Admin() { var b = new Browser(site); b.LoginAdmin(); return b; }
 
         /// <summary>Saves the shop settings page with the goods model, coupons (from 100, worth 10) and points per goods.</summary>
-        static void Settings(Browser admin, string priceShow)
+        static void Settings(Browser admin, string priceShow, string couponFrom = "100")
         {
             admin.Submit("/admin/shop/config.aspx", "rblState", "1", "ddlSysModel", Model.ToString(), "txtIndex_channel_id", "0", "txtIndex_file", "index.aspx", "txtIndex_size", "20",
-                "txtWel_size", "8", "txtOrderTitle", "商城订单", "txtRefund_expired_days", "7", "txtGoodsEmailTmpId", "0", "txtCouponMastMoney", "100", "txtCouponMoney", "10",
+                "txtWel_size", "8", "txtOrderTitle", "商城订单", "txtRefund_expired_days", "7", "txtGoodsEmailTmpId", "0", "txtCouponMastMoney", couponFrom, "txtCouponMoney", "10",
                 "txtCouponStartTime", "2000-01-01", "txtCouponEndTime", "2099-12-31", "txtCouponMastIntegral", "0", "rblIntegralType", "1", "rblGoodsPriceShowType", priceShow,
                 "rblKefuShowType", "0", "btnUpdate", "保存");
         }
@@ -383,6 +383,19 @@ namespace QuareNor.Tests
             }
             finally { Settings(admin, "0"); }
             Assert.Contains("价格：￥88", new Browser(site).Get("/shop/goods-" + id + ".aspx"));
+        }
+
+        [Fact]
+        public void ACouponThresholdWithCentsIsSaved()
+        {
+            var admin = Admin();
+            try
+            {
+                Settings(admin, "0", "10.5");
+                Assert.Equal("商城设置成功！", CommentFormTests.Message(admin));
+                Assert.Contains("<coupon_mast_money>10.5<", System.IO.File.ReadAllText(System.IO.Path.Combine(site.Root, "Xml_Data", "plugin", "shop.config")));
+            }
+            finally { Settings(admin, "0"); }
         }
 
         [Fact]
