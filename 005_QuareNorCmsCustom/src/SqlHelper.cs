@@ -97,9 +97,9 @@ namespace QuareNor.Cms.Custom
                     sbValue2.AppendFormat("{0} desc", splitValue[i]);
                 }
             }
-            // A page size of 0 means a single page holding every record. If recordCount is also 0,
-            // the division below throws.
-            pageSize = pageSize == 0 ? recordCount : pageSize;
+            // A page size of 0 means a single page holding every record (at least 1, so the
+            // division below never divides by 0 when recordCount is also 0).
+            pageSize = pageSize == 0 ? Math.Max(recordCount, 1) : pageSize;
 
             //页数
             int pageCount = (recordCount + pageSize - 1) / pageSize;
