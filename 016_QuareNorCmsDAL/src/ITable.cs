@@ -32,7 +32,8 @@ namespace QuareNor.Cms.DAL
                 {
                     return DbHelper.ExecuteSql(string.Format("alter table [{0}] alter column {1} counter(1,1)", tableName, SqlHelper.StrFilter(idName))) > 0;
                 }
-                return DbHelper.ExecuteSql(string.Format("dbcc checkident({0},reseed,1)", tableName)) > 0;
+                DbHelper.ExecuteSql(string.Format("dbcc checkident({0},reseed,0)", tableName));
+                return true;
             }
             return false;
         }
