@@ -80,6 +80,8 @@ namespace Pelnolia.Pack.Imager
                 Image waterImage = string.IsNullOrEmpty(this.WaterImagePath) ? null : Image.FromFile(this.WaterImagePath);
                 if ((waterImage != null) && ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width)))
                 {
+                    image.Dispose();
+                    waterImage.Dispose();
                     return "水印图片宽度和高度不能大于上传图片的值！";
                 }
                 Graphics graphics = Graphics.FromImage(image);
@@ -125,6 +127,8 @@ namespace Pelnolia.Pack.Imager
                 Image waterImage = Image.FromFile(this.WaterImagePath);
                 if ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width))
                 {
+                    image.Dispose();
+                    waterImage.Dispose();
                     return "水印图片宽度和高度不能大于上传图片的值！";
                 }
                 Graphics graphics = Graphics.FromImage(image);
