@@ -31,6 +31,18 @@ namespace QuareNor.Tests
         }
 
         [Fact]
+        public void AscendingPagingTakesTheNextIdsOnALaterPage()
+        {
+            DbHelper.ExecuteSql("CREATE TABLE [t_page] ([id] [int] IDENTITY (1, 1) NOT NULL ,[sort] [int] NULL )");
+            DbHelper.ExecuteSql("CREATE INDEX [ix_sort] ON [t_page]([sort])");
+            for (int i = 1; i <= 5; i++)
+                DbHelper.ExecuteSql("insert into [t_page]([sort]) values(" + (10 - i) + ")");
+            var rows = DbHelper.GetDataTable(QuareNor.Database.Sql.GetPagingString(2, 1, "[t_page]", "id", " and sort>0")).Rows;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal("3", rows[0]["id"].ToString());
+        }
+
+        [Fact]
         public void DesDecryptReadsWhatDesWrote()
         {
             string key = "/var/www/site/";
