@@ -129,6 +129,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                 foreach (string s in arrList)
                 {
                     string[] arrM = s.Split('|');
+                    if (arrM.Length < 4) { continue; }
                     strWhere.Append(GetExtFieldWhere(arrM[0], arrM[1], arrM[2], arrM[3]));
                 }
             }
@@ -161,11 +162,11 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         {
                             //回避参数 YEAR,MONTH,DAY
                             //cStr 是 >、>=、=、<=、< 中的一个来判断大小
-                            v = " and datediff(day," + kStr + ",'" + vStr + "')" + cStr + "0";
+                            v = " and datediff(day,'" + vStr + "'," + kStr + ")" + cStr + "0";
                         }
                         else
                         {
-                            v=" and datediff('d'," + kStr + ",#" + vStr + "#)" + cStr + "0";
+                            v=" and datediff('d',#" + vStr + "#," + kStr + ")" + cStr + "0";
                         }
                         return v;
                     }
@@ -369,6 +370,10 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                         }
                     }
                 }
+                else
+                {
+                    result = false;
+                }
             }
             else
             {
@@ -411,7 +416,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             DataRowView rowv = (DataRowView)e.Item.DataItem;
             if (clInfo.is_create_static)
             {
-                litText.Text = "<a href=\"" + rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html\" target=\"_blank\">" + rowv["title"].ToString() + "</a>";
+                litText.Text = "<a href=\"" + rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html\" target=\"_blank\">" + HttpUtility.HtmlEncode(rowv["title"].ToString()) + "</a>";
                 string filepath = rowv["create_path"].ToString() + rowv["pagename"].ToString() + ".html";
                 if (File.Exists(rootpath + filepath))
                 {
@@ -424,7 +429,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
             }
             else
             {
-                litText.Text = "<a href=\"" + string.Format(slInfo.article_path, rowv["id"].ToString()) + "\" target=\"_blank\">" + rowv["title"].ToString() + "</a>";
+                litText.Text = "<a href=\"" + string.Format(slInfo.article_path, rowv["id"].ToString()) + "\" target=\"_blank\">" + HttpUtility.HtmlEncode(rowv["title"].ToString()) + "</a>";
                 litHasFile.Text = "<img src=\"../images/page_white_go.png\" align=\"absmiddle\" title=\"动态输出\" />";
             }
         }
