@@ -4,7 +4,7 @@ using Xunit;
 
 namespace QuareNor.Tests
 {
-    /// <summary>Ads, friend links, e-mail and SMS templates in the admin (issue 8).</summary>
+    /// <summary>Ads, friend links, e-mail and SMS templates in the admin.</summary>
     [Collection("site")]
     public class AdLinkTests
     {

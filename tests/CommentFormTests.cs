@@ -7,7 +7,7 @@ using Xunit;
 
 namespace QuareNor.Tests
 {
-    /// <summary>Comments, guestbook messages, custom data forms and data labels in the admin (issue 7).</summary>
+    /// <summary>Comments, guestbook messages, custom data forms and data labels in the admin.</summary>
     [Collection("site")]
     public class CommentFormTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace QuareNor.Tests
 {
-    /// <summary>The shop app: shop pages, cart and checkout, member orders, shop admin (issue 15).</summary>
+    /// <summary>The shop app: shop pages, cart and checkout, member orders, shop admin.</summary>
     [Collection("site")]
     public class ShopTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace QuareNor.Tests
 {
-    /// <summary>Templates, static generation, skins and the public pages (issue 6).</summary>
+    /// <summary>Templates, static generation, skins and the public pages.</summary>
     [Collection("site")]
     public class SiteTests
     {
