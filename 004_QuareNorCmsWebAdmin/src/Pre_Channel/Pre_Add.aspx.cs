@@ -1,5 +1,4 @@
 using System;
-using the = QuareNor.Cms.Custom;
 using System.Data;
 using QuareNor.Cms.Custom;
 using System.Web.UI.WebControls;
@@ -79,7 +78,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             string no = txtNo.Text.Trim();
             if (no.IndexOf('_') >= 0)
             {
-                ShowMessager("栏目索引不能包含下划线!", the.Type_Message.Error);
+                ShowMessager("栏目索引不能包含下划线!", Type_Message.Error);
                 return;
             }
 
@@ -102,7 +101,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             {
                 if (!new QuareNor.Cms.BLL.Article().ExistsColumn(int.Parse(ddlSysModel.SelectedValue), "create_path,pagename,prevpage,nextpage,extname"))
                 {
-                    ShowMessager("该模型没有必须生成静态的字段create_path,pagename,prevpage,nextpage,extname！", the.Type_Message.Error);
+                    ShowMessager("该模型没有必须生成静态的字段create_path,pagename,prevpage,nextpage,extname！", Type_Message.Error);
                     return;
                 }
             }
@@ -123,7 +122,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             info.is_front_show = cbxIsFrontShow.Checked;
             if (!bll.Add(info))
             {
-                ShowMessager("添加栏目失败,栏目类名已存在!", the.Type_Message.Error);
+                ShowMessager("添加栏目失败,栏目类名已存在!", Type_Message.Error);
                 return;
             }
             Response.Redirect("List.aspx" + GetBaseParams("?"));

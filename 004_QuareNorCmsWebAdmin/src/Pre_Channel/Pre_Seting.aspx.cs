@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
 
@@ -65,7 +64,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
             if (!bll.UpdateKeyHtml(infoId, txtKeyhtml.Text.Trim()))
             {
-                ShowMessager("关键字表单修改操作失败!", the.Type_Message.Error);
+                ShowMessager("关键字表单修改操作失败!", Type_Message.Error);
             }
             else
             {
@@ -79,7 +78,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 {
                     if (IsGotoMessager())
                     {
-                        ShowMessager("关键字表单修改操作成功!", the.Type_Message.Ok);
+                        ShowMessager("关键字表单修改操作成功!", Type_Message.Ok);
                     }
                     else
                     {

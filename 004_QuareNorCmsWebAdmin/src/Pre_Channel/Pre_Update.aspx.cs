@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
 using QuareNor.Cms.BLL;
@@ -66,7 +65,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
             if (!bll.Update(info))
             {
-                ShowMessager("栏目修改操作失败!", the.Type_Message.Error);
+                ShowMessager("栏目修改操作失败!", Type_Message.Error);
                 return;
             }
 
@@ -78,7 +77,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
 
                 if (dt.Rows.Count == 0)
                 {
-                    ShowMessager("栏目修改操作成功，生成静态文件失败，模板中没有绑定聚合页类型的文件!", the.Type_Message.Unknown);
+                    ShowMessager("栏目修改操作成功，生成静态文件失败，模板中没有绑定聚合页类型的文件!", Type_Message.Unknown);
                     return;
                 }
                 StringBuilder sbMessage = new StringBuilder();
@@ -107,7 +106,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 }
                 if (sbMessage.ToString() != "")
                 {
-                    ShowMessager("栏目修改操作成功，生成静态文件失败，" + sbMessage.ToString(), the.Type_Message.Unknown);
+                    ShowMessager("栏目修改操作成功，生成静态文件失败，" + sbMessage.ToString(), Type_Message.Unknown);
                     return;
                 }
             }
@@ -123,7 +122,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             {
                 if (IsGotoMessager())
                 {
-                    ShowMessager("栏目修改操作成功!", the.Type_Message.Ok);
+                    ShowMessager("栏目修改操作成功!", Type_Message.Ok);
                 }
                 else
                 {

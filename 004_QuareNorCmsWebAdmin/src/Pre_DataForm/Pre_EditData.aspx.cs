@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
 
@@ -57,8 +56,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_DataForm
             if (!IsPostBack)
             {
                 isGoMessager = IsGotoMessager() ? "true" : "false";
-                okUrl = GetMessagerUrl("修改数据成功", the.Type_Message.Ok);
-                noUrl = GetMessagerUrl("修改数据失败", the.Type_Message.Error);
+                okUrl = GetMessagerUrl("修改数据成功", Type_Message.Ok);
+                noUrl = GetMessagerUrl("修改数据失败", Type_Message.Error);
 
                 uptUrl = (dfInfo.upt_url.IndexOf("?") < 0) ? (dfInfo.upt_url + "?id=" + infoId + GetBaseParams("&")) : (dfInfo.upt_url + "&id=" + infoId + GetBaseParams("&"));
                 litHtml.Text = dfInfo.back_html;

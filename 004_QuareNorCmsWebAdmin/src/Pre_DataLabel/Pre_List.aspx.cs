@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 
 namespace QuareNor.Cms.Web.Admin.Pre_DataLabel

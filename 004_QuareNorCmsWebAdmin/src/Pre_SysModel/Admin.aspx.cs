@@ -39,7 +39,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
                         }
                     case "bllrent":
                         {
-                            Setbllrent();
+                            SetCurrentModel();
                             break;
                         }
                 }
@@ -62,7 +62,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             }
         }
 
-        private void Setbllrent()
+        private void SetCurrentModel()
         {
             CheckReadOnly();
 

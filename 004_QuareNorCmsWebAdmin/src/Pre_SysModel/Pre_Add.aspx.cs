@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 using QuareNor.Cms.Model;
 using QuareNor.Cms.BLL;
@@ -25,9 +24,9 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
         {
             CheckPower();
 
-            if (the.SiteConfig.IsAccess)
+            if (SiteConfig.IsAccess)
             {
-                ShowMessager("模型添加失败，Access数据库无此项功能", the.Type_Message.Error);
+                ShowMessager("模型添加失败，Access数据库无此项功能", Type_Message.Error);
             }
         }
         protected void btnAdd_Click(object sender, EventArgs e)

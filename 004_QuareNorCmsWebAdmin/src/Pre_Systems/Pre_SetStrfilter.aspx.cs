@@ -1,5 +1,4 @@
 using System;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 
 namespace QuareNor.Cms.Web.Admin.Pre_Systems
@@ -30,7 +29,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Systems
             QuareNor.Cms.BLL.Sys.Info.str_filter = txtStrfilter.Text.Trim();
             if (QuareNor.Cms.BLL.Sys.UpdateStrfilter())
             {
-                ShowMessager("修改过滤字符成功！", the.Type_Message.Ok);
+                ShowMessager("修改过滤字符成功！", Type_Message.Ok);
             }
             else
             {

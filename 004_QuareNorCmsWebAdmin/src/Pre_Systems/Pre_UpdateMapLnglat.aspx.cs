@@ -1,5 +1,4 @@
 using System;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 
 namespace QuareNor.Cms.Web.Admin.Pre_Systems

@@ -1,5 +1,4 @@
 using System;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 
 namespace QuareNor.Cms.Web.Admin.Pre_Templet
@@ -31,7 +30,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
                 int count = bllTemplet.Replace(id, oldString, newString);
                 if (count > 0)
                 {
-                    ShowMessager("<b>[修改模板路径]</b>--成功共替换" + count + "个模板路径！", the.Type_Message.Ok);
+                    ShowMessager("<b>[修改模板路径]</b>--成功共替换" + count + "个模板路径！", Type_Message.Ok);
                 }
                 else
                 {

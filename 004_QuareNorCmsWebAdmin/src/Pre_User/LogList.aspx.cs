@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
-using the = QuareNor.Cms.Custom;
 using QuareNor.Cms.Custom;
 
 namespace QuareNor.Cms.Web.Admin.Pre_User
@@ -76,7 +75,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_User
             }
             else
             {
-                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", the.Type_Message.Ok);
+                ShowMessager("批量删除<b>" + t + "</b>条信息成功！", Type_Message.Ok);
             }
         }
         #endregion
