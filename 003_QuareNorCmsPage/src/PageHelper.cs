@@ -16,8 +16,7 @@ namespace QuareNor.Cms.Page
         public static void ShowError(HttpContext context, string title, string content = null, string gotourl = null)
         {
             string errContent = string.IsNullOrEmpty(content) ? string.Empty : Utils.Escape(content);
-            string errGotourl = string.IsNullOrEmpty(gotourl) ? string.Empty : gotourl;
-            HandleHelper.Redirect(context, string.Format(SiteConfig.ErrorFilePath, Utils.Escape(title), errContent, errGotourl));
+            HandleHelper.Redirect(context, string.Format(SiteConfig.ErrorFilePath, Utils.Escape(title), errContent, gotourl));
         }
     }
 }
