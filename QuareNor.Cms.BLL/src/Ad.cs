@@ -148,21 +148,14 @@ namespace QuareNor.Cms.BLL
             strTemp.Append("}\n");
 
             string tempStr = strTemp.ToString();
-            tempStr = tempStr.Replace("{0}", JsEscape(ainfo.target_url));
-            tempStr = tempStr.Replace("{1}", JsEscape(ainfo.description));
-            tempStr = tempStr.Replace("{2}", JsEscape(ainfo.file_path));
+            tempStr = tempStr.Replace("{0}", System.Web.HttpUtility.JavaScriptStringEncode(ainfo.target_url));
+            tempStr = tempStr.Replace("{1}", System.Web.HttpUtility.JavaScriptStringEncode(ainfo.description));
+            tempStr = tempStr.Replace("{2}", System.Web.HttpUtility.JavaScriptStringEncode(ainfo.file_path));
             tempStr = tempStr.Replace("{3}", ainfo.width.ToString());
             tempStr = tempStr.Replace("{4}", ainfo.height.ToString());
             tempStr = tempStr.Replace("{5}", ainfo.target_url != "" ? "transparent" : "opaque");
 
             return tempStr;
-        }
-
-        private static string JsEscape(string s)
-        {
-            if (string.IsNullOrEmpty(s)) return "";
-            return s.Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n")
-                .Replace("\u2028", "\\u2028").Replace("\u2029", "\\u2029");
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace QuareNor.Cms.BLL
             foreach (DataRow dr in dt.Rows)
             {
                 string layer = dr["no_list_len"].ToString();
-                string text = JsEscape(dr["name"].ToString());
+                string text = System.Web.HttpUtility.JavaScriptStringEncode(dr["name"].ToString());
                 string val = dr["is_h_value"].ToString() == "1" ? dr["h_value"].ToString() : dr["no_list"].ToString();
                 strTemp.Append((isfrist == false ? "," : "") + "{\"text\":\"" + text + "\",\"value\":\"" + val + "\",\"layer\":\"" + layer + "\"}");
                 if (isfrist == true)
@@ -100,28 +100,6 @@ namespace QuareNor.Cms.BLL
             }
             strTemp.Append("]");
             Utils.CreateFile(f, strTemp.ToString(), System.Text.Encoding.GetEncoding("UTF-8"));
-        }
-
-        private static string JsEscape(string s)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '\\': sb.Append("\\\\"); break;
-                    case '"': sb.Append("\\\""); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    default:
-                        if (c < 0x20 || c == '\u2028' || c == '\u2029' || c == '<' || c == '>')
-                            sb.Append("\\u" + ((int)c).ToString("x4"));
-                        else
-                            sb.Append(c);
-                        break;
-                }
-            }
-            return sb.ToString();
         }
 
         /// <summary>

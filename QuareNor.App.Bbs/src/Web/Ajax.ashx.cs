@@ -29,7 +29,7 @@ namespace QuareNor.App.Bbs.Web
             if (url != null)
             {
                 string domain = url.Host.ToLower();
-                if (domain == "localhost" || domain == SiteConfig.DoMain.TrimStart('.') || domain.EndsWith("." + SiteConfig.DoMain.TrimStart('.')))
+                if (domain == "localhost" || domain == SiteConfig.DoMain || domain.EndsWith("." + SiteConfig.DoMain))
                 {
                     string action = context.Request["a"];
                     string result = "{\"success\": false, \"error\": \"操作失败，参数错误！\"}";

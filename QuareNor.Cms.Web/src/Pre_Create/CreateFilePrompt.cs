@@ -28,20 +28,15 @@ namespace QuareNor.Cms.Web.Admin.Pre_Create
                 switch (type)
                 {
                     case "show":
-                        litDiv.Text = "开始ID：<input id='idstart' type='text' value='0' style='width:80px;' />&nbsp;&nbsp;结束ID：<input id='idend' type='text' value='0' style='width:80px;' /><input id='cid' type='hidden' value='" + EncodeAttr(cid) + "' />&nbsp;<input id='iptSubmit' type='button' value=' 生成 ' />";
+                        litDiv.Text = "开始ID：<input id='idstart' type='text' value='0' style='width:80px;' />&nbsp;&nbsp;结束ID：<input id='idend' type='text' value='0' style='width:80px;' /><input id='cid' type='hidden' value='" + HttpUtility.HtmlEncode(cid) + "' />&nbsp;<input id='iptSubmit' type='button' value=' 生成 ' />";
                         litFrame.Text = "<iframe id='frmCreateFileAjax' src='#' width='100%' height='0' frameborder='0' scrolling='no'></iframe>";
                         break;
                     default:
                         litDiv.Text = "<div class='box'><div class='ibox' style='width:0px;'></div></div><div class='dbox'><label>进度：0%</label><span>正在生成中...</span></div>";
-                        litFrame.Text = "<iframe id='frmCreateFileAjax' src='CreateFileAjax.aspx?cid=" + EncodeAttr(HttpUtility.UrlEncode(cid)) + "&type=" + EncodeAttr(HttpUtility.UrlEncode(type)) + "' width='100%' height='0' frameborder='0' scrolling='no'></iframe>";
+                        litFrame.Text = "<iframe id='frmCreateFileAjax' src='CreateFileAjax.aspx?cid=" + HttpUtility.HtmlEncode(HttpUtility.UrlEncode(cid)) + "&type=" + HttpUtility.HtmlEncode(HttpUtility.UrlEncode(type)) + "' width='100%' height='0' frameborder='0' scrolling='no'></iframe>";
                         break;
                 }
             }
-        }
-
-        private static string EncodeAttr(string s)
-        {
-            return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
         }
     }
 }

@@ -41,7 +41,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_SysModel
             CheckReadOnly();
             if (!SiteConfig.IsAccess)
             {
-                if (infoId > 0 && bllSysModel.Delete(infoId))
+                if (bllSysModel.Delete(infoId))
                 {
                     QuareNor.Cms.Utility.TableHelper.SqlClient_DropTable(QuareNor.Cms.BLL.Article.GetTableName(infoId));
                     Response.Redirect("./List.aspx");
