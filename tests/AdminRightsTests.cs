@@ -115,7 +115,8 @@ namespace QuareNor.Tests
             var b = new Browser(site);
             b.LoginAdmin();
             Register(b, "adminer/loglist.aspx", "管理日志");
-            string power = AddGroup(b, "rights9", "ASP.admin_adminer_loglist_aspx");
+            Register(b, "templet/list.aspx", "模板列表");
+            string power = AddGroup(b, "rights9", "ASP.admin_adminer_loglist_aspx", "ASP.admin_templet_list_aspx");
             AddAdmin(b, "rights9man", power);
             var g = new Browser(site);
             g.LoginAdmin("rights9man", "pw9");
@@ -124,8 +125,9 @@ namespace QuareNor.Tests
             Assert.Contains("您没有权限对该页面执行操作", AdminTests.Message(g));
 
             string form = b.Get("/admin/groupadmin/edit.aspx?power=" + power);
-            string item = Regex.Match(form, "name=\"(rptAdmin\\$ctl\\d+\\$Code_list)\"[^>]*checked").Groups[1].Value;
-            b.Submit("/admin/groupadmin/edit.aspx?power=" + power, "txtName", "rights9", "rblBasePower", "1", item, "on", "btnEdit", "修改");
+            var fields = new List<string> { "txtName", "rights9", "rblBasePower", "1", "btnEdit", "修改" };
+            foreach (Match m in Regex.Matches(form, "name=\"(rptAdmin\\$ctl\\d+\\$Code_list)\"[^>]*checked")) fields.AddRange(new[] { m.Groups[1].Value, "on" });
+            b.Submit("/admin/groupadmin/edit.aspx?power=" + power, fields.ToArray());
             Assert.Equal("1", Single("select [page_readonly] from [qn_group_admin] where [power]='" + power + "'"));
             Assert.Contains("只读权限", Post(g, "/admin/adminer/loglist.aspx", "ImageButton_all_del.x", "1", "ImageButton_all_del.y", "1"));
             DbHelper.ExecuteSql("insert into [qn_adminer_log]([username],[action]) values('log9','keep9')");
@@ -133,6 +135,11 @@ namespace QuareNor.Tests
             g.Get("/admin/adminer/loglist.aspx?t=delete&id=" + log);
             Assert.Contains("只读权限", AdminTests.Message(g));
             Assert.Equal("1", Single("select count(1) from [qn_adminer_log] where [id]=" + log));
+            DbHelper.ExecuteSql("insert into [qn_templet]([no],[channel_id],[type],[enable],[description],[file_path],[file_create_path],[file_name],[file_ext_name],[has_site_map],[order]) values('0-0',0,0,1,'keep9','/x.aspx','/','x','.html',0,1)");
+            string templet = Single("select [id] from [qn_templet] where [description]='keep9'");
+            g.Get("/admin/templet/list.aspx?t=delete&id=" + templet);
+            Assert.Contains("只读权限", AdminTests.Message(g));
+            Assert.Equal("1", Single("select count(1) from [qn_templet] where [id]=" + templet));
         }
     }
 }

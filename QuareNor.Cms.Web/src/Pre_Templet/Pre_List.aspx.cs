@@ -28,6 +28,7 @@ namespace QuareNor.Cms.Web.Admin.Pre_Templet
 
                 if (thetype == "delete" && infoId > 0)
                 {
+                    CheckReadOnly();
                     bllTemplet.Delete(infoId);
                 }
 
