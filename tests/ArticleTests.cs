@@ -96,6 +96,15 @@ namespace QuareNor.Tests
             b.Get("/admin/article/list.aspx?cid=" + shown + "&t=publish&publish=1&id=" + id);
             Assert.True(File.Exists(page));
 
+            // saved unpublished, the page goes; a page named outside the template's folder stays
+            string edit = "/admin/article/edit.aspx?id=" + id + "&cid=" + shown, keep = Path.Combine(site.Root, "keep9.txt");
+            string[] f = { "txttitle", "a5static", "ddlMenu", Menu(shown), "txtTempletPath", "", "fckBox", "<p>正文</p>", "btnSave.x", "1", "btnSave.y", "1" };
+            b.Submit(edit, f);
+            Assert.False(File.Exists(page));
+            File.WriteAllText(keep, "keep");
+            b.Submit(edit, Concat(f, new[] { "ef_create_path_string", "/", "ef_pagename_string", "keep9", "ef_extname_string", ".txt" }));
+            Assert.True(File.Exists(keep));
+
             Add(shown, "a5later");
             int later = Convert.ToInt32(Col("id", "a5later"));
             b.Get("/admin/article/list.aspx?cid=" + shown + "&t=publish&publish=1&id=" + later);

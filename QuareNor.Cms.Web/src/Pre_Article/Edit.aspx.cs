@@ -477,7 +477,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Article
                     if (clInfo.is_create_static && !publish.Checked)
                     {
                         var infouri = Server.MapPath(artinfo.GetExtField("create_path").fieldValue + artinfo.GetExtField("pagename").fieldValue + artinfo.GetExtField("extname").fieldValue);
-                        if (System.IO.File.Exists(infouri))
+                        // 只删除模板生成目录下的静态页
+                        if (tempinfo != null && infouri.StartsWith(Server.MapPath(tempinfo.file_create_path)) && System.IO.File.Exists(infouri))
                         {
                             System.IO.File.Delete(infouri);
                         }
