@@ -181,6 +181,14 @@ namespace QuareNor.Tests
             Assert.Contains("该商品库存不够9", Ajax(b, "a", "upt_cart", "id", line, "sum", "9"));
             Assert.Equal(Ok, Ajax(b, "a", "upt_cart", "id", line, "sum", "4"));
             Assert.Equal("200", Value("select [money] from shp_cart where id=" + line));
+            string other;
+            var o = Member(0, out other);
+            Assert.Contains("该产品不在购物车中", Ajax(o, "a", "upt_cart", "id", line, "sum", "1"));
+            Assert.Contains("删除购物车失败", Ajax(o, "a", "del_cart", "id", line));
+            Assert.Equal("4", Value("select [quantity] from shp_cart where id=" + line));
+            var w = new System.Net.WebClient();
+            w.Headers[System.Net.HttpRequestHeader.Referer] = "http://localhost.elsewhere.example/";
+            Assert.Contains("非法请求", w.DownloadString(site.Url("/shop/ajax.ashx?a=shw_cart")));
             Assert.Contains("共 2 种 5 件商品，积分 13，合计 ￥220", b.Get("/shop/shoppingcart.aspx"));
             Assert.Contains("\"success\": true", Ajax(b, "a", "del_cart", "id", line));
             Assert.Contains("\"count\":1", Ajax(b, "a", "shw_cart"));

@@ -24,7 +24,7 @@ namespace QuareNor.App.Shop.Web {
 
             if (url != null) {
                 string host = url.Host.ToLower();
-                if (host.StartsWith("localhost") || host.EndsWith(SiteConfig.DoMain)) {
+                if (host == "localhost" || host == SiteConfig.DoMain || host.EndsWith("." + SiteConfig.DoMain)) {
                     string action = context.Request["a"];
                     string result = "{\"success\": false, \"error\": \"操作失败，参数错误！\"}";
                     if (context.Session["QuareNor_User"] != null) this.userName = context.Session["QuareNor_User"].ToString();
@@ -113,7 +113,7 @@ namespace QuareNor.App.Shop.Web {
                 //原购物车商品信息
                 Cart bllCart = new Cart();
                 CartItemInfo cartInfo = bllCart.GetCartItemInfo(cart_id);
-                if(cartInfo == null) return "{\"success\": false, \"error\": \"修改购物车失败，该产品不在购物车中！\"}";
+                if(cartInfo == null || cartInfo.user_id != userId) return "{\"success\": false, \"error\": \"修改购物车失败，该产品不在购物车中！\"}";
                 //最新商品信息
                 int goods_count = 0;
                 string[] goodsArray = Article.GetArray(shopInfo.sys_model_id, "ext_goods_count,ext_goods_integral", "and id=" + cartInfo.goods_id);
@@ -164,7 +164,8 @@ namespace QuareNor.App.Shop.Web {
                     result = bllCart.DeleteByUserId(userId);
                 }
                 else {
-                    result = bllCart.Delete(cart_id);
+                    CartItemInfo cartInfo = bllCart.GetCartItemInfo(cart_id);
+                    result = cartInfo != null && cartInfo.user_id == userId && bllCart.Delete(cart_id);
                 }
 
                 if (result) return "{\"success\": true,  \"error\": \"null\"}";
