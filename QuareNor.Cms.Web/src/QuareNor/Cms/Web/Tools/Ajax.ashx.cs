@@ -21,7 +21,7 @@ namespace QuareNor.Cms.Web.Tools
             if (uri != null)
             {
                 string host = uri.Host.ToLower();
-                if (host.StartsWith("localhost") || host.EndsWith(QuareNor.Cms.Custom.SiteConfig.DoMain))
+                if (host == "localhost" || host == QuareNor.Cms.Custom.SiteConfig.DoMain || host.EndsWith("." + QuareNor.Cms.Custom.SiteConfig.DoMain))
                 {
                     string action = context.Request["a"];
                     string result = "{\"success\": false, \"error\": \"未知错误！\"}";
