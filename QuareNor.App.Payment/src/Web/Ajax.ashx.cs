@@ -30,7 +30,7 @@ namespace QuareNor.App.Payment.Web
             if (uri != null)
             {
                 string ss = uri.Host.ToLower();
-                if (ss.StartsWith("localhost") || ss.EndsWith(SiteConfig.DoMain))
+                if (ss == "localhost" || ss == SiteConfig.DoMain || ss.EndsWith("." + SiteConfig.DoMain))
                 {
                     string action = context.Request["a"];
                     string json = "{\"success\": false, \"error\": \"操作失败，参数错误！\"}";
