@@ -79,11 +79,12 @@ namespace QuareNor.Tests
         readonly InstalledSite site;
         public UCenterTests(InstalledSite site) { this.site = site; Apps.Enable(site); }
 
-        /// <summary>Registers a member at /ucenter/register.aspx; returns the page's answer.</summary>
-        public static string Register(Browser b, string name, string password = "pass123")
+        /// <summary>Registers a member at /ucenter/register.aspx with the captcha the image handler drew; returns the page's answer.</summary>
+        public static string Register(Browser b, string name, string password = "pass123", bool captcha = true)
         {
+            if (captcha) b.Get("/tools/verifyimager.ashx");
             return b.Submit("/ucenter/register.aspx", "userName", name, "nickname", name, "email", name + "@localhost",
-                "password", password, "comfirmPassword", password, "verifyCode", "", "ibtnSubmit", "注册");
+                "password", password, "comfirmPassword", password, "verifyCode", captcha ? b.Captcha : "", "ibtnSubmit", "注册");
         }
 
         /// <summary>Logs a member in at /ucenter/login.aspx with the captcha the image handler drew.</summary>
@@ -131,11 +132,13 @@ namespace QuareNor.Tests
         }
 
         [Fact]
-        public void ATakenNameIsRefused()
+        public void ATakenNameOrAnEmptyCaptchaIsRefused()
         {
             string name;
             NewMember(site, out name);
             Assert.Contains("alert(\"注册失败!\")", Register(new Browser(site), name));
+            Assert.Contains("注册失败，验证码错误！", Register(new Browser(site), name + "c", captcha: false));
+            Assert.Equal(0, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "c'")));
             Assert.Equal(1, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "'")));
         }
 
@@ -149,6 +152,8 @@ namespace QuareNor.Tests
             Assert.Contains("登录失败，验证码错误！", b.Submit("/ucenter/login.aspx", "txtUserName", name, "txtPassword", "pass123",
                 "txtVerifyCode", "nope", "ibtnSubmit", "登录"));
             Assert.Contains("登录失败，用户名或密码错误！", LoginMember(b, name, "wrong"));
+            Assert.Contains("登录失败，验证码错误！", new Browser(site).Submit("/ucenter/login.aspx", "txtUserName", name, "txtPassword", "pass123",
+                "txtVerifyCode", "", "ibtnSubmit", "登录"));
             var admin = new Browser(site);
             admin.LoginAdmin();
             MemberAdminTests.SaveSettings(admin, "locked_a," + name, "1");

@@ -13,7 +13,8 @@
         <p>邮　箱：<asp:TextBox ID="email" runat="server" /></p>
         <p>密　码：<asp:TextBox ID="password" runat="server" TextMode="Password" /></p>
         <p>确认密码：<asp:TextBox ID="comfirmPassword" runat="server" TextMode="Password" /></p>
-        <p>验证码：<asp:TextBox ID="verifyCode" runat="server" /></p>
+        <p>验证码：<asp:TextBox ID="verifyCode" runat="server" />
+            <img src="/tools/verifyimager.ashx" alt="验证码" onclick="this.src='/tools/verifyimager.ashx?'+Math.random()" /></p>
         <p><asp:Button ID="ibtnSubmit" runat="server" Text="注册" OnClick="ibtnSubmit_Click" /> <a href="login.aspx">登录</a></p>
     </form>
     <p><%= copyright %></p>

@@ -32,6 +32,12 @@ namespace QuareNor.App.UCenter.Web
         {
             if (WebConfig.UsersRegister > 0)
             {
+                // The captcha is compared without regard to case; an empty code never matches.
+                QuareNor.Pack.Imager.VerifyCoder coder = new QuareNor.Pack.Imager.VerifyCoder(System.Web.HttpContext.Current);
+                if (this.verifyCode.Text.Trim() == "" || this.verifyCode.Text.Trim().ToUpper() != coder.Get().ToUpper())
+                {
+                    JScript.AlertAndRedirect("注册失败，验证码错误！", "./register.aspx");
+                }
                 // The row with id "0" is read, but the name taken from it is not used anywhere
                 // below.
                 DataRow userDataRow = QuareNor.Cms.BLL.User.GetUserDataRow("0");
