@@ -34,9 +34,9 @@ namespace QuareNor.App.UCenter.Web
             string userName = this.txtUserName.Text.Trim();
             string password = this.txtPassword.Text.Trim();
             VerifyCoder coder = new VerifyCoder(HttpContext.Current);
-            // The captcha is compared without regard to case. It is checked before the password,
-            // so a wrong code never reaches the login call.
-            if (this.txtVerifyCode.Text.Trim().ToUpper() == coder.Get().ToUpper())
+            // The captcha is compared without regard to case, and an empty code never matches. It
+            // is checked before the password, so a wrong code never reaches the login call.
+            if (this.txtVerifyCode.Text.Trim() != "" && this.txtVerifyCode.Text.Trim().ToUpper() == coder.Get().ToUpper())
             {
                 if (QuareNor.Cms.BLL.User.Login(userName, password, out msg))
                 {
