@@ -72,11 +72,11 @@ namespace QuareNor.Cms.Core
     public bool Delete(int id)
     {
       List<QuareNor.Database.Common.DbParamInfo> myList = new List<QuareNor.Database.Common.DbParamInfo>();
+      //删除用户日志（先于用户，子查询才能取到用户名）
+      myList.Add(new BaseMaper<AdminerLogInfo>().GetDbParamInfoByDelete("and username=" + string.Format("(select top 1 [username] from {0} where id={1})", maper.TableName, id) + ""));
+
       //删除用户
       myList.Add(maper.GetDbParamInfoByDelete("and id=" + id + ""));
-
-      //删除用户日志
-      myList.Add(new BaseMaper<AdminerLogInfo>().GetDbParamInfoByDelete("and username=" + string.Format("(select top 1 [username] from {0} where id={1})", maper.TableName, id) + ""));
       return DbHelper.ExecuteSqlTran(myList) > 0;
     }
 
