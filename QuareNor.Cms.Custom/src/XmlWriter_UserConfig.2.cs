@@ -77,13 +77,13 @@ namespace QuareNor.Cms.Custom
                         doc.Load(IConfig.ConfigPath + "user.config");
 
                         // Fields that already exist by name are skipped, not updated.
-                        XmlNode routrNode = doc.SelectSingleNode("/configs/users/fields");
+                        XmlNode routrNode = doc.SelectSingleNode("/users/fields");
 
                         foreach (Model_UserField keyValue in keyValueList)
                         {
                             // fieldName is concatenated into the XPath, so a name containing a
                             // single quote breaks the query and lands in the catch.
-                            XmlNode node = doc.SelectSingleNode("/configs/users/fields/item[@name='" + keyValue.fieldName + "']");
+                            XmlNode node = doc.SelectSingleNode("/users/fields/item[@name='" + keyValue.fieldName + "']");
                             if (node == null)
                             {
                                 XmlElement element = doc.CreateElement("item");
