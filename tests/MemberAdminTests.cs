@@ -104,9 +104,9 @@ namespace QuareNor.Tests
             Assert.Equal(0, DbHelper.GetDataTable("select [id] from [qn_user_log] where [username]='log_user'").Rows.Count);
         }
 
-        internal static string SaveSettings(Browser b, string lockeds, string register)
+        internal static string SaveSettings(Browser b, string lockeds, string register, string encryptWay = "0", string encryptInterface = "")
         {
-            return b.Submit("/admin/systems/setusers.aspx", "txtUserstablename", "qn_user", "ddlUsersencryptway", "0", "txtUsersencryptinterface", "",
+            return b.Submit("/admin/systems/setusers.aspx", "txtUserstablename", "qn_user", "ddlUsersencryptway", encryptWay, "txtUsersencryptinterface", encryptInterface,
                 "rblRegister", register, "txtEmailId", "0", "txtFakeCount", "0", "txtUserslockeds", lockeds, "rblLoginType", "1", "btnOnlineUpdate", "x");
         }
 
@@ -123,6 +123,47 @@ namespace QuareNor.Tests
             Assert.Equal(2, UserConfig.UsersRegister);
             Assert.Equal(2, WebConfig.UsersRegister);
             SaveSettings(b, "", "1");
+        }
+
+        [Fact]
+        public void TheEncryptInterfaceIsSentThePasswordItHashes()
+        {
+            // the interface answers with the query it was asked with
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add("http://localhost:2531/");
+            listener.Start();
+            new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var c = listener.GetContext();
+                        byte[] answer = System.Text.Encoding.ASCII.GetBytes(c.Request.Url.Query);
+                        c.Response.OutputStream.Write(answer, 0, answer.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (System.Net.HttpListenerException) { }
+            }) { IsBackground = true }.Start();
+            Apps.Enable(site);
+            var admin = new Browser(site);
+            admin.LoginAdmin();
+            try
+            {
+                SaveSettings(admin, "", "1", "2", "http://localhost:2531/?p=");
+                string name;
+                UCenterTests.NewMember(site, out name);
+                Assert.Contains("用户名或密码错误", UCenterTests.LoginMember(new Browser(site), name, "wrong"));
+                var b = new Browser(site);
+                UCenterTests.LoginMember(b, name);
+                Assert.EndsWith("/ucenter/index.aspx", b.LastUri.AbsolutePath);
+            }
+            finally
+            {
+                SaveSettings(admin, "", "1");
+                listener.Stop();
+            }
         }
 
         [Fact]

@@ -521,7 +521,8 @@ namespace QuareNor.Cms.DAL {
                     case (int)Type_UsersPass.custom:
                         return UserHasher(hashText);
                     case (int)Type_UsersPass.other:
-                        System.Net.WebRequest myHttpWebRequest = System.Net.WebRequest.Create(WebConfig.UsersEncryptInterface);
+                        // 接口地址后接编码后的明文，接口返回其密文
+                        System.Net.WebRequest myHttpWebRequest = System.Net.WebRequest.Create(WebConfig.UsersEncryptInterface + System.Web.HttpUtility.UrlEncode(hashText));
                         System.Net.WebResponse myHttpWebResponse = myHttpWebRequest.GetResponse();
                         System.IO.Stream receiveStream = myHttpWebResponse.GetResponseStream();
                         System.IO.StreamReader readerOfStream = new System.IO.StreamReader(receiveStream, System.Text.Encoding.Default);
