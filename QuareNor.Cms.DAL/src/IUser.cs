@@ -786,7 +786,8 @@ namespace QuareNor.Cms.DAL
                     case 1:
                         return UserHasher(hashText);
                     case 2:
-                        WebRequest wReq = WebRequest.Create(UserConfig.UsersEncryptInterface);
+                        // 接口地址后接编码后的明文，接口返回其密文
+                        WebRequest wReq = WebRequest.Create(UserConfig.UsersEncryptInterface + HttpUtility.UrlEncode(hashText));
                         WebResponse wResp = wReq.GetResponse();
                         Stream s = wResp.GetResponseStream();
                         StreamReader sr = new StreamReader(s, Encoding.Default);
