@@ -759,7 +759,8 @@ namespace QuareNor.Cms.Core
                     case 1:
                         return CustomHasher(hashText);
                     case 2:
-                        System.Net.WebRequest request = System.Net.WebRequest.Create(UserConfig.UsersEncryptInterface);
+                        // 接口地址后接编码后的明文，接口返回其密文
+                        System.Net.WebRequest request = System.Net.WebRequest.Create(UserConfig.UsersEncryptInterface + HttpUtility.UrlEncode(hashText));
                         System.Net.WebResponse response = request.GetResponse();
                         System.IO.Stream resStream = response.GetResponseStream();
                         System.IO.StreamReader sr = new System.IO.StreamReader(resStream, Encoding.Default);
