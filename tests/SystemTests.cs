@@ -228,6 +228,24 @@ namespace QuareNor.Tests
             Assert.True(File.Exists(Path.Combine(dir, "a_small.png")));
             b.Post(page, new Dictionary<string, string> { { "__EVENTTARGET", "ObvalorImageGallery" }, { "__EVENTARGUMENT", "CutImage:a.png:10,10,50,40" }, { "__CURRENTPATH", "/uploadfiles/test_pics" } });
             using (var cut = Image.FromFile(Path.Combine(dir, "a.png"))) Assert.Equal(new Size(50, 40), cut.Size);
+            var gallery = new Dictionary<string, string> { { "__EVENTTARGET", "ObvalorImageGallery" }, { "__EVENTARGUMENT", "CreateFolder:../outside9" }, { "__CURRENTPATH", "/uploadfiles" } };
+            b.Post(page, gallery);
+            Assert.False(Directory.Exists(Path.Combine(site.Root, "outside9")));
+            File.Copy(Path.Combine(dir, "a.png"), Path.Combine(site.Root, "c.png"));
+            gallery["__EVENTARGUMENT"] = "CutImage:../c.png:0,0,20,20";
+            b.Post(page, gallery);
+            using (var cut = Image.FromFile(Path.Combine(site.Root, "c.png"))) Assert.Equal(new Size(50, 40), cut.Size);
+            gallery["__EVENTARGUMENT"] = "GoToFolder:/";
+            Assert.DoesNotContain(">bin</div>", b.Post(page, gallery));
+            gallery["__EVENTARGUMENT"] = "";
+            gallery["__CURRENTPATH"] = "/uploadfiles/..";
+            Assert.DoesNotContain(">bin</div>", b.Post(page, gallery));
+            gallery["__EVENTARGUMENT"] = "CreateFolder:a'b";
+            gallery["__CURRENTPATH"] = "/uploadfiles";
+            Assert.DoesNotContain("a'b", b.Post(page, gallery));
+            gallery["__EVENTARGUMENT"] = "";
+            gallery["__CURRENTPATH"] = "/uploadfiles/a'b";
+            Assert.Contains("value='/uploadfiles/a&#39;b'", b.Post(page, gallery));
             b.Post(page, new Dictionary<string, string> { { "__EVENTTARGET", "ObvalorImageGallery" }, { "__EVENTARGUMENT", "DeleteFolder:test_pics" }, { "__CURRENTPATH", "/uploadfiles" } });
             Assert.False(Directory.Exists(dir));
         }

@@ -325,6 +325,17 @@ namespace QuareNor.Pack.Upload
         }
         #endregion
         /// <summary>
+        /// 路径是否在上传目录内
+        /// </summary>
+        /// <param name="path">路径</param>
+        /// <returns></returns>
+        private bool IsInUploadPath(string path)
+        {
+            string folderpath = HttpContext.Current.Server.MapPath("/");
+            string uploadpath = Path.GetFullPath((folderpath + UploadPath.Trim()).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return (Path.GetFullPath((folderpath + path).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(uploadpath, StringComparison.Ordinal);
+        }
+        /// <summary>
         /// 初始化图片列表
         /// </summary>
         /// <param name="path">路径</param>
@@ -348,7 +359,7 @@ namespace QuareNor.Pack.Upload
                 string PrePath = path.Substring(0, path.LastIndexOf('/'));
 
                 sb.Append("<div class=\"thumbnail\">");
-                sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this);\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + RootPath.Trim() + "','" + PrePath + "');\">");
+                sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this);\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + RootPath.Trim() + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(PrePath)) + "');\">");
                 sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.up.gif\" title=\"向上\" unselectable=\"on\" align=\"absmiddle\" vspace=\"26\" />");
                 sb.Append("</div>");
                 sb.Append("<div class=\"titleHolder\">向上</div>");
@@ -362,10 +373,10 @@ namespace QuareNor.Pack.Upload
                 if (NewImage.Name != "Thumbs.db")
                 {
                     sb.Append("<div class=\"thumbnail\">");
-                    sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this,'" + NewImage.Name + "');\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + path + "','" + path + "/" + NewImage.Name + "');\">");
-                    sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.big.gif\" title=\"" + path + "/" + NewImage.Name + "\" unselectable=\"on\" align=\"absmiddle\" vspace=\"19\" />");
+                    sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(NewImage.Name)) + "');\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path + "/" + NewImage.Name)) + "');\">");
+                    sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.big.gif\" title=\"" + HttpUtility.HtmlAttributeEncode(path + "/" + NewImage.Name) + "\" unselectable=\"on\" align=\"absmiddle\" vspace=\"19\" />");
                     sb.Append("</div>");
-                    sb.Append("<div class=\"titleHolder\">" + NewImage.Name + "</div>");
+                    sb.Append("<div class=\"titleHolder\">" + HttpUtility.HtmlEncode(NewImage.Name) + "</div>");
                     sb.Append("</div>");
                 }
             }
@@ -382,15 +393,15 @@ namespace QuareNor.Pack.Upload
                         sb.Append("<div class=\"thumbnail\">");
                         if (IsFullScreen == "true")
                         {
-                            sb.Append("<div id='imgr" + i + "' class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage('imgr" + i + "','" + path + "','" + NewImage.Name + "','" + NewImage.Length + " KB');\">");
+                            sb.Append("<div id='imgr" + i + "' class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage('imgr" + i + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(NewImage.Name)) + "','" + NewImage.Length + " KB');\">");
                         }
                         else
                         {
-                            sb.Append("<div id='imgr" + i + "' class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage('imgr" + i + "','" + path + "','" + NewImage.Name + "','" + NewImage.Length + " KB');\" ondblclick=\"Obvalor_InsertImage(" + ClientObjectString + ");\">");
+                            sb.Append("<div id='imgr" + i + "' class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage('imgr" + i + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(NewImage.Name)) + "','" + NewImage.Length + " KB');\" ondblclick=\"Obvalor_InsertImage(" + ClientObjectString + ");\">");
                         }
-                        sb.Append("<img id='cimgr" + i + "' src=\"" + path + "/" + NewImage.Name + "\" alt='" + NewImage.Name + "' unselectable=\"on\" align=\"absmiddle\" width=\"100\" height=\"71\" vspace=\"5\" />");
+                        sb.Append("<img id='cimgr" + i + "' src=\"" + HttpUtility.HtmlAttributeEncode(path + "/" + NewImage.Name) + "\" alt='" + HttpUtility.HtmlAttributeEncode(NewImage.Name) + "' unselectable=\"on\" align=\"absmiddle\" width=\"100\" height=\"71\" vspace=\"5\" />");
                         sb.Append("</div>");
-                        sb.Append("<div class=\"titleHolder\">" + NewImage.Name + "</div>");
+                        sb.Append("<div class=\"titleHolder\">" + HttpUtility.HtmlEncode(NewImage.Name) + "</div>");
                         sb.Append("</div>");
                     }
                 }
@@ -456,7 +467,7 @@ namespace QuareNor.Pack.Upload
                     {
                         //返回文件夹
                         prefix = "GoToFolder:";
-                        path = args.Substring(prefix.Length);
+                        path = IsInUploadPath(args.Substring(prefix.Length)) ? args.Substring(prefix.Length) : _currentpath;
                     }
                     _aguiimagegallery = InitFileInfoList(path);
                 }
@@ -473,6 +484,11 @@ namespace QuareNor.Pack.Upload
         /// <param name="path">路径</param>
         private void CreatFolder(string name, string path)
         {
+            //文件夹名不能含路径
+            if (name.IndexOfAny(new char[] { '/', '\\' }) >= 0 || name == "..")
+            {
+                return;
+            }
             string folderpath = HttpContext.Current.Server.MapPath("/");
             folderpath += path.Replace("/", "\\");
             //文件夹列表     
@@ -583,8 +599,8 @@ namespace QuareNor.Pack.Upload
             folderpath += path.Replace("/", "\\");
             string filepath = folderpath + "\\" + paramarr[0];
 
-            //执行裁剪处理
-            bool flg = Thumbnail.MakeThumbnailImage(filepath, filepath, int.Parse(param[2]), int.Parse(param[3]), int.Parse(param[2]), int.Parse(param[3]), int.Parse(param[0]), int.Parse(param[1]));
+            //执行裁剪处理（文件名不能含路径）
+            bool flg = paramarr[0].IndexOfAny(new char[] { '/', '\\' }) < 0 && Thumbnail.MakeThumbnailImage(filepath, filepath, int.Parse(param[2]), int.Parse(param[3]), int.Parse(param[2]), int.Parse(param[3]), int.Parse(param[0]), int.Parse(param[1]));
 
             if (flg)
             {
@@ -840,6 +856,11 @@ namespace QuareNor.Pack.Upload
             }
 
             _currentpath = HttpContext.Current.Request.Form["__CURRENTPATH"] == null ? "" : HttpContext.Current.Request.Form["__CURRENTPATH"].Trim();
+            //当前路径须在上传目录内
+            if (_currentpath != "" && !IsInUploadPath(_currentpath))
+            {
+                _currentpath = "";
+            }
 
             _watertext = WaterText.Trim();
 
@@ -854,7 +875,7 @@ namespace QuareNor.Pack.Upload
                 string filepath = Utils.GetCookie("QuareNor_FilePath");
                 if (filepath != "")
                 {
-                    if (Directory.Exists(HttpContext.Current.Server.MapPath("~/" + filepath.TrimStart('/'))))
+                    if (IsInUploadPath(filepath) && Directory.Exists(HttpContext.Current.Server.MapPath("~/" + filepath.TrimStart('/'))))
                     {
                         currentpath = filepath;
                     }
@@ -1065,7 +1086,7 @@ namespace QuareNor.Pack.Upload
             tmpstr = tmpstr.Replace("$'$", "\"");
             tmpstr = tmpstr.Replace("$RootPath$", RootPath.Trim());
             tmpstr = tmpstr.Replace("$ObvalorImageGallery$", _aguiimagegallery);
-            tmpstr = tmpstr.Replace("$CurrentPath$", _currentpath);
+            tmpstr = tmpstr.Replace("$CurrentPath$", HttpUtility.HtmlAttributeEncode(_currentpath));
 
             tmpstr = (IsFullScreen == "true" ? tmpstr.Replace("$IsFullScreen$", "display:none;") : tmpstr.Replace("$IsFullScreen$", ""));
             tmpstr = (IsWaterImage == "true" ? tmpstr.Replace("$IsWaterImage$", " checked='checked'") : tmpstr.Replace("$IsWaterImage$", ""));
