@@ -285,6 +285,13 @@ namespace Pelnolia.Pack.Upload
                 return false;
             }
         }
+        // 路径是否在上传目录内
+        private bool IsInUploadPath(string path)
+        {
+            string apppath = HttpContext.Current.Server.MapPath("/");
+            string uploadpath = Path.GetFullPath((apppath + UploadPath.Trim()).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return (Path.GetFullPath((apppath + path).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(uploadpath, StringComparison.Ordinal);
+        }
         // 从指定路径中读取图片列表
         private string InitFileInfoList(string path)
         {
@@ -304,7 +311,7 @@ namespace Pelnolia.Pack.Upload
             {
                 string pathup = path.Substring(0, path.LastIndexOf('/'));
                 sb.Append("<div class=\"thumbnail\">");
-                sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this);\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + RootPath.Trim() + "','" + pathup + "');\">");
+                sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this);\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + RootPath.Trim() + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(pathup)) + "');\">");
                 sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.up.gif\" title=\"向上\" unselectable=\"on\" align=\"absmiddle\" vspace=\"26\" />");
                 sb.Append("</div>");
                 sb.Append("<div class=\"titleHolder\">向上</div>");
@@ -317,10 +324,10 @@ namespace Pelnolia.Pack.Upload
                 if (mfile.Name != "Thumbs.db")
                 {
                     sb.Append("<div class=\"thumbnail\">");
-                    sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this,'" + mfile.Name + "');\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + path + "','" + path + "/" + mfile.Name + "');\">");
-                    sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.big.gif\" title=\"" + path + "/" + mfile.Name + "\" unselectable=\"on\" align=\"absmiddle\" vspace=\"19\" />");
+                    sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_FolderClick(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(mfile.Name)) + "');\" ondblclick=\"Obvalor_GoToFolder('ObvalorImageGallery','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path + "/" + mfile.Name)) + "');\">");
+                    sb.Append("<img src=\"" + RootPath.Trim() + "images/folder.big.gif\" title=\"" + HttpUtility.HtmlAttributeEncode(path + "/" + mfile.Name) + "\" unselectable=\"on\" align=\"absmiddle\" vspace=\"19\" />");
                     sb.Append("</div>");
-                    sb.Append("<div class=\"titleHolder\">" + mfile.Name + "</div>");
+                    sb.Append("<div class=\"titleHolder\">" + HttpUtility.HtmlEncode(mfile.Name) + "</div>");
                     sb.Append("</div>");
                 }
             }
@@ -337,15 +344,15 @@ namespace Pelnolia.Pack.Upload
                         sb.Append("<div class=\"thumbnail\">");
                         if (IsFullScreen == "true") // 预览图片前是否调用图片编辑器
                         {
-                            sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage(this,'" + path + "','" + mfile.Name + "','" + mfile.Length + " KB');\">");  // 是 
+                            sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(mfile.Name)) + "','" + mfile.Length + " KB');\">");  // 是 
                         }
                         else
                         {
-                            sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage(this,'" + path + "','" + mfile.Name + "','" + mfile.Length + " KB');\" ondblclick=\"Obvalor_InsertImage(" + ClientObjectString + ");\">");//否
+                            sb.Append("<div class=\"imageholder\" unselectable=\"on\" onclick=\"Obvalor_PreviewImage(this,'" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(path)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(mfile.Name)) + "','" + mfile.Length + " KB');\" ondblclick=\"Obvalor_InsertImage(" + ClientObjectString + ");\">");//否
                         }
-                        sb.Append("<img src=\"" + path + "/" + mfile.Name + "\" title=\"" + path + mfile.Name + "\" unselectable=\"on\" align=\"absmiddle\" width=\"100\" height=\"71\" vspace=\"5\" />");
+                        sb.Append("<img src=\"" + HttpUtility.HtmlAttributeEncode(path + "/" + mfile.Name) + "\" title=\"" + HttpUtility.HtmlAttributeEncode(path + mfile.Name) + "\" unselectable=\"on\" align=\"absmiddle\" width=\"100\" height=\"71\" vspace=\"5\" />");
                         sb.Append("</div>");
-                        sb.Append("<div class=\"titleHolder\">" + mfile.Name + "</div>");
+                        sb.Append("<div class=\"titleHolder\">" + HttpUtility.HtmlEncode(mfile.Name) + "</div>");
                         sb.Append("</div>");
                     }
                 }
@@ -394,7 +401,7 @@ namespace Pelnolia.Pack.Upload
                     else if (__EVENTARGUMENT.StartsWith("GoToFolder:"))
                     {
                         names = "GoToFolder:";
-                        cpath = __EVENTARGUMENT.Substring(names.Length);
+                        cpath = IsInUploadPath(__EVENTARGUMENT.Substring(names.Length)) ? __EVENTARGUMENT.Substring(names.Length) : _currentpath;
                     }
                     else if (__EVENTARGUMENT.StartsWith("UploadImage"))
                     {
@@ -417,6 +424,11 @@ namespace Pelnolia.Pack.Upload
         //创建一个目录
         private void CreatFolder(string name, string path)
         {
+            //目录名不能含路径
+            if (name.IndexOfAny(new char[] { '/', '\\' }) >= 0 || name == "..")
+            {
+                return;
+            }
             string apppath = HttpContext.Current.Server.MapPath("/");
             apppath += path.Replace("/", "\\");
             string[] folders = Directory.GetDirectories(apppath);
@@ -726,6 +738,11 @@ namespace Pelnolia.Pack.Upload
             }
             //返回上次浏览路径
             _currentpath = HttpContext.Current.Request.Form["__CURRENTPATH"] == null ? "" : HttpContext.Current.Request.Form["__CURRENTPATH"].Trim();
+            //当前路径须在上传目录内
+            if (_currentpath != "" && !IsInUploadPath(_currentpath))
+            {
+                _currentpath = "";
+            }
             _watertext = WaterText.Trim();
             if (_currentpath != "")
             {
@@ -958,7 +975,7 @@ namespace Pelnolia.Pack.Upload
             newString = newString.Replace("$'$", "\"");
             newString = newString.Replace("$RootPath$", RootPath.Trim());
             newString = newString.Replace("$ObvalorImageGallery$", _aguiimagegallery);
-            newString = newString.Replace("$CurrentPath$", _currentpath);
+            newString = newString.Replace("$CurrentPath$", HttpUtility.HtmlAttributeEncode(_currentpath));
             //是否需要全屏
             newString = IsFullScreen == "true" ? newString.Replace("$IsFullScreen$", "display:none;") : newString.Replace("$IsFullScreen$", "");
             //是否默认添加水印
