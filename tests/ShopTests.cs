@@ -179,6 +179,7 @@ namespace QuareNor.Tests
             Assert.Contains("\"count\":4", Ajax(b, "a", "shw_cart"));
             string line = Value("select id from shp_cart where goods_id=" + a);
             Assert.Contains("该商品库存不够9", Ajax(b, "a", "upt_cart", "id", line, "sum", "9"));
+            Assert.Contains("请从正确的地址购买商品", Ajax(b, "a", "upt_cart", "id", line, "sum", "-1"));
             Assert.Equal(Ok, Ajax(b, "a", "upt_cart", "id", line, "sum", "4"));
             Assert.Equal("200", Value("select [money] from shp_cart where id=" + line));
             string other;

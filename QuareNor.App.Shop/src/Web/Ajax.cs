@@ -104,7 +104,7 @@ namespace QuareNor.App.Shop.Web {
                 int.TryParse(context.Request["sum"], out quantity);
 
                 //购物车参数
-                if (cart_id == 0) return "{\"success\": false, \"error\": \"请从正确的地址购买商品！\"}";
+                if (cart_id == 0 || quantity <= 0) return "{\"success\": false, \"error\": \"请从正确的地址购买商品！\"}";
 
                 //商城配置
                 ShopInfo shopInfo = ShopConfig.GetShopInfo();
