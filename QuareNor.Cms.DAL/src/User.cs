@@ -122,6 +122,10 @@ namespace QuareNor.Cms.DAL {
         /// 增加一条数据
         /// </summary>
         public bool Add(UserInfo model) {
+            //用户名为数字时登录会被当作编号，不予添加
+            if (QuareNor.Common.Utils.IsNumeric(model.GetField("username").ToString())) {
+                return false;
+            }
             if (QuareNor.Database.Common.Tables.Add(WebConfig.UsersTableName, model.GetDictionary())) {
                 newUserName = model.GetField("username").ToString();
                 allCount++;
