@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using QuareNor.Cms.Custom;
@@ -129,22 +132,22 @@ namespace QuareNor.Tests
         public void TheEncryptInterfaceIsSentThePasswordItHashes()
         {
             // the interface answers with the query it was asked with
-            var listener = new System.Net.HttpListener();
+            var listener = new HttpListener();
             listener.Prefixes.Add("http://localhost:2531/");
             listener.Start();
-            new System.Threading.Thread(() =>
+            new Thread(() =>
             {
                 try
                 {
                     while (true)
                     {
                         var c = listener.GetContext();
-                        byte[] answer = System.Text.Encoding.ASCII.GetBytes(c.Request.Url.Query);
+                        byte[] answer = Encoding.ASCII.GetBytes(c.Request.Url.Query);
                         c.Response.OutputStream.Write(answer, 0, answer.Length);
                         c.Response.Close();
                     }
                 }
-                catch (System.Net.HttpListenerException) { }
+                catch (HttpListenerException) { }
             }) { IsBackground = true }.Start();
             Apps.Enable(site);
             var admin = new Browser(site);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Text.RegularExpressions;
 using QuareNor.Database.Common.Simple;
 using Xunit;
@@ -187,8 +188,8 @@ namespace QuareNor.Tests
             Assert.Contains("该产品不在购物车中", Ajax(o, "a", "upt_cart", "id", line, "sum", "1"));
             Assert.Contains("删除购物车失败", Ajax(o, "a", "del_cart", "id", line));
             Assert.Equal("4", Value("select [quantity] from shp_cart where id=" + line));
-            var w = new System.Net.WebClient();
-            w.Headers[System.Net.HttpRequestHeader.Referer] = "http://localhost.elsewhere.example/";
+            var w = new WebClient();
+            w.Headers[HttpRequestHeader.Referer] = "http://localhost.elsewhere.example/";
             Assert.Contains("非法请求", w.DownloadString(site.Url("/shop/ajax.ashx?a=shw_cart")));
             Assert.Contains("共 2 种 5 件商品，积分 13，合计 ￥220", b.Get("/shop/shoppingcart.aspx"));
             Assert.Contains("\"success\": true", Ajax(b, "a", "del_cart", "id", line));

@@ -138,9 +138,9 @@ namespace QuareNor.Tests
             NewMember(site, out name);
             Assert.Contains("alert(\"注册失败!\")", Register(new Browser(site), name));
             Assert.Contains("注册失败，验证码错误！", Register(new Browser(site), name + "c", captcha: false));
+            Assert.Equal(0, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "c'")));
             string digits = new Random().Next(100000000, 999999999).ToString();
             Assert.Contains("alert(\"注册失败!\")", Register(new Browser(site), digits));
-            Assert.Equal(0, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "c'")));
             Assert.Equal(1, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "'")));
         }
 

@@ -289,8 +289,8 @@ namespace Pelnolia.Pack.Upload
         private bool IsInUploadPath(string path)
         {
             string apppath = HttpContext.Current.Server.MapPath("/");
-            string uploadpath = Path.GetFullPath((apppath + UploadPath.Trim()).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            return (Path.GetFullPath((apppath + path).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(uploadpath, StringComparison.Ordinal);
+            string uploadpath = Path.GetFullPath((apppath + UploadPath.Trim() + "/").Replace("\\", "/"));
+            return Path.GetFullPath((apppath + path + "/").Replace("\\", "/")).StartsWith(uploadpath, StringComparison.Ordinal);
         }
         // 从指定路径中读取图片列表
         private string InitFileInfoList(string path)

@@ -332,8 +332,8 @@ namespace QuareNor.Pack.Upload
         private bool IsInUploadPath(string path)
         {
             string folderpath = HttpContext.Current.Server.MapPath("/");
-            string uploadpath = Path.GetFullPath((folderpath + UploadPath.Trim()).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            return (Path.GetFullPath((folderpath + path).Replace("\\", "/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(uploadpath, StringComparison.Ordinal);
+            string uploadpath = Path.GetFullPath((folderpath + UploadPath.Trim() + "/").Replace("\\", "/"));
+            return Path.GetFullPath((folderpath + path + "/").Replace("\\", "/")).StartsWith(uploadpath, StringComparison.Ordinal);
         }
         /// <summary>
         /// 初始化图片列表
