@@ -55,6 +55,8 @@ namespace QuareNor.Tests
             Assert.Contains("已存在", AddAdmin(b, "acc9", "0"));
             b.Submit("/admin/adminer/edit.aspx?username=acc9", "txtPass", "", "txtQq", "123", "ddlAge", "40", "ddlSex", "1", "ddlPower", "0", "btnUpdate", "修改");
             Assert.Equal("123", Single("select [qq] from [qn_adminer] where [username]='acc9'"));
+            SiteProcess.Use(site);
+            Assert.Equal("acc9", new QuareNor.Cms.BLL.Adminer().GetAdminerInfoByNo(Single("select [no] from [qn_adminer] where [username]='acc9'")).username);
             var n = new Browser(site);
             n.LoginAdmin("acc9", "pw9");
             Assert.EndsWith("/admin/default.aspx", n.LastUri.AbsolutePath.ToLower());

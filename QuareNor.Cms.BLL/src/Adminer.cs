@@ -78,7 +78,7 @@ namespace QuareNor.Cms.BLL
         }
         public AdminerInfo GetAdminerInfoByNo(string no)
         {
-            return dal.GetAdminerInfo(no);
+            return dal.GetAdminerInfoByNo(no);
         }
 
         public bool Login(string name, string pass, out string err)

@@ -112,6 +112,12 @@ namespace QuareNor.Cms.DAL
             return dr == null ? null : ToModel(dr);
         }
 
+        public AdminerInfo GetAdminerInfoByNo(string no)
+        {
+            DataRow dr = DalHelper.GetRow(currTableName, " and [no]=" + SqlHelper.FieldFilter(no));
+            return dr == null ? null : ToModel(dr);
+        }
+
         /// <summary>
         /// 登录,成功后管理员实体存入Session["QuareNor_Adminer"]
         /// </summary>
