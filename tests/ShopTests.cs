@@ -196,6 +196,8 @@ namespace QuareNor.Tests
             Assert.Contains("\"count\":1", Ajax(b, "a", "shw_cart"));
             Assert.Contains("\"success\": true", Ajax(b, "a", "del_cart", "id", "-1"));
             Assert.Contains("\"count\":0", Ajax(b, "a", "shw_cart"));
+            Assert.Equal(Ok, Ajax(b, "a", "add_cart", "id", Goods("购物车贴纸", 0.5, 5), "sum", "1"));
+            Assert.Equal(0.5, new QuareNor.App.Shop.BLL.Cart().GetMoneyTotal(int.Parse(Value("select id from qn_user where username='" + name + "'"))));
         }
 
         [Fact]

@@ -76,7 +76,7 @@ namespace QuareNor.App.Shop.BLL
         /// </summary>
         public int GetQuantityTotal(int userId)
         {
-            return dal.GetTotal("quantity", " and user_id=" + userId);
+            return (int)dal.GetTotal("quantity", " and user_id=" + userId);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace QuareNor.App.Shop.BLL
         /// </summary>
         /// <param name="userId"></param>
         /// <returns></returns>
-        public int GetMoneyTotal(int userId)
+        public double GetMoneyTotal(int userId)
         {
             return dal.GetTotal("money", " and user_id=" + userId);
         }

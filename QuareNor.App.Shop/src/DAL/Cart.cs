@@ -175,11 +175,11 @@ namespace QuareNor.App.Shop.DAL{
 		/// <summary>
 		/// 获得总和
 		/// </summary>
-		public int GetTotal(string colName,string andWhere)
+		public double GetTotal(string colName,string andWhere)
 		{
 			string s = "select sum(" + colName + ") from [" + currTableName + "] where 1=1 " + andWhere;
 			object obj = DbHelper.GetSingle(s);
-			return (obj==null||obj==DBNull.Value)?0:int.Parse(obj.ToString());
+			return (obj==null||obj==DBNull.Value)?0:double.Parse(obj.ToString());
 		}
 		#endregion  BasicMethod
 
