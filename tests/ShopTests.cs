@@ -165,6 +165,11 @@ namespace QuareNor.Tests
             var member = Member(0, out name);
             Assert.Contains("搜索音箱</a> ￥60", member.Get(q + "&p=50-100"));
             Assert.DoesNotContain("搜索音箱</a> ￥", member.Get(q + "&p=101-200"));
+            Goods("搜索功放", 100.5, 10);
+            Goods("搜索功放", 300, 10);
+            q = "/shop/search.aspx?q=" + Uri.EscapeDataString("搜索功放");
+            Assert.Contains("搜索功放</a> ￥100.5", member.Get(q + "&p=101-200"));
+            Assert.Contains("搜索功放</a> ￥300", member.Get(q + "&p=300"));
         }
 
         [Fact]

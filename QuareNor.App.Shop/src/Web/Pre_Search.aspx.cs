@@ -136,17 +136,14 @@ namespace QuareNor.App.Shop.Web
                         case "50-100":
                             andWhere = "and ext_price<100 and ext_price>=50";
                             break;
-                        // Ranges start at 101 and 201, so a price from 100 up to 101, or from 200
-                        // up to 201, falls in no range. "300" uses a strict greater-than, so a
-                        // price of exactly 300 is also excluded.
                         case "101-200":
-                            andWhere = "and ext_price<200 and ext_price>=101";
+                            andWhere = "and ext_price<200 and ext_price>=100";
                             break;
                         case "201-300":
-                            andWhere = "and ext_price<300 and ext_price>=201";
+                            andWhere = "and ext_price<300 and ext_price>=200";
                             break;
                         case "300":
-                            andWhere = "and ext_price>300";
+                            andWhere = "and ext_price>=300";
                             break;
                         default://不存在价格区间
                             break;
