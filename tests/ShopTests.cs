@@ -269,6 +269,11 @@ namespace QuareNor.Tests
             admin.Submit("/admin/shop/orderedit.aspx?id=" + id, "txtDelName", "EMS", "txtDelNo", "E1", "btnSend", "发货");
             Assert.Equal("发货失败，发货错误：客户还未付款！", CommentFormTests.Message(admin));
             Assert.Equal("0", LastOrder(name, "state"));
+            string cod;
+            var c = Member(0, out cod);
+            Assert.Equal(Ok, Order(c, Goods("货到付款台灯", 80, 10), 1, delivery, "-1"));
+            Assert.Equal("1", LastOrder(cod, "state"));
+            Assert.Equal(0, Money(cod));
         }
 
         [Fact]

@@ -61,8 +61,9 @@ namespace QuareNor.App.Shop.DAL
             }
             double moneyHave = double.Parse(moneyOld);
             // The balance is checked against the money argument, not the order's stored amount.
-            // The same argument is deducted and written to the order.
-            if (moneyHave < money) { error = "会员" + model.user_id + "余额不够！"; return false; }
+            // The same argument is deducted and written to the order. A cash-on-delivery order
+            // (negative payonline_id) takes nothing from the balance, so it needs none.
+            if (model.payonline_id >= 0 && moneyHave < money) { error = "会员" + model.user_id + "余额不够！"; return false; }
             #endregion
 
             #region sql语句
