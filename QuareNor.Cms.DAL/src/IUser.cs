@@ -645,9 +645,12 @@ namespace QuareNor.Cms.DAL
         public static string GetOnlineFormat(string htmlFormat)
         {
             StringBuilder sb = new StringBuilder();
-            foreach (KeyValuePair<string, string> kvp in dicUserOnlines)
+            lock (lockHelper)
             {
-                sb.Append(string.Format(htmlFormat, kvp.Value.Substring(0, 1), kvp.Key));
+                foreach (KeyValuePair<string, string> kvp in dicUserOnlines)
+                {
+                    sb.Append(string.Format(htmlFormat, kvp.Value.Substring(0, 1), kvp.Key));
+                }
             }
             return sb.ToString();
         }
@@ -682,7 +685,7 @@ namespace QuareNor.Cms.DAL
         {
             //应用程序结束(Application_End)时没有当前请求
             if (HttpContext.Current != null) HttpContext.Current.Application[user_visit_count] = 0;
-            dicUserOnlines.Clear();
+            lock (lockHelper) dicUserOnlines.Clear();
         }
 
 
@@ -692,11 +695,14 @@ namespace QuareNor.Cms.DAL
         public static void DelOnlineUser(string tUsername, string SessionID)
         {
             string tmpValue;
-            if (dicUserOnlines.TryGetValue(tUsername, out tmpValue))
+            lock (lockHelper)
             {
-                if (tmpValue.Substring(1) == SessionID)
+                if (dicUserOnlines.TryGetValue(tUsername, out tmpValue))
                 {
-                    dicUserOnlines.Remove(tUsername);
+                    if (tmpValue.Substring(1) == SessionID)
+                    {
+                        dicUserOnlines.Remove(tUsername);
+                    }
                 }
             }
         }
