@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
@@ -11,7 +12,7 @@ namespace QuareNor.Cms.DAL {
     public class User {
         #region 获得类的变量
         private static readonly DataTable userTable = null;
-        private static Dictionary<string, string> userNames = null;
+        private static ConcurrentDictionary<string, string> userNames = null;
         public static readonly int fakeCount = 0;
         public static int allCount = 0;
         public static string newUserName = "";
@@ -27,7 +28,7 @@ namespace QuareNor.Cms.DAL {
             #endregion
 
             #region 加载缓存
-            userNames = new Dictionary<string, string>();
+            userNames = new ConcurrentDictionary<string, string>();
             #endregion
 
             #region 加载虚假总数
@@ -290,7 +291,7 @@ namespace QuareNor.Cms.DAL {
             object obj = QuareNor.Database.Common.Simple.DbHelper.GetSingle(sql);
             if (obj != null && obj.ToString() != "") {
                 if (saveNow) {
-                    userNames.Add(System.Web.HttpContext.Current.Session.SessionID, idOrMameText);
+                    userNames.TryAdd(System.Web.HttpContext.Current.Session.SessionID, idOrMameText);
                 }
                 string sessionKey = WebConfig.SessionUser;
                 if (System.Web.HttpContext.Current.Session[sessionKey] != null) {
@@ -332,7 +333,7 @@ namespace QuareNor.Cms.DAL {
         public void Logout() {
             if (WebConfig.UsersUnityLogin) {
                 if (userNames.ContainsKey(System.Web.HttpContext.Current.Session.SessionID)) {
-                    userNames.Remove(System.Web.HttpContext.Current.Session.SessionID);
+                    userNames.TryRemove(System.Web.HttpContext.Current.Session.SessionID, out _);
                 }
             }
             string sessionKey = WebConfig.SessionUser;
@@ -386,7 +387,7 @@ namespace QuareNor.Cms.DAL {
             dt = QuareNor.Database.Common.Simple.DbHelper.GetDataTable(sql);
             if (dt.Rows.Count > 0) {
                 if (saveNow) {
-                    userNames.Add(System.Web.HttpContext.Current.Session.SessionID, idOrMameText);
+                    userNames.TryAdd(System.Web.HttpContext.Current.Session.SessionID, idOrMameText);
                 }
                 string sessionKey = WebConfig.SessionUser;
                 if (System.Web.HttpContext.Current.Session[sessionKey] != null) {
@@ -429,7 +430,7 @@ namespace QuareNor.Cms.DAL {
                 bool result = false;
                 foreach (string id in sessionids) {
                     if (userNames.ContainsKey(id)) {
-                        userNames.Remove(id);
+                        userNames.TryRemove(id, out _);
                         result = true;
                     }
                 }
