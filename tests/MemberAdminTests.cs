@@ -161,6 +161,8 @@ namespace QuareNor.Tests
                 var b = new Browser(site);
                 UCenterTests.LoginMember(b, name);
                 Assert.EndsWith("/ucenter/index.aspx", b.LastUri.AbsolutePath);
+                listener.Stop();
+                Assert.Contains("注册异常", UCenterTests.Register(new Browser(site), name + "x"));
             }
             finally
             {

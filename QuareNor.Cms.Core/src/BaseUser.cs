@@ -774,7 +774,8 @@ namespace QuareNor.Cms.Core
             }
             catch
             {
-                return "";
+                // A failed hash is passed on: an empty one would match an empty stored password.
+                throw;
             }
         }
 

@@ -809,7 +809,8 @@ namespace QuareNor.Cms.DAL
             }
             catch
             {
-                return "";
+                // A failed hash is passed on: an empty one would match an empty stored password.
+                throw;
             }
         }
 

@@ -539,7 +539,8 @@ namespace QuareNor.Cms.DAL {
                         return Encrypter.MD5(hashText);
                 }
             } catch {
-                return "";
+                // A failed hash is passed on: an empty one would match an empty stored password.
+                throw;
             }
         }
         #endregion
