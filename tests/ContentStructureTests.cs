@@ -96,6 +96,9 @@ namespace QuareNor.Tests
             string edit = b.Get("/admin/channel/edit.aspx?id=" + id);
             Assert.Contains("name=\"dat_color\"", edit);
             Assert.Contains("{\"dat_color\":\"red\"}", edit);
+            b.Submit("/admin/channel/edit.aspx?id=" + id, "txtName", "单页t4", "txtOrder", "94000", "txtTag", "", "txtUrl", "/t4/",
+                "ddlSysModel", "1", "cbxIsSingle", "on", "dat_color", "red,blue:x", "btnEdit", "修改");
+            Assert.Contains("{\"dat_color\":\"red\\u002cblue\\u003ax\"}", b.Get("/admin/channel/edit.aspx?id=" + id));
 
             string list = b.Submit("/admin/channel/update.aspx?id=" + id, "txtText", "关键字", "txtDescription", "描述", "fckBox", "<p>t4内容</p>", "btnEdit", "修改");
             Assert.Contains("update.aspx?id=" + id, list);
