@@ -226,6 +226,16 @@ namespace QuareNor.Tests
             Assert.Contains("上传成功", Upload(b, page, "UploadImage:true,true", "/uploadfiles/test_pics", "a.png", png.ToArray()));
             Assert.Contains("不是图片类型", Upload(b, page, "UploadImage:false,false", "/uploadfiles/test_pics", "b.png", new byte[] { 1, 2, 3 }));
             Assert.True(File.Exists(Path.Combine(dir, "a_small.png")));
+            Assert.Contains("格式不正确", Upload(b, page, "UploadImage:false,false", "/uploadfiles/test_pics", "noext", png.ToArray()));
+            // an 8-bit GIF takes the watermark with its transparency
+            var gif = new MemoryStream();
+            using (var bmp = new Bitmap(40, 40)) { using (var g = Graphics.FromImage(bmp)) g.Clear(Color.White); bmp.Save(gif, ImageFormat.Gif); }
+            string mark = Path.Combine(dir, "mark.png"), marked = Path.Combine(dir, "w.gif");
+            using (var m = new Bitmap(10, 10)) { using (var g = Graphics.FromImage(m)) g.Clear(Color.Blue); m.Save(mark, ImageFormat.Png); }
+            gif.Position = 0;
+            var water = new QuareNor.Pack.Imager.WaterMark { WaterImagePath = mark, SavePath = marked, ImgStream = gif, Waterstatus = 5, Transparency = 5, Quality = 80 };
+            Assert.Equal("", water.SaveImageWater());
+            using (var w = new Bitmap(marked)) Assert.NotEqual(Color.Blue.ToArgb(), w.GetPixel(20, 20).ToArgb());
             b.Post(page, new Dictionary<string, string> { { "__EVENTTARGET", "ObvalorImageGallery" }, { "__EVENTARGUMENT", "CutImage:a.png:10,10,50,40" }, { "__CURRENTPATH", "/uploadfiles/test_pics" } });
             using (var cut = Image.FromFile(Path.Combine(dir, "a.png"))) Assert.Equal(new Size(50, 40), cut.Size);
             var gallery = new Dictionary<string, string> { { "__EVENTTARGET", "ObvalorImageGallery" }, { "__EVENTARGUMENT", "CreateFolder:../outside9" }, { "__CURRENTPATH", "/uploadfiles" } };

@@ -401,14 +401,9 @@ namespace QuareNor.Pack.Imager
                     copyGraphics.CompositingQuality = CompositingQuality.HighQuality;
                     copyGraphics.DrawImage(image, 0, 0);
                 }
-                Graphics bitmapGraphics = Graphics.FromImage(bitmap);
-                bitmapGraphics.DrawImage(waterImage, new Rectangle(x, y, waterImage.Width, waterImage.Height), 0, 0, waterImage.Width, waterImage.Height, GraphicsUnit.Pixel);
-                bitmap.Save(savePath);
-                bitmapGraphics.Dispose();
-                bitmap.Dispose();
+                // The copy takes the watermark below, with its size check, colour remap and transparency.
                 image.Dispose();
-                waterImage.Dispose();
-                return "";
+                image = bitmap;
             }
             Graphics graphics = Graphics.FromImage(image);
             if ((waterImage.Height >= image.Height) || (waterImage.Width >= image.Width))

@@ -276,7 +276,7 @@ namespace QuareNor.Pack.Upload
         {
             get
             {
-                string tmpstr = ((string)ViewState["ClientObjectString"]).Trim();
+                string tmpstr = ((string)ViewState["ClientObjectString"] ?? "").Trim();
                 if (tmpstr != "" || ClientObjectType != "")
                 {
                     tmpstr = "'" + tmpstr +"','"+
@@ -650,6 +650,8 @@ namespace QuareNor.Pack.Upload
 
             sb.Append("上传状态<hr color=\"red\" />");
             int SuccessNo = 0;
+            //缩略图大小为"0"时不生成缩略图
+            if (!ThumbnailSize.Contains("*")) isthumbnail = "false";
 
             for (int i = 0; i < uploadFiles.Count; i++)
             {
@@ -665,6 +667,7 @@ namespace QuareNor.Pack.Upload
                 string filenameThumbnail;
 
                 int index = filename.LastIndexOf(".");
+                if (index < 0) index = filename.Length;   //无后缀名的文件后缀为空，不被允许
                 string ExtName = (filename.Substring(index).ToLower());
                 filenameThumbnail = filename.Substring(0, index) + "_small" + ExtName;
 
