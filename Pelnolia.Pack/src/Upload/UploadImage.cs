@@ -125,7 +125,7 @@ namespace Pelnolia.Pack.Upload
             get
             {
                 string s = (string)ViewState["ObvalorWaterPostion"];
-                return (s == null) ? String.Empty : (s);
+                return (s == null) ? "9" : (s);
             }
             set
             {
