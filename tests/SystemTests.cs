@@ -227,6 +227,9 @@ namespace QuareNor.Tests
             Assert.Contains("不是图片类型", Upload(b, page, "UploadImage:false,false", "/uploadfiles/test_pics", "b.png", new byte[] { 1, 2, 3 }));
             Assert.True(File.Exists(Path.Combine(dir, "a_small.png")));
             Assert.Contains("格式不正确", Upload(b, page, "UploadImage:false,false", "/uploadfiles/test_pics", "noext", png.ToArray()));
+            Save(b, Config, "btnAttachment", "rblWatermarkType", "2");
+            try { Assert.Contains("上传失败", Upload(b, page, "UploadImage:true,true", "/uploadfiles/test_pics", "d.png", png.ToArray())); }
+            finally { Save(b, Config, "btnAttachment", "rblWatermarkType", "1"); }
             // an 8-bit GIF takes the watermark with its transparency
             var gif = new MemoryStream();
             using (var bmp = new Bitmap(40, 40)) { using (var g = Graphics.FromImage(bmp)) g.Clear(Color.White); bmp.Save(gif, ImageFormat.Gif); }

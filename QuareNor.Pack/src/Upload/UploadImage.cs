@@ -741,8 +741,8 @@ namespace QuareNor.Pack.Upload
                 {
                     file.SaveAs(fullFileName);
                 }
-                //生成缩略图
-                if (isthumbnail.Trim() == "true")
+                //生成缩略图(水印失败时图片未保存)
+                if (thisErrStatus == "" && isthumbnail.Trim() == "true")
                 {
                     string[] ThumbnailSizeArr = ThumbnailSize.Split('*');
                     Thumbnail.MakeThumbnailImage(fullFileName, fullFileNameThumbnail, int.Parse(ThumbnailSizeArr[0]), int.Parse(ThumbnailSizeArr[1]));
