@@ -82,7 +82,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
             QuareNor.Cms.Model.ChannelInfo info = bll.GetChannelInfo(infoId);
             info.title = this.txtName.Text.Trim();
             info.tag = this.txtTag.Text.Trim();
-            info.order = int.Parse(this.txtOrder.Text.Trim());
+            int order = 0; int.TryParse(this.txtOrder.Text.Trim(), out order);
+            info.order = order;
             info.url = this.txtUrl.Text.Trim();
             info.sys_model_id = int.Parse(this.ddlSysModel.SelectedValue);
             info.is_create_static = this.cbxCreateStatic.Checked;
