@@ -141,6 +141,7 @@ namespace QuareNor.Tests
             Assert.Equal(0, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "c'")));
             string digits = new Random().Next(100000000, 999999999).ToString();
             Assert.Contains("alert(\"注册失败!\")", Register(new Browser(site), digits));
+            Assert.Contains("alert(\"注册失败!\")", Register(new Browser(site), "o'" + name));
             Assert.Equal(1, Convert.ToInt32(DbHelper.GetSingle("select count(1) from [qn_user] where [username]='" + name + "'")));
         }
 
@@ -228,6 +229,8 @@ namespace QuareNor.Tests
         {
             string name;
             var b = NewMember(site, out name);
+            Assert.DoesNotContain("修改密码成功！", b.Submit("/ucenter/password.aspx", "txtCurrentPassword", "pass123", "txtNewPassword", "",
+                "txtConfirmNewPassword", "", "ibtnSubmit", "修改"));
             foreach (string old in new[] { "wrong", "pass123" })
             {
                 string html = b.Submit("/ucenter/password.aspx", "txtCurrentPassword", old, "txtNewPassword", "new456",

@@ -123,8 +123,8 @@ namespace QuareNor.Cms.DAL {
         /// 增加一条数据
         /// </summary>
         public bool Add(UserInfo model) {
-            //用户名为数字时登录会被当作编号，不予添加
-            if (QuareNor.Common.Utils.IsNumeric(model.GetField("username").ToString())) {
+            //用户名为数字时登录会被当作编号，含单引号时登录不受理，不予添加
+            if (QuareNor.Common.Utils.IsNumeric(model.GetField("username").ToString()) || model.GetField("username").ToString().Contains("'")) {
                 return false;
             }
             if (QuareNor.Database.Common.Tables.Add(WebConfig.UsersTableName, model.GetDictionary())) {
@@ -484,7 +484,7 @@ namespace QuareNor.Cms.DAL {
             if (idOrMame.Contains("'") || oldPass.Contains("'") || newPass.Contains("'")) {
                 return false;
             }
-            if (oldPass == newPass) {
+            if (oldPass == newPass || newPass.Trim() == "") {
                 return false;
             }
             string idOrMameText = StringHelper.SqlFilter(idOrMame);

@@ -42,8 +42,8 @@ namespace QuareNor.App.UCenter.Web
             }
             if (msgTitle == "")
             {
-                // ModifyPass is expected to check the current password itself; an empty new
-                // password that matches its confirmation is passed through unchanged.
+                // ModifyPass checks the current password itself, and refuses an empty new
+                // password.
                 modified = QuareNor.Cms.BLL.User.ModifyPass(base.GetUserName(), currentPassword, newPassword);
             }
             this.InitData();
