@@ -99,7 +99,8 @@ namespace QuareNor.Tests
             b.Submit("/admin/channel/edit.aspx?id=" + id, "txtName", "单页t4", "txtOrder", "94000", "txtTag", "", "txtUrl", "/t4/",
                 "ddlSysModel", "1", "cbxIsSingle", "on", "dat_color", "red,blue:x", "btnEdit", "修改");
             Assert.Contains("{\"dat_color\":\"red\\u002cblue\\u003ax\"}", b.Get("/admin/channel/edit.aspx?id=" + id));
-            b.Submit("/admin/channel/edit.aspx?id=" + id, "txtName", "单页t4", "txtOrder", "", "txtTag", "", "txtUrl", "/t4/", "ddlSysModel", "1", "cbxIsSingle", "on", "btnEdit", "修改");
+            b.Submit("/admin/channel/edit.aspx?id=" + id, "txtName", "单页t4", "txtOrder", "", "txtTag", "", "txtUrl", "/t4/",
+                "ddlSysModel", "1", "cbxIsSingle", "on", "btnEdit", "修改");
             Assert.Equal("0", Val("select [order] from qn_channel where id=" + id));
 
             string list = b.Submit("/admin/channel/update.aspx?id=" + id, "txtText", "关键字", "txtDescription", "描述", "fckBox", "<p>t4内容</p>", "btnEdit", "修改");

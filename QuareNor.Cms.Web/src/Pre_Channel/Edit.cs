@@ -96,7 +96,8 @@ namespace QuareNor.Cms.Web.Admin.Pre_Channel
                 if (key.StartsWith("dat_"))
                 {
                     string name = key.Substring(key.IndexOf('_') + 1).Trim();
-                    // Escaped as in a script string, so the value's own commas and colons don't split the list.
+                    // Escaped as in a script string, so the value's own commas and colons
+                    // don't split the list.
                     string value = System.Web.HttpUtility.JavaScriptStringEncode(Request.Form[key].Trim()).Replace(",", "\\u002c").Replace(":", "\\u003a");
                     sb.Append(name + ":" + value + ",");
                 }

@@ -282,7 +282,7 @@ namespace QuareNor.Pack.Upload
                     tmpstr = "'" + tmpstr +"','"+
                         ClientObjectType+"'";
                 }
-                return tmpstr == null ? string.Empty : tmpstr;
+                return tmpstr;
             }
             set
             {
